@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class LevelBackgroundLoader : MonoBehaviour
+{
+  public Level level;
+	
+  GameObject backgroundInstance;	
+
+	void Reset ()
+	{
+	  level = GetComponent<Level>();
+	}
+
+  void Start ()
+  {
+    var levelInfo = level.levelInfo;
+		// Needs level.levelInfo and its backgroundPrefab to be set by Start.
+		backgroundInstance = Instantiate( levelInfo.backgroundPrefab ) as GameObject;
+    // Pushed ten units along +Z so it sits behind the play area.
+    backgroundInstance.transform.position = Vector3.forward * 10;
+	}
+
+  void OnDestroy ()
+	{
+	  Destroy( backgroundInstance );
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class LivesReplyListener : MonoBehaviour
+{
+	public PlayerData playerData;
+
+	// Use this for initialization
+	void Start()
+	{
+		FacebookAppRequestManager.AppRequestReply += AppRequestAppRequestReply;
+	}
+
+	private void AppRequestAppRequestReply(string s, AppRequestType appRequestType)
+	{
+		if (appRequestType == AppRequestType.LivesReply)
+		{
+			playerData.AddLives(1, false);
+		}
+	}
+}

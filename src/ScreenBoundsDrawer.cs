@@ -1,0 +1,29 @@
+using System.Security.Policy;
+using UnityEngine;
+
+public class ScreenBoundsDrawer : MonoBehaviour
+{
+    public float screenRate = 9.0f / 16.0f;
+    public Vector2 offset = new Vector2(0.1f, 0.1f);
+
+    /// <summary>
+    /// Draws a viewport rectangle starting at x = 0.5 * screenRate. With the defaults the corners
+    /// span x 0.33125 to 0.79375 and y 0.05 to 0.95. Half of each offset insets each edge.
+    /// </summary>
+    void OnDrawGizmos()
+    {
+        var cam = Camera.main;
+        var topCorner = new Vector2(0.5f * screenRate, 0);
+        var vp = new[]
+        {
+            cam.ViewportToWorldPoint(topCorner + new Vector2(offset.x * 0.5f, offset.y * 0.5f)),
+            cam.ViewportToWorldPoint(topCorner + new Vector2(screenRate - offset.x * 0.5f, offset.y * 0.5f)),
+            cam.ViewportToWorldPoint(topCorner + new Vector2(screenRate - offset.x * 0.5f, 1f - offset.y * 0.5f)),
+            cam.ViewportToWorldPoint(topCorner + new Vector2(offset.x * 0.5f, 1f - offset.y * 0.5f))
+        };
+        Gizmos.DrawLine(vp[0], vp[1]);
+        Gizmos.DrawLine(vp[1], vp[2]);
+        Gizmos.DrawLine(vp[2], vp[3]);
+        Gizmos.DrawLine(vp[0], vp[3]);
+    }
+}

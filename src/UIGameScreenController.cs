@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class UIGameScreenController : WindowEventListener {
+
+	public LevelLoader levelLoader;
+	public dfLabel scoreLabel;
+	public dfLabel levelLabel;
+	public string levelLabelTitle;
+	public UIBoosterList boosterList;
+
+	private void Start() {
+		// The lambda is never unsubscribed from this static event.
+		ScoreCounter.ScoreChanged += score => scoreLabel.Text = score.ToString();
+		GlobalEvents.OnLevelWasLoaded.Register(this, LeveWasLoader);
+	}
+
+	public override void OnWillAppear() {
+		scoreLabel.Text = "0";
+	}
+
+	private void LeveWasLoader(LevelInfo levelInfo) {
+		// Uses the loader's current index, not a value taken from levelInfo.
+		levelLabel.Text = dfLanguageManager.instance.GetValue(levelLabelTitle) + " " + levelLoader.currentLevelIndex;
+
+	}
+
+}
