@@ -71,9 +71,9 @@ public class GARecipeGameplayController : GameAction
 
         plateCount++;
 
-        // In LimitedBalls mode plateLimit caps how many plates spawn; in LimitedFails it caps
+        // In LimitedPlates mode plateLimit caps how many plates spawn; in LimitedFails it caps
         // fails instead.
-        if (levelInfo.finishingCondition == RecipeLevelInfo.FinishingCondition.LimitedBalls && 
+        if (levelInfo.finishingCondition == RecipeLevelInfo.FinishingCondition.LimitedPlates && 
             plateCount >= levelInfo.plateLimit)
         {
             StopSpawn();

@@ -1,0 +1,9 @@
+public enum BoosterType {
+	None,
+	Rollback,
+	Freeze,
+	ExplosiveBall,
+	Laser,
+	ElectricFinger,
+	HomingBall
+}

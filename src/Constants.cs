@@ -1,0 +1,15 @@
+/// <summary>
+/// Advertising ids. Empty here: the ad SDKs are stand-ins that never show an ad.
+/// </summary>
+public static class Constants {
+	public static class MoneyTapp {
+		public const string FullscreenPlaceId = "";
+		public const string UnityAds = "";
+		public const string UnityAdsZoneId = "";
+	}
+
+	public static class VellaLia {
+		public const string RevMobID = "";
+		public const string RevMobPlacementID = "";
+	}
+}

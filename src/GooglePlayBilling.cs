@@ -1,0 +1,5 @@
+/// <summary>
+/// Billing through Google Play (the store the example uses).
+/// </summary>
+public class GooglePlayBilling : Billing {
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A window that WindowConditionalQueue shows only while CanBeShown holds.
+/// </summary>
+public interface IWindowDisplayCondition {
+	bool CanBeShown();
+}
