@@ -1,13 +1,21 @@
-using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// While enabled, destroys the owned chain elements under its sphere (the electric finger).
+/// While enabled, destroys the owned chain elements under its sphere (the electric finger); they
+/// go to OnSequenceElementsDestroyedByPowerup first.
 /// </summary>
 public class BallSensor : MonoBehaviour {
 	public SimpleSphereCollider sphereCollider;
 
 	private void Update() {
-		throw new NotImplementedException(); // TODO(impl)
+		var hit = sphereCollider.IntersectsMany(Level.current.collisionChannels.projectileListeners.Where(each => each != null))
+			.Select(each => each.userData as BallSequenceElement)
+			.Where(each => each != null && each.isOwned)
+			.ToList();
+		if (hit.Count > 0) {
+			GlobalEvents.OnSequenceElementsDestroyedByPowerup.Call(hit);
+			hit.ForEach(each => each.Destroy());
+		}
 	}
 }

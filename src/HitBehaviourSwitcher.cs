@@ -10,6 +10,8 @@ public class HitBehaviourSwitcher : MonoBehaviour {
 
     private void Awake() 
     {
+        GlobalEvents.OnBallFreezeStart.Register(this, OnBallFreezeStart);
+        GlobalEvents.OnBallFreezeFinish.Register(this, OnBallFreezeFinish);
     }
 
     /// <summary>

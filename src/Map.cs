@@ -1,14 +1,12 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The level map: one point per level, where MapViewBuilder puts the level buttons.
+/// The level map: its child transforms, in order, are the level points (point i is where level i + 1 sits).
 /// </summary>
 public class Map : MonoBehaviour {
-	public Transform[] mapPoints;
-
 	public IEnumerable<Transform> GetMapPoints() {
-		throw new NotImplementedException(); // TODO(impl)
+		return transform.Cast<Transform>().ToArray();
 	}
 }

@@ -2,9 +2,58 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// On login loads the remote progress, schedules UISavedGameConflictScreen when it differs from
-/// the local one, then raises Ready.
+/// The login step of the saved progress. On login: LocalDataStorage switches to the user's own key
+/// (loading the user's progress if it has one, else keeping the current one as the user's; logout
+/// switches back by itself), then RemoteDataManager loads the remote progress. When that differs,
+/// UISavedGameConflictScreen is scheduled (its "yes" takes the remote progress, "no" keeps the
+/// local) and the choice is saved back; then Ready is raised.
+/// Must wake before FacebookSerializationEventListener, which saves to the remote on login too.
 /// </summary>
 public class RemoteDataStorage : MonoBehaviour {
 	public static event Action Ready;
+
+	public PlayerData playerData;
+	public LocalDataStorage localDataStorage;
+	public UISavedGameConflictScreen conflictScreen;
+
+	private void Awake() {
+		SocialNetwork.LoggedIn += OnLoggedIn;
+	}
+
+	private void OnDestroy() {
+		SocialNetwork.LoggedIn -= OnLoggedIn;
+	}
+
+	private void OnLoggedIn() {
+		string userKey = "User " + FB.UserId;
+		if (localDataStorage.GetCurrentDataKey() != userKey) {
+			localDataStorage.SetCurrentDataKey(userKey);
+			if (PlayerPrefs.HasKey(userKey)) {
+				playerData.SetDataStorage(localDataStorage.GetDataStorage(userKey));
+			} else {
+				localDataStorage.Save();
+			}
+		}
+		RemoteDataManager.instance.Load(OnRemoteLoaded);
+	}
+
+	private void OnRemoteLoaded(PlayerData.DataStorage remote) {
+		if (remote == null || remote.Serialize() == playerData.GetDataStorage().Serialize()) {
+			NotifyReady();
+			return;
+		}
+		conflictScreen.ScheduleShow(() => {
+			if (conflictScreen.lastResult) {
+				playerData.SetDataStorage(remote);
+			}
+			RemoteDataManager.instance.Save(playerData.GetDataStorage());
+			NotifyReady();
+		});
+	}
+
+	private void NotifyReady() {
+		if (Ready != null) {
+			Ready();
+		}
+	}
 }

@@ -1,9 +1,13 @@
 using System;
-using UnityEngine;
 
 /// <summary>
-/// The recipe explanation shown when a recipe level starts; raises Shown.
+/// On the recipe (plates) explanation window: raises Shown each time that window has appeared.
 /// </summary>
-public class UIRecipeTutorial : MonoBehaviour {
+public class UIRecipeTutorial : WindowEventListener {
 	public static event Action Shown;
+
+	public override void OnDidAppear() {
+		if (Shown != null)
+			Shown();
+	}
 }
