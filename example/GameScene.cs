@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -16,7 +17,34 @@ public partial class GameScene
 	public Camera camera;
 	public dfGUIManager gui;
 
+	// Set by GameScene.Shop.cs
+	public PlayerData playerData;
+	public LocalDataStorage localDataStorage;
+	public Billing billing;
+	public CoinPackInfo coinPackInfo;
+
+	// Set by GameScene.Social.cs
+	public SocialNetwork socialNetwork;
+
+	// Set by GameScene.Levels.cs
+	public List<LevelInfo> levels = new List<LevelInfo>();
+	public LevelInfoManager levelInfoManager;
+	public LevelLoader levelLoader;
+	public BoosterInfo boosterInfo;
+	public PowerupInfo powerupInfo;
+
+	/// <summary>Every window, by the name of its object (GameScene.Windows.cs and the others add theirs).</summary>
+	public readonly Dictionary<string, Window> windows = new Dictionary<string, Window>();
+
 	readonly List<GameObject> roots = new List<GameObject>();
+
+	partial void BuildShop();
+	partial void BuildSocial();
+	partial void BuildLevels();
+	partial void BuildWindows();
+	partial void WireShop();
+	partial void WireSocial();
+	partial void WireLevels();
 
 	public static GameScene Build()
 	{
@@ -25,7 +53,17 @@ public partial class GameScene
 		scene.camera = Add<Camera>(scene.Object("Main Camera"));
 		scene.camera.gameObject.tag = "MainCamera";
 		scene.camera.transform.position = new Vector3(0, 0, -10);
-		scene.gui = Add<dfGUIManager>(scene.Object("UI Root"));
+		// The GUI camera maps GUI pixels (origin top-left, y down) onto world units for the UI root at the origin.
+		var guiCamera = Add<Camera>(scene.Object("GUI Camera"), camera => camera.orthographicSize = EngineHost.screenHeight / 2f);
+		guiCamera.transform.position = new Vector3(EngineHost.screenWidth / 2f, -EngineHost.screenHeight / 2f, -10);
+		scene.gui = Add<dfGUIManager>(scene.Object("UI Root"), manager => manager.RenderCamera = guiCamera);
+		scene.BuildShop();
+		scene.BuildSocial();
+		scene.BuildLevels();
+		scene.BuildWindows();
+		scene.WireShop();
+		scene.WireSocial();
+		scene.WireLevels();
 		foreach (var root in scene.roots.Where(each => each != scene.prefabs))
 		{
 			root.SetActive(true);
@@ -101,9 +139,58 @@ public partial class GameScene
 		return Control<dfLabel>(parent, name, label => label.Text = text);
 	}
 
+	/// <summary>
+	/// A window: a hidden dfPanel under the UI root with a DFWindow on it. Only the Start window is built
+	/// visible, so it opens itself on the first frame.
+	/// </summary>
+	public DFWindow NewWindow(string name, WindowType type, bool popup = false)
+	{
+		var panel = Control<dfPanel>(null, name, each => each.IsVisible = false);
+		var window = Add<DFWindow>(panel.gameObject, each =>
+		{
+			each.windowControl = panel;
+			each.windowType = type;
+			each.isPopup = popup;
+		});
+		windows[name] = window;
+		return window;
+	}
+
 	/// <summary>A click on the control runs action, as a dfEventBinding in the scene does.</summary>
 	public static void OnClick(dfControl control, Action action)
 	{
 		control.Click += (sender, args) => action();
+	}
+
+	/// <summary>
+	/// Sets a private serialized field, standing for the value a scene file holds where the first
+	/// commit expects the editor's Reset() to have filled it.
+	/// </summary>
+	public static void SetPrivate(object target, string field, object value)
+	{
+		for (var type = target.GetType(); type != null; type = type.BaseType)
+		{
+			var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (info != null)
+			{
+				info.SetValue(target, value);
+				return;
+			}
+		}
+		throw new ArgumentException("no field " + field + " on " + target.GetType().Name);
+	}
+
+	/// <summary>Blank placeholder art.</summary>
+	public static Sprite BlankSprite(string name, int size = 64)
+	{
+		var sprite = Sprite.Create(new Texture2D(size, size), new Rect(0, 0, size, size), new Vector2(0.5f, 0.5f));
+		sprite.name = name;
+		return sprite;
+	}
+
+	/// <summary>A silent clip: playing it logs its name.</summary>
+	public static AudioClip Clip(string name)
+	{
+		return AudioClip.Create(name, 44100, 1, 44100, false);
 	}
 }
