@@ -1,0 +1,282 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The social part of the scene: the Facebook network with its requests, friends, remote save and progress, the
+/// saved-game conflict, overtake and ask-lives windows, the login and sound buttons, statistics, sound and music,
+/// and the platform services (TNB shop proxy, push notifications, country lookup).
+/// </summary>
+public partial class GameScene
+{
+	/// <summary>The statistics backend: "Logging" (default), "Google" or "Test" (env STATISTICS_BACKEND).</summary>
+	public static string statisticsBackend = Environment.GetEnvironmentVariable("STATISTICS_BACKEND") ?? "Logging";
+
+	public SoundEffectsController soundEffects;
+	GameObject social;
+	StatisticsEventAggregator statisticsAggregator;
+	DFWindow conflictWindow, overtakeWindow, askLivesWindow;
+
+	partial void BuildSocial()
+	{
+		social = Object("Social");
+		var requests = Add<FacebookAppRequestManager>(social, each =>
+		{
+			each.inviteString = "Come and play with me!";
+			each.inviteTitle = "Invite friends";
+		});
+		var friends = Add<FacebookFriendData>(social);
+		var network = Add<FacebookSocialNetwork>(social, each => each.friendData = friends);
+		// Unity keeps a serializable class field filled; the default user's avatar lets it be cached on logout.
+		SetPrivate(network, "defaultUserData", new UserData { name = "Player", avatarTexture = new Texture2D(64, 64) });
+		socialNetwork = network;
+		Add<FacebookAppRequestListener>(social, each => each.appRequestManager = requests);
+		var storage = Add<FacebookDataStorage>(social);
+		var tracker = Add<FacebookProgressTracker>(social, each => each.objectNamespaceName = "nomnom-test_");
+		Add<FacebookRemoteDataManager>(social, each =>
+		{
+			each.facebookDataStorage = storage;
+			each.facebookProgressTracker = tracker;
+			each.enableSaveData = true;
+		});
+		// Wakes before the serialization listener: on login the remote progress is loaded before it is saved.
+		Add<RemoteDataStorage>(social, each => each.conflictScreen = BuildConflictWindow());
+		SetPrivate(Add<FacebookSerializationEventListener>(social), "dataStorage", storage);
+		Add<FacebookSystemEventListener>(social, each => each.friendData = friends);
+		Add<HelpRepliesListener>(social);
+		Add<LivesReplyListener>(social);
+		BuildOvertakeWindow();
+		BuildAskLivesWindow();
+
+		var statistics = Object("Statistics");
+		var backend = statistics.AddComponent(typeof(Statistics).Assembly.GetType(statisticsBackend + "Statistics") ?? typeof(LoggingStatistics));
+		if (backend is GoogleStatistics)
+		{
+			((GoogleStatistics)backend).googleAnalytics = Add<GoogleAnalyticsV3>(statistics);
+		}
+		statisticsAggregator = Add<StatisticsEventAggregator>(statistics);
+		Add<CustomStarStatistics>(statistics);
+		Add<SessionTimeLogger>(statistics);
+
+		var sound = Object("Sound");
+		soundEffects = Add<SoundEffectsController>(sound, each =>
+		{
+			foreach (var field in typeof(SoundEffectsController).GetFields())
+			{
+				if (field.FieldType == typeof(AudioClip))
+				{
+					field.SetValue(each, Clip(field.Name));
+				}
+				else if (field.FieldType == typeof(AudioClip[]))
+				{
+					field.SetValue(each, Enumerable.Range(1, 3).Select(index => Clip(field.Name + index)).ToArray());
+				}
+			}
+		});
+		Add<GunSoundEffectsController>(sound, each => each.soundEffectsController = soundEffects);
+		Add<CurveSoundEffectsController>(sound, each =>
+		{
+			each.audioSource = Add<AudioSource>(sound, source => source.loop = true);
+			each.soundEffectsController = soundEffects;
+		});
+		var music = Object("Music");
+		Add<BackgroundMusicController>(music, each =>
+		{
+			each.audioSource = Add<AudioSource>(music);
+			each.musicMaps = new[]
+			{
+				Music(WindowType.Start, "music_start"),
+				Music(WindowType.Map, "music_map"),
+				Music(WindowType.Game, "music_game", map => map.isDefault = true),
+				Music(WindowType.Game, "music_recipe", map => map.isRecipe = true),
+				Music(WindowType.Lose, "music_lose", map =>
+				{
+					map.shouldLoop = false;
+					map.forPopup = true;
+				}),
+			};
+		});
+
+		Add<TNBBillingProxy>(Object("TNBBillingProxy"), each => each.isVerbose = true);
+		Add<MEUnityPush>(Object("MEUnityPush"), each =>
+		{
+			each.projectId = "ballchain-example";
+			each.bundleId = "com.example.ballchain";
+			each.serverAddress = "https://push.example.com";
+			each.requestNotifications = true;
+		});
+		Add<AdMobPluginDemoScript>(Object("CountryLookup"));
+	}
+
+	static BackgroundMusicController.MusicMap Music(WindowType type, string clip, Action<BackgroundMusicController.MusicMap> setup = null)
+	{
+		var map = new BackgroundMusicController.MusicMap { windowType = type, audioClip = Clip(clip), shouldLoop = true };
+		if (setup != null)
+		{
+			setup(map);
+		}
+		return map;
+	}
+
+	/// <summary>Asks which progress to keep when the one saved online differs; "yes" takes the online one.</summary>
+	UISavedGameConflictScreen BuildConflictWindow()
+	{
+		conflictWindow = NewWindow("SavedGameConflictWindow", WindowType.None, true);
+		var panel = conflictWindow.windowControl;
+		Label(panel, "ConflictLabel", "The progress saved online differs from this device's. Use the online progress?");
+		var screen = Add<UISavedGameConflictScreen>(conflictWindow.gameObject, each =>
+		{
+			each.currentWindow = conflictWindow;
+			each.yesButton = Button(panel, "UseOnlineButton", "Use online progress");
+			each.noButton = Button(panel, "KeepLocalButton", "Keep this device's");
+		});
+		conflictWindow.userData = screen;
+		return screen;
+	}
+
+	void BuildOvertakeWindow()
+	{
+		overtakeWindow = NewWindow("OvertakeWindow", WindowType.None, true);
+		var panel = overtakeWindow.windowControl;
+		Label(panel, "OvertakeLabel", "You have overtaken a friend!");
+		overtakeWindow.userData = Add<UIOvertakeScreen>(overtakeWindow.gameObject, each =>
+		{
+			each.winner = OvertakeEntity(panel, "Winner");
+			each.loser = OvertakeEntity(panel, "Loser");
+		});
+		Add<UIBackButton>(Button(panel, "OvertakeOkButton", "OK").gameObject);
+	}
+
+	UIOvertakeEntity OvertakeEntity(dfControl parent, string name)
+	{
+		var panel = Control<dfPanel>(parent, name);
+		return Add<UIOvertakeEntity>(panel.gameObject, each =>
+		{
+			each.avatar = Control<dfTextureSprite>(panel, name + "Avatar");
+			each.name = Label(panel, name + "Name");
+			each.level = Label(panel, name + "Level");
+		});
+	}
+
+	/// <summary>The friends to ask for lives: a search box, select all, one entry a friend (a click selects it).</summary>
+	void BuildAskLivesWindow()
+	{
+		askLivesWindow = NewWindow("AskLivesWindow", WindowType.None, true);
+		var panel = askLivesWindow.windowControl;
+		Label(panel, "AskLivesLabel", "Ask your friends for lives");
+		var entryRoot = Add<dfButton>(Prefab("FriendEntry"), each => each.Size = new Vector2(400, 48));
+		var entry = Add<UIFriendListEntry>(entryRoot.gameObject, each =>
+		{
+			each.avatar = Control<dfTextureSprite>(entryRoot, "FriendAvatar");
+			each.nameLabel = Label(entryRoot, "FriendName");
+			each.selectedMark = Label(entryRoot, "FriendSelectedMark", "selected");
+			each.invitedMark = Label(entryRoot, "FriendInvitedMark", "asked");
+		});
+		var list = Control<dfPanel>(panel, "FriendList");
+		var search = Control<dfPanel>(list, "FriendSearch");
+		var selectAll = Button(list, "SelectAllButton", "Select all");
+		var friendList = Add<UIFriendList>(list.gameObject, each =>
+		{
+			each.entryPrefab = entry;
+			each.searchBar = Add<UIFriendListSearchBar>(search.gameObject, bar =>
+			{
+				bar.inputLabel = Control<dfTextbox>(search, "FriendSearchBox");
+				bar.emptyInputLabel = Label(search, "FriendSearchHint", "Search friends");
+			});
+			each.selectAllButton = Add<UISelectAllButton>(selectAll.gameObject, button =>
+			{
+				button.root = selectAll;
+				button.tick = Label(selectAll, "SelectAllTick", "all selected");
+				button.tick.IsVisible = false;
+			});
+			each.container = Control<dfPanel>(list, "FriendListContainer");
+		});
+		askLivesWindow.userData = Add<UIAskLivesScreenController>(askLivesWindow.gameObject, each =>
+		{
+			each.askButton = Button(panel, "AskLivesButton", "Ask for lives");
+			each.friendList = friendList;
+		});
+		Add<UIBackButton>(Button(panel, "AskLivesCloseButton", "Close").gameObject);
+	}
+
+	partial void WireSocial()
+	{
+		statisticsAggregator.playerData = playerData;
+		SetPrivate(social.GetComponent<FacebookSerializationEventListener>(), "playerData", playerData);
+		SetPrivate(social.GetComponent<HelpRepliesListener>(), "playerData", playerData);
+		social.GetComponent<LivesReplyListener>().playerData = playerData;
+		social.GetComponent<FacebookDataStorage>().localDataStorage = localDataStorage;
+		var remote = social.GetComponent<RemoteDataStorage>();
+		remote.playerData = playerData;
+		remote.localDataStorage = localDataStorage;
+
+		// The start and map screens: log in and out (enabled while logged in), sound on and off.
+		foreach (var name in new[] { "StartWindow", "MapWindow" }.Where(windows.ContainsKey))
+		{
+			var panel = ((DFWindow)windows[name]).windowControl;
+			OnClick(Button(panel, "LoginButton", "Log in with Facebook"), socialNetwork.Login);
+			var logout = Button(panel, "LogoutButton", "Log out");
+			Add<UIToggleStateOnLogin>(logout.gameObject, each => each.control = logout);
+			OnClick(logout, socialNetwork.Logout);
+			var sound = Button(panel, "SoundButton", "Sound on");
+			OnClick(sound, () => soundEffects.playSounds = !soundEffects.playSounds);
+			SoundEffectsController.PlaySoundsChanged += on =>
+			{
+				if (sound != null)
+				{
+					sound.Text = on ? "Sound on" : "Sound off";
+				}
+			};
+		}
+
+		// The lives window asks friends for lives (while logged in).
+		Window lives;
+		if (windows.TryGetValue("LivesWindow", out lives))
+		{
+			var ask = Button(((DFWindow)lives).windowControl, "AskFriendsButton", "Ask friends");
+			Add<UIToggleStateOnLogin>(ask.gameObject, each => each.control = ask);
+			OnClick(ask, askLivesWindow.Show);
+		}
+
+		// The map's window queue shows the saved-game conflict first and the overtake last.
+		Window map;
+		var launcher = windows.TryGetValue("MapWindow", out map)
+			? map.GetComponent<UIMapWindowQueueLauncher>() ?? (map.listeners ?? new WindowEventListener[0]).OfType<UIMapWindowQueueLauncher>().FirstOrDefault()
+			: null;
+		if (launcher != null && launcher.windowQueue != null)
+		{
+			launcher.windowQueue.windows = new Window[] { conflictWindow }.Concat(launcher.windowQueue.windows ?? new Window[0])
+				.Concat(new Window[] { overtakeWindow }).ToArray();
+		}
+
+		// The overtake check, which the first commit leaves to the scene: the first win of a level reports the progress
+		// to the network, and a friend on that level has been overtaken (the map's window queue shows it).
+		var overtake = (UIOvertakeScreen)overtakeWindow.userData;
+		bool firstWin = false;
+		GlobalEvents.OnGameStarted.Register(overtake, () => firstWin = !playerData.IsLevelCompleted(CurrentLevelIndex()));
+		GlobalEvents.OnGameWon.Register(overtake, () =>
+		{
+			if (!firstWin)
+			{
+				return;
+			}
+			firstWin = false;
+			int level = CurrentLevelIndex();
+			socialNetwork.UpdateLevelProgress(level + 1);
+			socialNetwork.GetFriendsData(friends =>
+			{
+				var friend = friends.Values.FirstOrDefault(each => each.currentLevel == level);
+				var me = socialNetwork.GetLocalUser();
+				if (friend != null && overtake != null)
+				{
+					overtake.Setup(new UserData { id = me.id, name = me.name, avatarUrl = me.avatarUrl, avatarTexture = me.avatarTexture, currentLevel = level + 1 }, friend);
+				}
+			});
+		});
+	}
+
+	static int CurrentLevelIndex()
+	{
+		return LevelInfoManager.instance.GetLevelIndex(LevelLoader.currentLevelInfo);
+	}
+}
