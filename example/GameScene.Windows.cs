@@ -1,0 +1,489 @@
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The core UI: the start screen, the map with its level buttons, the level window chain a level click opens, the
+/// game screen (HUD, boosters, input), pause, restart, win, lose, tutorials and the powerup choice. The clicks that
+/// show a window, go back or load a level are the bindings the Unity scene held.
+/// </summary>
+public partial class GameScene
+{
+	static readonly Vector2 screenSize = new Vector2(EngineHost.screenWidth, EngineHost.screenHeight);
+
+	partial void BuildWindows()
+	{
+		Add<dfLanguageManager>(gui.gameObject);
+		var start = NewWindow("StartWindow", WindowType.Start);
+		var map = NewWindow("MapWindow", WindowType.Map);
+		var game = NewWindow("GameWindow", WindowType.Game);
+		var levelWindow = BuildLevelWindow(game);
+		var multi = BuildMultiLevelWindow(levelWindow);
+		var gate = BuildGateWindow(levelWindow);
+		var multiSwitch = Add<WindowIfMultipleLevelSwitch>(Object("MultiSwitchWindow"), each =>
+		{
+			each.windowIfTrue = multi;
+			each.windowIfFalse = levelWindow;
+		});
+		var gateSwitch = Add<WindowIfLockedGateSwitch>(Object("GateSwitchWindow"), each =>
+		{
+			each.windowIfTrue = gate;
+			each.windowIfFalse = multiSwitch;
+		});
+		windows["MultiSwitchWindow"] = multiSwitch;
+		windows["GateSwitchWindow"] = gateSwitch;
+		BuildStartWindow(start, map);
+		BuildMapWindow(map, gateSwitch);
+		BuildGameWindow(game, map, gateSwitch);
+	}
+
+	/// <summary>The start screen opens itself: its panel is built visible.</summary>
+	void BuildStartWindow(DFWindow start, DFWindow map)
+	{
+		var panel = start.windowControl;
+		panel.IsVisible = true;
+		Label(panel, "TitleLabel", "Ball Chain");
+		OnClick(Button(panel, "PlayButton", "Play"), map.Show);
+		var fullVersion = Button(panel, "FullVersionButton", "Full version");
+		OnClick(fullVersion, () => ShowWindow(WindowType.FullVersionUnlock));
+		start.userData = Add<UIStartupScreenController>(panel.gameObject, each =>
+		{
+			each.playerData = playerData;
+			each.fullVersionUnlockButton = fullVersion;
+		});
+	}
+
+	/// <summary>
+	/// The map: a world object (MapScroll and MapViewBuilder on it, the Map's points under it: level i at point i - 1)
+	/// that the scroll panel drags, and the window with the level buttons pinned to the points.
+	/// </summary>
+	void BuildMapWindow(DFWindow map, Window levelWindow)
+	{
+		var panel = map.windowControl;
+		var scrollPanel = Control<dfPanel>(panel, "MapScrollPanel", each => each.Size = screenSize);
+		var buttons = Control<dfPanel>(panel, "MapButtons");
+		var markers = Control<dfPanel>(panel, "MapMarkers");
+		Add<UIBackButton>(Button(panel, "MapBackButton", "Back").gameObject);
+		var view = Object("MapView");
+		var points = Add<Map>(Object("Map", view.transform));
+		for (int i = 0; i < levels.Count; i++)
+		{
+			Object("MapPoint" + (i + 1), points.transform).transform.position = new Vector3(i % 2 == 0 ? -1.5f : 1.5f, -3.5f + 2 * i, 0);
+		}
+		// The map art: from the bottom of the view to just above the last point.
+		var top = Mathf.Max(5, 2 * levels.Count - 4);
+		var art = Add<SpriteRenderer>(Object("MapArt", view.transform), each => each.sprite = BlankSprite("Map"));
+		art.bounds = new Bounds(new Vector3(0, (top - 5) / 2f), new Vector3(6.7f, top + 5));
+		var builder = Add<MapViewBuilder>(view);
+		var scroll = Add<MapScroll>(view, each =>
+		{
+			each.map = points;
+			each.mapViewBuilder = builder;
+			each.playerData = playerData;
+			each.scrollPanel = scrollPanel;
+			each.mapButtonsContainer = buttons;
+			each.topPadding = each.bottomPadding = 0.5f;
+		});
+		builder.map = points;
+		builder.mapScroll = scroll;
+		builder.playerData = playerData;
+		builder.buttonsContainer = buttons;
+		builder.buttonPrefab = LevelButtonPrefab();
+		builder.levelWindow = levelWindow;
+		builder.markersContainer = markers;
+		builder.markerPrefab = FriendMarkerPrefab();
+		map.listeners = new WindowEventListener[] { scroll };
+		// Windows that wait for the map (the saved-game conflict, the overtake screen) are those with a display condition.
+		var queue = Add<WindowConditionalQueue>(panel.gameObject, each =>
+			each.windows = windows.Values.Where(window => window.GetComponent<IWindowDisplayCondition>() != null).ToArray());
+		Add<UIMapWindowQueueLauncher>(panel.gameObject, each => each.windowQueue = queue);
+	}
+
+	UIMapLevelButton LevelButtonPrefab()
+	{
+		var button = Add<dfButton>(Prefab("LevelButton"), each => each.Size = new Vector2(64, 64));
+		return Add<UIMapLevelButton>(button.gameObject, each =>
+		{
+			each.button = button;
+			each.lockIcon = Control<dfSprite>(button, "LevelLock");
+			each.stars = Enumerable.Range(1, 3).Select(i => (dfControl)Label(button, "LevelStar" + i, "*")).ToArray();
+		});
+	}
+
+	UIFriendProgressMarker FriendMarkerPrefab()
+	{
+		var root = Add<dfPanel>(Prefab("FriendMarker"), each => each.Size = new Vector2(60, 60));
+		var follow = Add<dfFollowObject>(root.gameObject, each => each.enabled = false);
+		var marker = Add<UIFriendProgressMarker>(root.gameObject, each =>
+		{
+			each.root = root;
+			each.name = Label(root, "FriendName");
+			each.avatarMain = Control<dfTextureSprite>(root, "FriendAvatar", avatar => avatar.Size = new Vector2(50, 50));
+			each.avatarContainer = Control<dfSlicedSprite>(root, "FriendAvatars");
+			each.avatarContainerGrid = Control<dfScrollPanel>(each.avatarContainer, "FriendAvatarGrid");
+		});
+		SetPrivate(marker, "dfFollow", follow);
+		return marker;
+	}
+
+	/// <summary>
+	/// The level start popup: the prepared level's title, the powerup choice (drag an item from the shelf onto the
+	/// panel; a click sends it back), the powerup descriptions, and the play button that loads the level.
+	/// </summary>
+	DFWindow BuildLevelWindow(DFWindow game)
+	{
+		var window = NewWindow("LevelWindow", WindowType.None, true);
+		var panel = window.windowControl;
+		var title = Label(panel, "LevelTitle");
+		var levelName = Label(panel, "LevelName");
+		GlobalEvents.OnPrepareLevel.Register(window, info =>
+		{
+			title.Text = "Level " + LevelInfoManager.instance.GetLevelIndex(info);
+			levelName.Text = info.name;
+		});
+		// Labels as containers, so the screen shows which powerups lie where.
+		var shelf = Control<dfLabel>(panel, "PowerupShelf", each => each.Text = "Powerups");
+		var chosen = Control<dfLabel>(panel, "PowerupPanel", each => each.Text = "Chosen (drag here)");
+		Add<UIDragSlot>(chosen.gameObject);
+		var slots = Add<UIPowerupSlots>(chosen.gameObject, each => each.powerupInfo = powerupInfo);
+		slots.slots = (powerupInfo != null ? powerupInfo.powerups : new PowerupInfo.PowerupEntry[0]).Select(entry =>
+		{
+			var item = Button(shelf, "Powerup" + entry.powerupType, entry.name);
+			Add<UIDragElement>(item.gameObject);
+			return Add<UIPowerupSlot>(item.gameObject, each =>
+			{
+				each.powerupSlots = slots;
+				each.icon = Control<dfSprite>(item, item.name + "Icon");
+			});
+		}).ToArray();
+		OnClick(Button(panel, "PowerupInfoButton", "?"), BuildPowerupInfoWindow().Show);
+		var play = NeedsLife(Button(panel, "StartLevelButton", "Play"));
+		Add<UILoadLevel>(play.gameObject);
+		OnClick(play, game.Show);
+		Add<UIBackButton>(Button(panel, "LevelCloseButton", "Close").gameObject);
+		return window;
+	}
+
+	DFWindow BuildPowerupInfoWindow()
+	{
+		var window = NewWindow("PowerupInfoWindow", WindowType.None, true);
+		var panel = window.windowControl;
+		Label(panel, "PowerupInfoTitle", "Powerups");
+		var item = Add<dfPanel>(Prefab("PowerupDescription"));
+		var description = Add<UIDescriptionListItem>(item.gameObject, each =>
+		{
+			each.title = Label(item, "PowerupTitle");
+			each.description = Label(item, "PowerupText");
+			each.background = Control<dfSprite>(item, "PowerupPicture");
+		});
+		var list = Control<dfScrollPanel>(panel, "PowerupList");
+		SetPrivate(Add<UIDescriptionListBuilder>(list.gameObject, each => each.descriptionItem = description), "powerupInfo", powerupInfo);
+		Add<UIBackButton>(Button(panel, "PowerupInfoBackButton", "Back").gameObject);
+		return window;
+	}
+
+	/// <summary>
+	/// A multi-level group: one button a variant (at most three), open once the player's stars reach its amount;
+	/// choosing one prepares it and shows the level window.
+	/// </summary>
+	DFWindow BuildMultiLevelWindow(Window levelWindow)
+	{
+		var window = NewWindow("MultiLevelWindow", WindowType.None, true);
+		var panel = window.windowControl;
+		var stars = Label(panel, "MultiLevelStars");
+		var choices = Enumerable.Range(1, 3).Select(i => Button(panel, "Variant" + i, "")).ToArray();
+		MultipleLevelInfo group = null;
+		for (int i = 0; i < choices.Length; i++)
+		{
+			int index = i;
+			OnClick(choices[i], () =>
+			{
+				GlobalEvents.OnPrepareLevel.Call(group.entries[index].levelInfo);
+				levelWindow.Show();
+			});
+		}
+		GlobalEvents.OnPrepareLevel.Register(window, info =>
+		{
+			if (!(info is MultipleLevelInfo))
+			{
+				return;
+			}
+			group = (MultipleLevelInfo)info;
+			int earned = Enumerable.Range(1, LevelInfoManager.instance.GetLevelCount()).Sum(level => playerData.GetLevelStars(level));
+			stars.Text = "Stars: " + earned;
+			for (int i = 0; i < choices.Length; i++)
+			{
+				var entry = i < group.entries.Length ? group.entries[i] : null;
+				choices[i].IsVisible = entry != null;
+				if (entry != null)
+				{
+					choices[i].Text = entry.levelInfo.name + " (" + entry.amountRequired + " stars)";
+					choices[i].IsEnabled = earned >= entry.amountRequired;
+				}
+			}
+		});
+		Add<UIBackButton>(Button(panel, "MultiLevelBackButton", "Back").gameObject);
+		return window;
+	}
+
+	/// <summary>
+	/// A locked gate: opening it spends a key (free once the level is completed); without a key it offers the Key
+	/// window, when the scene has one.
+	/// </summary>
+	DFWindow BuildGateWindow(Window levelWindow)
+	{
+		var window = NewWindow("GateWindow", WindowType.None, true);
+		var panel = window.windowControl;
+		var keys = Label(panel, "GateLabel");
+		GlobalEvents.OnPrepareLevel.Register(window, info => keys.Text = "Locked gate. Keys: " + playerData.GetKeys());
+		PlayerData.DataStorageUpdated.Register(window, data => keys.Text = "Locked gate. Keys: " + data.GetKeys());
+		OnClick(Button(panel, "GateOpenButton", "Open"), () =>
+		{
+			var completed = playerData.IsLevelCompleted(LevelInfoManager.instance.GetLevelIndex(LevelLoader.currentLevelInfo));
+			if (!completed && playerData.GetKeys() <= 0)
+			{
+				ShowWindow(WindowType.Key);
+				return;
+			}
+			if (!completed)
+			{
+				playerData.AddKeys(-1, false);
+			}
+			levelWindow.Show();
+		});
+		Add<UIBackButton>(Button(panel, "GateBackButton", "Back").gameObject);
+		return window;
+	}
+
+	/// <summary>The game screen and the windows shown over it: pause, restart, win, lose, the tutorials.</summary>
+	void BuildGameWindow(DFWindow game, DFWindow map, Window levelWindow)
+	{
+		var panel = game.windowControl;
+		Add<UISendClickEvent>(Control<dfPanel>(panel, "GameInput", each => each.Size = screenSize).gameObject);
+		var score = Label(panel, "ScoreLabel", "0");
+		GlobalEvents.OnGameRestart.Register(game, () => score.Text = "0");
+		var level = Label(panel, "LevelLabel");
+		var bar = Control<dfPanel>(panel, "ScoreBar");
+		var fill = Control<dfSprite>(bar, "ScoreFill", each =>
+		{
+			each.Size = new Vector2(300, 20);
+			each.FillAmount = 0;
+		});
+		var progress = Add<UIScoreProgressBar>(bar.gameObject, each =>
+		{
+			each.fill = fill;
+			each.markers = Enumerable.Range(1, 3).Select(i => (dfControl)Control<dfSprite>(bar, "StarMarker" + i, marker => marker.Size = new Vector2(20, 20))).ToArray();
+		});
+		ModeSpecific(bar, true, false, false);
+		foreach (var each in roots.SelectMany(root => root.GetComponentsInChildren<DefaultStarsController>(true)).Where(each => each.scoreProgressBar == null))
+		{
+			each.scoreProgressBar = progress;
+		}
+		var boosters = Control<dfPanel>(panel, "BoosterList");
+		var boosterList = Add<UIBoosterList>(boosters.gameObject, each =>
+		{
+			each.boosterInfo = boosterInfo;
+			each.buttonPrefab = BoosterButtonPrefab();
+			each.owner = boosters;
+			each.playerData = playerData;
+		});
+		// The copies made on the first load take their booster's name (OnGameStarted follows OnLevelWasLoaded).
+		GlobalEvents.OnGameStarted.Register(boosters, () =>
+		{
+			foreach (var each in boosters.GetComponentsInChildren<UIBoosterButton>())
+			{
+				foreach (var entry in boosterInfo.boosters.Where(entry => each.ContainsBoosterType(entry.booster.boosterType)))
+				{
+					each.name = "Booster" + entry.booster.boosterType;
+					each.countLabel.name = each.name + "Count";
+				}
+			}
+		});
+		var recipe = Label(panel, "RecipeCounter");
+		Add<UIRecipeCounter>(recipe.gameObject, each => each.label = recipe);
+		ModeSpecific(recipe, false, true, false);
+		var recipeInfo = Button(panel, "RecipeInfoButton", "?");
+		ModeSpecific(recipeInfo, false, true, false);
+		OnClick(recipeInfo, BuildRecipeTutorialWindow().Show);
+		var feedback = Label(panel, "FeedbackLabel");
+		feedback.IsVisible = false;
+		Add<FeedbackEffectController>(panel.gameObject, each => each.label = feedback);
+		Add<UIPuzzleModeScreenController>(panel.gameObject, each => each.ballQueue = PuzzleQueue(panel));
+		var tutorial = BuildTutorialWindow();
+		Add<WindowEventShowTutorialOnWindowAppear>(panel.gameObject, each => each.tutorialWindowController = tutorial);
+		game.userData = Add<UIGameScreenController>(panel.gameObject, each =>
+		{
+			each.levelLoader = levelLoader;
+			each.scoreLabel = score;
+			each.levelLabel = level;
+			each.levelLabelTitle = "Level";
+			each.boosterList = boosterList;
+		});
+
+		var restart = NewWindow("RestartConfirmWindow", WindowType.RestartConfirm, true);
+		Label(restart.windowControl, "RestartLabel", "The level starts again. Ready?");
+		Add<WindowEventRestartLevel>(restart.windowControl.gameObject, each => each.levelLoader = levelLoader);
+		Pauses(restart);
+		Add<UIBackButton>(Button(restart.windowControl, "ContinueButton", "Go").gameObject);
+
+		var pause = NewWindow("PauseWindow", WindowType.None, true);
+		Label(pause.windowControl, "PauseLabel", "Paused");
+		Pauses(pause);
+		Add<UIBackButton>(Button(pause.windowControl, "ResumeButton", "Resume").gameObject);
+		OnClick(NeedsLife(Button(pause.windowControl, "RestartButton", "Restart")), () =>
+		{
+			WindowManager.Back();
+			restart.Show();
+		});
+		ToMap(Button(pause.windowControl, "PauseMapButton", "Map"), map);
+		OnClick(Button(panel, "PauseButton", "Pause"), pause.Show);
+
+		var lose = NewWindow("LoseWindow", WindowType.Lose, true);
+		Label(lose.windowControl, "LoseLabel", "Level failed");
+		Add<UIShowOnGameOver>(lose.windowControl.gameObject, each => each.windowManager = WindowType.Lose);
+		OnClick(NeedsLife(Button(lose.windowControl, "RetryButton", "Retry")), () =>
+		{
+			WindowManager.Back();
+			restart.Show();
+		});
+		ToMap(Button(lose.windowControl, "LoseMapButton", "Map"), map);
+
+		var win = NewWindow("WinWindow", WindowType.None, true);
+		var winPanel = win.windowControl;
+		Label(winPanel, "WinLabel", "Level complete!");
+		var stars = Enumerable.Range(1, 3).Select(i => Label(winPanel, "WinStar" + i, "*")).ToArray();
+		var winScore = Label(winPanel, "WinScoreLabel");
+		var reward = Label(winPanel, "WinRewardLabel");
+		Add<WinScreenEventListener>(winPanel.gameObject, each =>
+		{
+			each.playerData = playerData;
+			each.starOne = stars[0];
+			each.starTwo = stars[1];
+			each.starThree = stars[2];
+		});
+		GlobalEvents.OnScoreReport.Register(win, value => winScore.Text = "Score " + value);
+		// Nothing in the game shows the Win window: the scene did, a frame after the win (the score and reward are
+		// reported by then).
+		GlobalEvents.OnGameWon.Register(win, () => new PMonad().Add(new object[1]).Add(() =>
+		{
+			reward.Text = "+" + LevelUnlockController.lastReward + " coins";
+			win.Show();
+		}).Execute());
+		OnClick(Button(winPanel, "WinNextButton", "Next"), () =>
+		{
+			var next = LevelInfoManager.instance.GetNextLevelInfo(LevelLoader.currentLevelInfo);
+			GlobalEvents.OnRequestLevelUnload.Call();
+			map.Show();
+			if (next != null)
+			{
+				GlobalEvents.OnPrepareLevel.Call(next);
+				levelWindow.Show();
+			}
+		});
+		ToMap(Button(winPanel, "WinMapButton", "Map"), map);
+	}
+
+	/// <summary>Leaves the level for the map (the map is below in the stack: showing it closes the game screen).</summary>
+	static void ToMap(dfButton button, Window map)
+	{
+		Add<UIUnloadLevelOnClick>(button.gameObject);
+		OnClick(button, map.Show);
+	}
+
+	/// <summary>A button that starts a level (and so takes a life) is enabled while the player has one.</summary>
+	static dfButton NeedsLife(dfButton button)
+	{
+		PlayerData.DataStorageUpdated.Register(button, data => button.IsEnabled = data.GetLives() > 0);
+		return button;
+	}
+
+	static void Pauses(DFWindow window)
+	{
+		Add<WindowEventPause>(window.windowControl.gameObject, each => each.pauseOnShow = each.unpauseOnHide = each.forcePauseWhileVisible = true);
+	}
+
+	static void ModeSpecific(dfControl control, bool inDefault, bool inRecipe, bool inPuzzle)
+	{
+		SetPrivate(Add<UIModeSpecificDisplay>(control.gameObject, each =>
+		{
+			each.showInDefaultMode = inDefault;
+			each.showInRecipeMode = inRecipe;
+			each.showInPuzzleMode = inPuzzle;
+		}), "control", control);
+	}
+
+	static void ShowWindow(WindowType type)
+	{
+		var window = WindowManager.GetWindow(type);
+		if (window != null)
+		{
+			window.Show();
+		}
+	}
+
+	/// <summary>One booster button (copied per booster on the first level load; named Booster&lt;type&gt; then).</summary>
+	UIBoosterButton BoosterButtonPrefab()
+	{
+		var button = Add<dfButton>(Prefab("BoosterButton"), each => each.Size = new Vector2(80, 80));
+		var highlight = Control<dfSprite>(button, "BoosterHighlight");
+		highlight.gameObject.SetActive(false);
+		var count = Control<dfPanel>(button, "BoosterCountPanel");
+		return Add<UIBoosterButton>(button.gameObject, each =>
+		{
+			each.button = button;
+			each.timerFill = Control<dfSprite>(button, "BoosterTimer");
+			each.countLabel = Label(count, "BoosterCount");
+			each.countControl = count;
+			each.addBoostIcon = Control<dfSprite>(button, "BoosterAdd");
+			each.highlightObject = Add<dfTweenComponentBase>(highlight.gameObject, tween => tween.duration = 1);
+		});
+	}
+
+	UIPuzzleModeBallQueue PuzzleQueue(dfControl parent)
+	{
+		var queue = Control<dfPanel>(parent, "PuzzleQueue", each => each.Size = new Vector2(400, 48));
+		var ball = Add<dfPanel>(Prefab("QueueBall"), each => each.Size = new Vector2(48, 48));
+		Control<dfTextureSprite>(ball, "QueueBallSprite");
+		ModeSpecific(queue, false, false, true);
+		return Add<UIPuzzleModeBallQueue>(queue.gameObject, each =>
+		{
+			each.queueHeadRoot = Control<dfPanel>(queue, "PuzzleQueueHead", head => head.Size = new Vector2(48, 48));
+			each.queueRoot = Control<dfPanel>(queue, "PuzzleQueueRest", rest => rest.Size = new Vector2(352, 48));
+			each.ballToken = ball;
+			each.splitToken = Add<dfSprite>(Prefab("QueueSplit"));
+		});
+	}
+
+	/// <summary>The level's tutorial pages, shown when the game screen appears; the OK button waits out its timer.</summary>
+	UITutorialWindowController BuildTutorialWindow()
+	{
+		var window = NewWindow("TutorialWindow", WindowType.None, true);
+		var panel = window.windowControl;
+		Pauses(window);
+		var ok = Button(panel, "TutorialOkButton", "OK");
+		var page = Add<UITutorialWindow>(panel.gameObject, each =>
+		{
+			each.header = Label(panel, "TutorialHeader");
+			each.picture = Control<dfTextureSprite>(panel, "TutorialPicture");
+			each.caption = Label(panel, "TutorialCaption");
+			each.description = Label(panel, "TutorialText");
+			each.okButton = ok;
+			each.okButtonTimer = Control<dfSprite>(ok, "TutorialOkTimer");
+		});
+		return Add<UITutorialWindowController>(panel.gameObject, each =>
+		{
+			each.window = window;
+			each.tutorialWindow = page;
+		});
+	}
+
+	DFWindow BuildRecipeTutorialWindow()
+	{
+		var window = NewWindow("RecipeTutorialWindow", WindowType.None, true);
+		var panel = window.windowControl;
+		Label(panel, "RecipeTutorialText", "Shoot the recipe's balls onto each plate, in order.");
+		Add<UIRecipeTutorial>(panel.gameObject);
+		Pauses(window);
+		Add<UIBackButton>(Button(panel, "RecipeTutorialOkButton", "OK").gameObject);
+		return window;
+	}
+}
