@@ -23,6 +23,8 @@ public class Session
 		var session = new Session();
 		Settings();
 		session.scene = GameScene.Build();
+		// Unity tells the game it has the focus as it starts.
+		EngineHost.ApplicationFocus(true);
 		session.Step();
 		return session;
 	}
