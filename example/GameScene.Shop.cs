@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Monads;
 using OnePF;
 using UnityEngine;
 
@@ -12,8 +11,6 @@ using UnityEngine;
 /// </summary>
 public partial class GameScene
 {
-	/// <summary>Coins the Lives window's refill costs.</summary>
-	public const int LivesRefillPrice = 50;
 	static readonly int[] PackCoins = { 100, 250, 600, 1300, 3000, 7000 };
 	static readonly string[] PackPrices = { "0.99", "1.99", "4.99", "9.99", "19.99", "49.99" };
 
@@ -21,7 +18,6 @@ public partial class GameScene
 	public AdsController adsController;
 	BoosterRecoveryController boosterRecovery;
 	LoseHelpController loseHelp;
-	dfButton askFriendsButton;
 
 	partial void BuildShop()
 	{
@@ -45,10 +41,6 @@ public partial class GameScene
 		// The lose help looks at each start once the game screen is up: a frame later.
 		GlobalEvents.OnGameStarted.Register(loseHelp, () => NextFrame(loseHelp.DoCheck));
 		Window window;
-		if (windows.TryGetValue("AskLivesWindow", out window))
-		{
-			OnClick(askFriendsButton, window.Show);
-		}
 		if (windows.TryGetValue("MapWindow", out window))
 		{
 			ShopBar(((DFWindow)window).windowControl);
@@ -164,16 +156,10 @@ public partial class GameScene
 		});
 		BackButton(panel, "TransactionFailedOk", "OK");
 
-		// TransactionSuccessful: after a paid purchase.
+		// TransactionSuccessful: the game's code names it (and its sound) but nothing in it opens it.
 		var success = NewWindow("TransactionSuccessfulWindow", WindowType.TransactionSuccessful, true);
 		Label(success.windowControl, "TransactionSuccessfulHeader", "Thank you for your purchase!");
 		BackButton(success.windowControl, "TransactionSuccessfulOk", "OK");
-		Billing.CoinPackPurchased -= OnCoinPackPurchased;
-		Billing.CoinPackPurchased += OnCoinPackPurchased;
-		Billing.FullVersionPurchased -= OnPurchased;
-		Billing.FullVersionPurchased += OnPurchased;
-		Billing.AdsDisablePurchased -= OnPurchased;
-		Billing.AdsDisablePurchased += OnPurchased;
 
 		var full = NewWindow("FullVersionUnlockWindow", WindowType.FullVersionUnlock, true);
 		Label(full.windowControl, "FullVersionText", "Unlock every level");
@@ -201,7 +187,7 @@ public partial class GameScene
 		BackButton(noAds.windowControl, "AdsDisableClose");
 	}
 
-	/// <summary>Lives: refill with coins, a life for a rewarded video, ask friends (wired in WireShop).</summary>
+	/// <summary>Lives: refill, a life for a rewarded video (the social part adds the ask-friends button).</summary>
 	void BuildLivesWindow()
 	{
 		var lives = NewWindow("LivesWindow", WindowType.Lives, true);
@@ -209,20 +195,8 @@ public partial class GameScene
 		Add<AdsWindowEventListener>(lives.gameObject);
 		Bind(Label(panel, "LivesCount"), () => "Lives: " + playerData.GetLives() + "/" + livesController.maxLives);
 		Bind(Label(panel, "NextLife"), NextLifeText);
-		OnClick(Button(panel, "RefillLivesButton", "Refill for " + LivesRefillPrice + " coins"), () =>
-		{
-			if (!livesController.hasLivesToRecover || playerData.SpendCoins(LivesRefillPrice))
-			{
-				livesController.RefillLives();
-				lives.Hide();
-			}
-			else
-			{
-				windows["CoinsWindow"].Show();
-			}
-		});
+		OnClick(Button(panel, "RefillLivesButton", "Refill"), livesController.RefillLives);
 		OnClick(Button(panel, "LifeForVideoButton", "Watch a video for a life"), () => adsController.ShowFullscreenVideo(livesController.RewardForVideo));
-		askFriendsButton = Button(panel, "AskFriendsButton", "Ask friends");
 		BackButton(panel, "LivesClose");
 	}
 
@@ -287,16 +261,5 @@ public partial class GameScene
 	static void NextFrame(Action action)
 	{
 		new PMonad().Add(new object[1]).Add(action).Execute();
-	}
-
-	/// <summary>A paid purchase shows TransactionSuccessful, a frame later: after its own callback closed its window.</summary>
-	static void OnPurchased(Billing billing)
-	{
-		NextFrame(() => WindowManager.GetWindow(WindowType.TransactionSuccessful).Do(window => window.Show()));
-	}
-
-	static void OnCoinPackPurchased(Billing billing, Billing.CoinPackSize size)
-	{
-		OnPurchased(billing);
 	}
 }
