@@ -241,7 +241,7 @@ public partial class GameScene
 		// The map's window queue shows the saved-game conflict first and the overtake last.
 		Window map;
 		var launcher = windows.TryGetValue("MapWindow", out map)
-			? map.GetComponent<UIMapWindowQueueLauncher>() ?? (map.listeners ?? new WindowEventListener[0]).OfType<UIMapWindowQueueLauncher>().FirstOrDefault()
+			? map.GetComponent<UIMapWindowQueueLauncher>()
 			: null;
 		if (launcher != null && launcher.windowQueue != null)
 		{

@@ -14,7 +14,14 @@ public partial class GameScene
 	{
 		Add<dfLanguageManager>(gui.gameObject);
 		var start = NewWindow("StartWindow", WindowType.Start);
-		var map = NewWindow("MapWindow", WindowType.Map);
+		// The map's window sits on the map object that MapScroll moves (with MapScroll and the queue launcher, whose
+		// hooks it calls); its control is the MapWindow panel.
+		var map = Add<DFWindow>(Object("MapView"), each =>
+		{
+			each.windowControl = Control<dfPanel>(null, "MapWindow", panel => panel.IsVisible = false);
+			each.windowType = WindowType.Map;
+		});
+		windows["MapWindow"] = map;
 		var game = NewWindow("GameWindow", WindowType.Game);
 		var levelWindow = BuildLevelWindow(game);
 		var multi = BuildMultiLevelWindow(levelWindow);
@@ -53,8 +60,8 @@ public partial class GameScene
 	}
 
 	/// <summary>
-	/// The map: a world object (MapScroll and MapViewBuilder on it, the Map's points under it: level i at point i - 1)
-	/// that the scroll panel drags, and the window with the level buttons pinned to the points.
+	/// The map: a world object (the map's window, MapScroll and MapViewBuilder on it, the Map's points under it: level i
+	/// at point i - 1) that the scroll panel drags, and the window's panel with the level buttons pinned to the points.
 	/// </summary>
 	void BuildMapWindow(DFWindow map, Window levelWindow)
 	{
@@ -63,7 +70,7 @@ public partial class GameScene
 		var buttons = Control<dfPanel>(panel, "MapButtons");
 		var markers = Control<dfPanel>(panel, "MapMarkers");
 		Add<UIBackButton>(Button(panel, "MapBackButton", "Back").gameObject);
-		var view = Object("MapView");
+		var view = map.gameObject;
 		var points = Add<Map>(Object("Map", view.transform));
 		for (int i = 0; i < levels.Count; i++)
 		{
@@ -91,11 +98,10 @@ public partial class GameScene
 		builder.levelWindow = levelWindow;
 		builder.markersContainer = markers;
 		builder.markerPrefab = FriendMarkerPrefab();
-		map.listeners = new WindowEventListener[] { scroll };
 		// Windows that wait for the map (the saved-game conflict, the overtake screen) are those with a display condition.
-		var queue = Add<WindowConditionalQueue>(panel.gameObject, each =>
+		var queue = Add<WindowConditionalQueue>(view, each =>
 			each.windows = windows.Values.Where(window => window.GetComponent<IWindowDisplayCondition>() != null).ToArray());
-		Add<UIMapWindowQueueLauncher>(panel.gameObject, each => each.windowQueue = queue);
+		Add<UIMapWindowQueueLauncher>(view, each => each.windowQueue = queue);
 	}
 
 	UIMapLevelButton LevelButtonPrefab()

@@ -54,7 +54,7 @@ public static class ScreenPrinter
 		{
 			return;
 		}
-		var window = control.GetComponent<Window>();
+		var window = control.GetComponent<Window>() ?? Object.FindObjectsOfType<DFWindow>().FirstOrDefault(each => each.windowControl == control);
 		string line = null;
 		if (window != null)
 		{

@@ -1,11 +1,10 @@
 using System;
 using System.Collections;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
 /// A screen or popup, opened and closed through WindowManager's stack. Showing and hiding raise the static events and
-/// call the WindowEventListener hooks on the window's object and on listeners; userData is the window's controller.
+/// call the WindowEventListener hooks on the window's object; userData is the window's controller.
 /// The base draws nothing: DFWindow shows a dfGUI control and animates it, while CompoundWindow and
 /// WindowConditionSwitch show other windows instead of themselves.
 /// </summary>
@@ -17,10 +16,6 @@ public class Window : MonoBehaviour {
 	public WindowType windowType;
 	public bool isPopup;
 	public MonoBehaviour userData;
-	/// <summary>
-	/// Listeners that live elsewhere in the scene (e.g. MapScroll on the map), called after those on this object.
-	/// </summary>
-	public WindowEventListener[] listeners;
 
 	/// <summary>
 	/// Open and not covered by a window that replaced it. Set when showing starts, cleared when hiding starts.
@@ -135,9 +130,8 @@ public class Window : MonoBehaviour {
 	void Call(Action<Window> staticEvent, Action<WindowEventListener> hook) {
 		if (staticEvent != null)
 			staticEvent(this);
-		foreach (var each in GetComponents<WindowEventListener>().Concat(listeners ?? new WindowEventListener[0]).ToArray())
-			if (each != null)
-				hook(each);
+		foreach (var each in GetComponents<WindowEventListener>())
+			hook(each);
 	}
 
 	protected virtual void SetVisible(bool visible) {}
