@@ -285,7 +285,7 @@ public partial class GameScene
 			each.twoStars = 3;
 			each.threeStars = 4;
 		}));
-		// The gate is never played: its window opens it (no level prefab).
+		// The gate is never played (no level prefab): its window only says it is locked.
 		levels.Add(LevelInfoAsset<LockedGateLevelInfo>("Level5", null, curveInfo, background, each => { }));
 		var level6a = scoreLevel("Level6a", DefaultLevelInfo.FinishingCondition.Count, archLevel, fiveColours);
 		level6a.ballLimit = 40;

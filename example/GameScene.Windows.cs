@@ -25,7 +25,7 @@ public partial class GameScene
 		var game = NewWindow("GameWindow", WindowType.Game);
 		var levelWindow = BuildLevelWindow(game);
 		var multi = BuildMultiLevelWindow(levelWindow);
-		var gate = BuildGateWindow(levelWindow);
+		var gate = BuildGateWindow();
 		var multiSwitch = Add<WindowIfMultipleLevelSwitch>(Object("MultiSwitchWindow"), each =>
 		{
 			each.windowIfTrue = multi;
@@ -51,7 +51,6 @@ public partial class GameScene
 		Label(panel, "TitleLabel", "Ball Chain");
 		OnClick(Button(panel, "PlayButton", "Play"), map.Show);
 		var fullVersion = Button(panel, "FullVersionButton", "Full version");
-		OnClick(fullVersion, () => ShowWindow(WindowType.FullVersionUnlock));
 		start.userData = Add<UIStartupScreenController>(panel.gameObject, each =>
 		{
 			each.playerData = playerData;
@@ -162,7 +161,7 @@ public partial class GameScene
 			});
 		}).ToArray();
 		OnClick(Button(panel, "PowerupInfoButton", "?"), BuildPowerupInfoWindow().Show);
-		var play = NeedsLife(Button(panel, "StartLevelButton", "Play"));
+		var play = Button(panel, "StartLevelButton", "Play");
 		Add<UILoadLevel>(play.gameObject);
 		OnClick(play, game.Show);
 		Add<UIBackButton>(Button(panel, "LevelCloseButton", "Close").gameObject);
@@ -232,31 +231,13 @@ public partial class GameScene
 	}
 
 	/// <summary>
-	/// A locked gate: opening it spends a key (free once the level is completed); without a key it offers the Key
-	/// window, when the scene has one.
+	/// A locked gate: the level it stands for is not played (it has no prefab), so this window only says so.
 	/// </summary>
-	DFWindow BuildGateWindow(Window levelWindow)
+	DFWindow BuildGateWindow()
 	{
 		var window = NewWindow("GateWindow", WindowType.None, true);
-		var panel = window.windowControl;
-		var keys = Label(panel, "GateLabel");
-		GlobalEvents.OnPrepareLevel.Register(window, info => keys.Text = "Locked gate. Keys: " + playerData.GetKeys());
-		PlayerData.DataStorageUpdated.Register(window, data => keys.Text = "Locked gate. Keys: " + data.GetKeys());
-		OnClick(Button(panel, "GateOpenButton", "Open"), () =>
-		{
-			var completed = playerData.IsLevelCompleted(LevelInfoManager.instance.GetLevelIndex(LevelLoader.currentLevelInfo));
-			if (!completed && playerData.GetKeys() <= 0)
-			{
-				ShowWindow(WindowType.Key);
-				return;
-			}
-			if (!completed)
-			{
-				playerData.AddKeys(-1, false);
-			}
-			levelWindow.Show();
-		});
-		Add<UIBackButton>(Button(panel, "GateBackButton", "Back").gameObject);
+		Label(window.windowControl, "GateLabel", "Locked gate");
+		Add<UIBackButton>(Button(window.windowControl, "GateBackButton", "Back").gameObject);
 		return window;
 	}
 
@@ -335,7 +316,7 @@ public partial class GameScene
 		Label(pause.windowControl, "PauseLabel", "Paused");
 		Pauses(pause);
 		Add<UIBackButton>(Button(pause.windowControl, "ResumeButton", "Resume").gameObject);
-		OnClick(NeedsLife(Button(pause.windowControl, "RestartButton", "Restart")), () =>
+		OnClick(Button(pause.windowControl, "RestartButton", "Restart"), () =>
 		{
 			WindowManager.Back();
 			restart.Show();
@@ -346,7 +327,7 @@ public partial class GameScene
 		var lose = NewWindow("LoseWindow", WindowType.Lose, true);
 		Label(lose.windowControl, "LoseLabel", "Level failed");
 		Add<UIShowOnGameOver>(lose.windowControl.gameObject, each => each.windowManager = WindowType.Lose);
-		OnClick(NeedsLife(Button(lose.windowControl, "RetryButton", "Retry")), () =>
+		OnClick(Button(lose.windowControl, "RetryButton", "Retry"), () =>
 		{
 			WindowManager.Back();
 			restart.Show();
@@ -395,13 +376,6 @@ public partial class GameScene
 		OnClick(button, map.Show);
 	}
 
-	/// <summary>A button that starts a level (and so takes a life) is enabled while the player has one.</summary>
-	static dfButton NeedsLife(dfButton button)
-	{
-		PlayerData.DataStorageUpdated.Register(button, data => button.IsEnabled = data.GetLives() > 0);
-		return button;
-	}
-
 	static void Pauses(DFWindow window)
 	{
 		Add<WindowEventPause>(window.windowControl.gameObject, each => each.pauseOnShow = each.unpauseOnHide = each.forcePauseWhileVisible = true);
@@ -415,15 +389,6 @@ public partial class GameScene
 			each.showInRecipeMode = inRecipe;
 			each.showInPuzzleMode = inPuzzle;
 		}), "control", control);
-	}
-
-	static void ShowWindow(WindowType type)
-	{
-		var window = WindowManager.GetWindow(type);
-		if (window != null)
-		{
-			window.Show();
-		}
 	}
 
 	/// <summary>One booster button (copied per booster on the first level load; named Booster&lt;type&gt; then).</summary>
