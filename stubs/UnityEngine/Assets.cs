@@ -136,7 +136,7 @@ namespace UnityEngine
 			new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
 	}
 
-	/// <summary>Plays nothing: Play logs "[sound] &lt;clip name&gt;" unless muted and is playing until Stop.</summary>
+	/// <summary>Plays nothing: Play logs "[sound] &lt;clip name&gt;" unless muted and is playing until Stop; PlayClipAtPoint logs unless at volume 0.</summary>
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -151,7 +151,7 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
-			if (clip != null) Debug.Log("[sound] " + clip.name);
+			if (clip != null && volume > 0) Debug.Log("[sound] " + clip.name);
 		}
 	}
 
