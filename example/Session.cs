@@ -137,6 +137,12 @@ public class Session
 			case "type":
 				var typed = line.Trim().Substring(command.Length).Trim();
 				var field = args[0];
+				if (paymentTest)
+				{
+					// A caption may have several words: the longest leading words that begin a line of the screen.
+					field = Enumerable.Range(1, args.Length - 1).Select(n => string.Join(" ", args.Take(n)))
+						.LastOrDefault(each => GUIHost.lastFrame.Any(l => l.StartsWith(each + " "))) ?? field;
+				}
 				typed = typed.Substring(field.Length).Trim();
 				if (paymentTest)
 				{
