@@ -42,8 +42,6 @@ public partial class GameScene
 	{
 		boosterRecovery.boosterInfo = boosterInfo;
 		loseHelp.boosterInfo = boosterInfo;
-		// The lose help looks at each start once the game screen is up: a frame later.
-		GlobalEvents.OnGameStarted.Register(loseHelp, () => NextFrame(loseHelp.DoCheck));
 		Window window;
 		if (windows.TryGetValue("AskLivesWindow", out window))
 		{

@@ -157,8 +157,9 @@ public partial class GameScene
 		}).ToArray();
 		OnClick(Button(panel, "PowerupInfoButton", "?"), BuildPowerupInfoWindow().Show);
 		var play = NeedsLife(Button(panel, "StartLevelButton", "Play"));
-		Add<UILoadLevel>(play.gameObject);
+		// The game screen is up before the level loads, so a window shown as the game starts (the lose help) stays over it.
 		OnClick(play, game.Show);
+		OnClick(play, Add<UILoadLevel>(Object("LoadLevel", play.transform)).OnClick);
 		Add<UIBackButton>(Button(panel, "LevelCloseButton", "Close").gameObject);
 		return window;
 	}

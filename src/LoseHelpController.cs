@@ -15,6 +15,11 @@ public class LoseHelpController : MonoBehaviour
     int lastLevelIndex = -1;
     int offerIntervalCounter;
 
+    void Awake()
+    {
+        GlobalEvents.OnGameStarted.Register(this, OnGameStarted);
+    }
+
     void OnGameStarted()
     {
         LevelInfo levelInfo = LevelLoader.currentLevelInfo;
@@ -82,7 +87,7 @@ public class LoseHelpController : MonoBehaviour
                     {
                         // Counter 0 shows the offer, then it counts up to
                         // offerPopupDisplayInterval before wrapping; with an interval of 2 the
-                        // offer appears on every third eligible retry.
+                        // offer appears on every second eligible retry.
                         if(offerIntervalCounter >= offerPopupDisplayInterval)
                         {
                             offerIntervalCounter = 0;
