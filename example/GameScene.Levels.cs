@@ -145,7 +145,6 @@ public partial class GameScene
 			var go = Prefab("BombPickup" + (i + 1));
 			go.transform.position = point;
 			WorldSprite(go, "pickup_bomb", 0.8f);
-			Add<DestroyOnGameFinish>(go);
 			return Add<PowerupActivator>(go, each =>
 			{
 				each.sphereCollider = Add<SimpleSphereCollider>(go, collider => collider.radius = 0.4f);

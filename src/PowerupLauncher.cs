@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// Brings the chosen powerups (OnPowerupListChange) into each game once its starting batch is in: the Powerup of each
 /// chosen type the level allows is activated (powerups[type]), so special balls go to the gun and pickups are laid on
-/// the field, in the level, until one is shot (it gives its booster) or they are revoked.
+/// the field, in the level, until one is shot (it gives its booster) or they are revoked: the game's end deactivates
+/// every powerup (Powerup.ForceDeactivate).
 /// </summary>
 public class PowerupLauncher : MonoBehaviour
 {
@@ -19,6 +20,7 @@ public class PowerupLauncher : MonoBehaviour
 	{
 		GlobalEvents.OnPowerupListChange.Register(this, entries => chosen = entries.Select(each => each.powerupType).ToArray());
 		GlobalEvents.OnFinishStartingBatch.Register(this, Launch);
+		GlobalEvents.OnGameFinished.Register(this, () => Array.ForEach(powerups, each => each.ForceDeactivate()));
 		GlobalEvents.OnPowerupPickupReady.Register(this, Place);
 		GlobalEvents.OnPowerupPickupRevoke.Register(this, () => pickups.Where(each => each != null).ToList().ForEach(each => Destroy(each.gameObject)));
 	}
