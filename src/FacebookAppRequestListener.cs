@@ -22,7 +22,8 @@ public class FacebookAppRequestListener : MonoBehaviour
 
     private void OnLoggedOut()
     {
-        requestMonad.Stop();
+        // Logging out before RemoteDataStorage is ready (e.g. the conflict screen still waits) finds no polling yet.
+        if (requestMonad != null) requestMonad.Stop();
     }
 
     private void RemoteDataStorageOnReady()
