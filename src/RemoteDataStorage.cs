@@ -6,7 +6,7 @@ using UnityEngine;
 /// (loading the user's progress if it has one, else keeping the current one as the user's; logout
 /// switches back by itself), then RemoteDataManager loads the remote progress. When that differs,
 /// UISavedGameConflictScreen is scheduled (its "yes" takes the remote progress, "no" keeps the
-/// local) and the choice is saved back; then Ready is raised.
+/// local) and the choice is saved back; then Ready is raised. Logging out first drops the question.
 /// Must wake before FacebookSerializationEventListener, which saves to the remote on login too.
 /// </summary>
 public class RemoteDataStorage : MonoBehaviour {
@@ -18,10 +18,19 @@ public class RemoteDataStorage : MonoBehaviour {
 
 	private void Awake() {
 		SocialNetwork.LoggedIn += OnLoggedIn;
+		SocialNetwork.LoggedOut += OnLoggedOut;
 	}
 
 	private void OnDestroy() {
 		SocialNetwork.LoggedIn -= OnLoggedIn;
+		SocialNetwork.LoggedOut -= OnLoggedOut;
+	}
+
+	/// <summary>
+	/// A conflict not yet answered is dropped: the user's online progress must not replace the device's.
+	/// </summary>
+	private void OnLoggedOut() {
+		conflictScreen.shouldShow = false;
 	}
 
 	private void OnLoggedIn() {
