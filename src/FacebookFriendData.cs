@@ -102,13 +102,8 @@ public class FacebookFriendData : MonoBehaviour
     private Dictionary<string, UserData> ParseFriendData(IList<Dictionary<string, object>> friendData)
     {
         var result = new Dictionary<string, UserData>();
-        // An empty list resets the cache and fires the callbacks at once, which can happen before
-        // the other list is parsed and before levels arrive.
         if (friendData.IsNullOrEmpty())
         {
-            playerDatas = new Dictionary<string, UserData>();
-            NotifyFinished();
-
             return result;
         }
 
