@@ -18,7 +18,7 @@ public class FakeSocialNetwork : SocialNetwork
 		}
 
 		// One level shared by every fake friend when fixedLevelForEachFriendData is on.
-		var currentLevel = Window.FindObjectOfType<LevelInfoManager>().GetLevelCount().Random();
+		var currentLevel = Window.FindObjectOfType<LevelInfoManager>().GetLevelCount().Random() + 1;
 		var friendsData = new Dictionary<string, UserData>();
 
 		// Makes 10 to 19 friends, because the integer Random.Range excludes its upper bound.
