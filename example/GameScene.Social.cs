@@ -229,13 +229,10 @@ public partial class GameScene
 			};
 		}
 
-		// The lives window asks friends for lives (while logged in).
-		Window lives;
-		if (windows.TryGetValue("LivesWindow", out lives))
+		// The lives window's ask-friends button (GameScene.Shop.cs) asks friends for lives while logged in.
+		if (askFriendsButton != null)
 		{
-			var ask = Button(((DFWindow)lives).windowControl, "AskFriendsButton", "Ask friends");
-			Add<UIToggleStateOnLogin>(ask.gameObject, each => each.control = ask);
-			OnClick(ask, askLivesWindow.Show);
+			Add<UIToggleStateOnLogin>(askFriendsButton.gameObject, each => each.control = askFriendsButton);
 		}
 
 		// The map's window queue shows the saved-game conflict first and the overtake last.
