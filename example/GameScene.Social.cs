@@ -245,35 +245,5 @@ public partial class GameScene
 			launcher.windowQueue.windows = new Window[] { conflictWindow }.Concat(launcher.windowQueue.windows ?? new Window[0])
 				.Concat(new Window[] { overtakeWindow }).ToArray();
 		}
-
-		// The overtake check, which the first commit leaves to the scene: the first win of a level reports the progress
-		// to the network, and a friend on that level has been overtaken (the map's window queue shows it).
-		var overtake = (UIOvertakeScreen)overtakeWindow.userData;
-		bool firstWin = false;
-		GlobalEvents.OnGameStarted.Register(overtake, () => firstWin = !playerData.IsLevelCompleted(CurrentLevelIndex()));
-		GlobalEvents.OnGameWon.Register(overtake, () =>
-		{
-			if (!firstWin)
-			{
-				return;
-			}
-			firstWin = false;
-			int level = CurrentLevelIndex();
-			socialNetwork.UpdateLevelProgress(level + 1);
-			socialNetwork.GetFriendsData(friends =>
-			{
-				var friend = friends.Values.FirstOrDefault(each => each.currentLevel == level);
-				var me = socialNetwork.GetLocalUser();
-				if (friend != null && overtake != null)
-				{
-					overtake.Setup(new UserData { id = me.id, name = me.name, avatarUrl = me.avatarUrl, avatarTexture = me.avatarTexture, currentLevel = level + 1 }, friend);
-				}
-			});
-		});
-	}
-
-	static int CurrentLevelIndex()
-	{
-		return LevelInfoManager.instance.GetLevelIndex(LevelLoader.currentLevelInfo);
 	}
 }

@@ -30,6 +30,7 @@ public class LevelUnlockController : MonoBehaviour {
 		playerData.AddCoins(lastReward = level.GetReward(!playerData.IsLevelCompleted(levelIndex)), false);
 		// Indices are 1-based, so this unlocks the level right after this one.
 		playerData.UnlockLevel(levelIndex+1);
+		SocialNetwork.current.UpdateLevelProgress(levelIndex+1);
 		playerData.SetLevelScore(levelIndex, score);
 	}
 }
