@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 11 and 12: progress in PlayerPrefs, remote save with the conflict screen, the social network.</summary>
+public class SocialProgressTests : GameTest
+{
+	// Ann plays with Ben (level 3) and Cid (level 9: past the last level); Ben asks for lives and sent one, Cid sent help.
+	const string Graph = @"{ ""me"": ""1"", ""users"": [
+		{ ""id"": ""1"", ""name"": ""Ann"", ""picture"": ""file:///none/1.png"", ""friends"": [""2"", ""3""] },
+		{ ""id"": ""2"", ""name"": ""Ben"", ""picture"": ""file:///none/2.png"" }, { ""id"": ""3"", ""name"": ""Cid"", ""picture"": ""file:///none/3.png"" } ],
+	""objects"": [ { ""id"": ""21"", ""owner"": ""2"", ""type"": ""nomnom-test_:progress_token"", ""data"": { ""level_current"": 3 } },
+		{ ""id"": ""22"", ""owner"": ""3"", ""type"": ""nomnom-test_:progress_token"", ""data"": { ""level_current"": 9 } } EXTRA ],
+	""actions"": [ { ""owner"": ""2"", ""type"": ""nomnom-test_:report"", ""data"": { ""progress_token"": ""21"" } },
+		{ ""owner"": ""3"", ""type"": ""nomnom-test_:report"", ""data"": { ""progress_token"": ""22"" } } ],
+	""apprequests"": [ { ""from"": ""2"", ""to"": ""1"", ""data"": ""2|LivesReply"" }, { ""from"": ""3"", ""to"": ""1"", ""data"": ""3|HelpReply"" },
+		{ ""from"": ""2"", ""to"": ""1"", ""data"": ""2|LivesRequest"" } ] }";
+	// Ann's progress saved online: 250 coins, level 3 unlocked.
+	const string OnlineSave = @", { ""id"": ""31"", ""owner"": ""1"", ""type"": ""nomnom-test_:progress_data"", ""data"": { ""progress_data"":
+		""{\""coins\"":250,\""unlockedLevel\"":3,\""livesRecoveryTime\"":\""2100-01-01T00:00:00\""}"" } }";
+	// Ann's progress token from another device: level 5.
+	const string OwnToken = @", { ""id"": ""41"", ""owner"": ""1"", ""type"": ""nomnom-test_:progress_token"", ""data"": { ""level_current"": 5 } }";
+
+	static readonly string graphFile = Path.Combine(Path.GetTempPath(), "job10-graph-" + Environment.ProcessId + ".json");
+
+	public SocialProgressTests() : base(Fresh()) { }
+
+	public override void Dispose()
+	{
+		base.Dispose();
+		File.Delete(graphFile);
+	}
+
+	/// <summary>
+	/// Writes the graph and drops the static-event handlers of objects destroyed by earlier sessions (the game never
+	/// reloads its scene, so its components subscribe without unsubscribing).
+	/// </summary>
+	static string Fresh(string extra = "")
+	{
+		File.WriteAllText(graphFile, Graph.Replace("EXTRA", extra));
+		foreach (var field in typeof(PlayerData).Assembly.GetTypes().Where(type => !type.ContainsGenericParameters).SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+		{
+			var handlers = field.FieldType.IsSubclassOf(typeof(Delegate)) ? field.GetValue(null) as Delegate : null;
+			if (handlers != null)
+			{
+				field.SetValue(null, handlers.GetInvocationList().Where(each => !(each.Target is UnityEngine.Object) || (UnityEngine.Object)each.Target != null)
+					.Aggregate((Delegate)null, Delegate.Combine));
+			}
+		}
+		return graphFile;
+	}
+
+	static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>Level 1 (its tutorial pages seen before) from the start screen, won.</summary>
+	void WinLevelOne()
+	{
+		PlayerPrefs.SetInt("TutorialShoot", 1);
+		PlayerPrefs.SetInt("TutorialSwap", 1);
+		Run("click PlayButton", "click Level1", "click StartLevelButton", "wait 0.5", "click TutorialOkButton", "wait 0.5", "click TutorialOkButton", "wait 0.5");
+		// The level controller's "Win" context-menu entry.
+		typeof(GAGameplayController).GetMethod("Win", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Find<GAGameplayController>(), null);
+		Run("wait 2");
+	}
+
+	static string ScreenOf(Session other)
+	{
+		var text = new StringWriter();
+		other.output = text;
+		other.Execute("screen");
+		return text.ToString();
+	}
+
+	[Fact]
+	public void ProgressIsRestoredOnTheNextStart()
+	{
+		var path = Path.Combine(Path.GetTempPath(), "job10-prefs-" + Environment.ProcessId + ".json");
+		try
+		{
+			EngineHost.playerPrefsPath = path;
+			WinLevelOne();
+			Run("quit");
+			EngineHost.Reset();
+			var next = Session.StartGame();
+			next.Execute("click PlayButton");
+			var screen = ScreenOf(next);
+			Assert.Contains("label CoinsLabel: \"Coins: 150\"", screen);
+			Assert.Contains("button Level2 \"2\"\n", screen.Replace("\r", ""));
+			Assert.True(Find<PlayerData>().IsLevelCompleted(1));
+		}
+		finally
+		{
+			File.Delete(path);
+		}
+	}
+
+	[Theory]
+	[InlineData("UseOnlineButton", "Coins: 250", true)]
+	[InlineData("KeepLocalButton", "Coins: 100", false)]
+	public void TheConflictScreenChoosesTheProgressKeptHereAndOnline(string button, string coins, bool levelThree)
+	{
+		Fresh(OnlineSave);
+		Run("click LoginButton", "wait 0.2", "click PlayButton", "wait 0.2");
+		Assert.Contains("window SavedGameConflictWindow", Screen());
+		Run("click " + button, "wait 0.5");
+		var screen = Screen();
+		Assert.DoesNotContain("SavedGameConflictWindow", screen);
+		Assert.Contains(coins, screen);
+		Assert.Equal(levelThree, Session.Find("Level3").IsEnabled);
+		PlayerData.DataStorage online = null;
+		RemoteDataManager.instance.Load(each => online = each);
+		Run("wait 0.1");
+		Assert.Equal(Find<PlayerData>().GetDataStorage().Serialize(), online.Serialize());
+	}
+
+	[Fact]
+	public void LoggingOutBeforeAnsweringDropsTheConflict()
+	{
+		Fresh(OnlineSave);
+		Run("click LoginButton", "wait 0.2", "click LogoutButton", "click PlayButton", "wait 0.5");
+		var screen = Screen();
+		Assert.DoesNotContain("SavedGameConflictWindow", screen);
+		Assert.Contains("Coins: 100", screen);
+	}
+
+	[Fact]
+	public void LoginEnablesLogoutAndEachUserKeepsItsProgress()
+	{
+		Assert.False(Session.Find("LogoutButton").IsEnabled);
+		Run("click LoginButton", "wait 0.5");
+		Assert.True(Session.Find("LogoutButton").IsEnabled);
+		WinLevelOne();
+		Run("click WinMapButton", "wait 0.5", "click LogoutButton");
+		Assert.False(Session.Find("LogoutButton").IsEnabled);
+		Assert.Contains("Coins: 100", Screen());
+		Run("click LoginButton", "wait 0.5");
+		Assert.Contains("Coins: 150", Screen());
+	}
+
+	[Fact]
+	public void FriendsMarkersStandAtTheirLevelsWhileLoggedIn()
+	{
+		Run("click PlayButton", "click LoginButton", "wait 0.5");
+		var markers = UnityEngine.Object.FindObjectsOfType<UIFriendProgressMarker>()
+			.ToDictionary(each => each.name.Text, each => each.GetComponent<dfFollowObject>().attach.name);
+		Assert.Equal(new Dictionary<string, string> { { "Ben", "MapPoint3" }, { "Cid", "MapPoint6" } }, markers);
+		Run("click LogoutButton", "wait 0.1");
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<UIFriendProgressMarker>());
+	}
+
+	[Fact]
+	public void RepliesBringALifeAndAHelperAndAskingSendsRequests()
+	{
+		Run("click PlayButton", "click LoginButton", "wait 0.5");
+		Assert.Contains("label LivesLabel: \"Lives: 6\"", Screen());
+		Assert.Equal(new[] { "3" }, Find<PlayerData>().GetDataStorage().helpers);
+		Run("click MoreLivesButton", "click AskFriendsButton", "wait 0.1", "click Friend2", "click AskLivesButton", "wait 0.1");
+		Assert.True(Logged("[facebook] AppRequest 2"));
+		Assert.Contains("label FriendInvitedMark", Screen());
+	}
+
+	[Theory]
+	[InlineData("", 2)]
+	[InlineData(OwnToken, 5)]
+	public void AWinReportsTheLevelReachedWithoutLoweringIt(string extra, int level)
+	{
+		Fresh(extra);
+		Run("click LoginButton", "wait 0.5");
+		WinLevelOne();
+		string reply = null;
+		FB.API("me/objects/nomnom-test_:progress_token", Facebook.HttpMethod.GET, each => reply = each.Text);
+		Run("wait 0.1");
+		Assert.Contains("\"level_current\":" + level, reply);
+		Assert.True(Logged("[facebook] POST /me/nomnom-test_:report"));
+	}
+
+	[Fact]
+	public void TheOvertakeScreenShowsOnceOnTheMapAfterSetup()
+	{
+		// Nothing in the game sets it up: a direct call.
+		var avatar = new Texture2D(1, 1);
+		Find<UIOvertakeScreen>().Setup(new UserData { name = "Ann", currentLevel = 4, avatarTexture = avatar },
+			new UserData { name = "Ben", currentLevel = 3, avatarTexture = avatar });
+		Run("click PlayButton", "wait 0.5");
+		var screen = Screen();
+		Assert.Contains("label WinnerName: \"Ann\"", screen);
+		Assert.Contains("label LoserLevel: \"Level 3\"", screen);
+		Run("click OvertakeOkButton", "click MapBackButton", "click PlayButton", "wait 0.5");
+		Assert.DoesNotContain("OvertakeWindow", Screen());
+	}
+
+	[Theory]
+	[InlineData(false, false)]
+	[InlineData(true, false)]
+	[InlineData(true, true)]
+	public void TheFakeNetworkMakesUpFriendsOnTheLevels(bool generate, bool fixedLevel)
+	{
+		var fake = GameScene.Add<FakeSocialNetwork>(new GameObject("FakeSocialNetwork"));
+		fake.generateFakeFriendData = generate;
+		fake.fixedLevelForEachFriendData = fixedLevel;
+		Assert.Same(fake, SocialNetwork.current);
+		IDictionary<string, UserData> friends = null;
+		fake.GetFriendsData(each => friends = each);
+		var levels = friends.Values.Select(each => each.currentLevel.Value).ToList();
+		Assert.Equal(generate, levels.Count >= 10 && levels.Count < 20);
+		Assert.All(levels, each => Assert.InRange(each, 1, 6));
+		Assert.Equal(fixedLevel, levels.Distinct().Count() == 1);
+		// The game meets them in its friend lists, e.g. the one for asking lives.
+		Run("click PlayButton");
+		session.scene.windows["AskLivesWindow"].Show();
+		Run("wait 0.1");
+		Assert.Equal(generate, Screen().Contains("FriendName: \"Derp\""));
+	}
+}
