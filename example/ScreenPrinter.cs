@@ -33,6 +33,12 @@ public static class ScreenPrinter
 				return string.Format(CultureInfo.InvariantCulture, "{0} {1:0.00} ({2:0},{3:0})", Describe(each), each.distance, screen.x, screen.y);
 			});
 			output.WriteLine("chain " + ++index + ": " + string.Join(", ", balls));
+			// A hint makes balls shine for a moment (Ball.Highlight: the SpecularScroll's renderer is on).
+			var shining = sequence.GetElements().Where(each => each != null && each.GetComponentsInChildren<SpecularScroll>().Any(shine => shine.renderer != null && shine.renderer.enabled));
+			if (shining.Any())
+			{
+				output.WriteLine("  shining: " + string.Join(", ", shining.Select(each => string.Format(CultureInfo.InvariantCulture, "{0} {1:0.00}", Describe(each), each.distance))));
+			}
 		}
 		if (level.gun != null)
 		{
