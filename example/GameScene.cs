@@ -184,7 +184,7 @@ public partial class GameScene
 	public static Sprite BlankSprite(string name, int size = 64)
 	{
 		var sprite = Sprite.Create(new Texture2D(size, size), new Rect(0, 0, size, size), new Vector2(0.5f, 0.5f));
-		sprite.name = name;
+		sprite.name = sprite.texture.name = name;
 		return sprite;
 	}
 

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// What a player would see: the visible windows with their labels, buttons and text boxes, then each
+/// What a player would see: the visible windows with their labels, buttons, text boxes and named pictures, then each
 /// ball chain of the loaded level (colour, distance along the curve, screen position) and the gun.
 /// </summary>
 public static class ScreenPrinter
@@ -71,6 +71,10 @@ public static class ScreenPrinter
 		else if (control is dfTextbox)
 		{
 			line = "textbox " + control.name + ": \"" + ((dfTextbox)control).Text + "\"";
+		}
+		else if (control is dfTextureSprite picture && picture.Texture != null && !string.IsNullOrEmpty(picture.Texture.name))
+		{
+			line = "sprite " + control.name + ": " + picture.Texture.name;
 		}
 		if (line != null)
 		{
