@@ -229,10 +229,13 @@ public partial class GameScene
 			};
 		}
 
-		// The lives window's ask-friends button (GameScene.Shop.cs) asks friends for lives while logged in.
-		if (askFriendsButton != null)
+		// The lives window's ask-friends button asks friends for lives while logged in.
+		Window lives;
+		if (windows.TryGetValue("LivesWindow", out lives))
 		{
-			Add<UIToggleStateOnLogin>(askFriendsButton.gameObject, each => each.control = askFriendsButton);
+			var ask = Button(((DFWindow)lives).windowControl, "AskFriendsButton", "Ask friends");
+			Add<UIToggleStateOnLogin>(ask.gameObject, each => each.control = ask);
+			OnClick(ask, askLivesWindow.Show);
 		}
 
 		// The map's window queue shows the saved-game conflict first and the overtake last.
