@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +33,27 @@ public abstract class GameTest : IDisposable
 	{
 		EngineHost.LogWritten -= log.Add;
 		EngineHost.Reset();
+		DropHandlersOfDestroyedObjects();
+	}
+
+	/// <summary>
+	/// The game's components subscribe to static events without unsubscribing (Unity never reloads its
+	/// scene); the next test's scene starts without the handlers of the objects this one destroyed.
+	/// </summary>
+	static void DropHandlersOfDestroyedObjects()
+	{
+		var fields = typeof(PlayerData).Assembly.GetTypes().Where(type => !type.ContainsGenericParameters)
+			.SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			.Where(field => field.FieldType.IsSubclassOf(typeof(Delegate)));
+		foreach (var field in fields)
+		{
+			var handlers = field.GetValue(null) as Delegate;
+			if (handlers != null)
+			{
+				field.SetValue(null, handlers.GetInvocationList().Where(each => !(each.Target is UnityEngine.Object) || (UnityEngine.Object)each.Target != null)
+					.Aggregate((Delegate)null, Delegate.Combine));
+			}
+		}
 	}
 
 	/// <summary>Runs each command as typed.</summary>

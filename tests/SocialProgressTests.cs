@@ -35,22 +35,9 @@ public class SocialProgressTests : GameTest
 		File.Delete(graphFile);
 	}
 
-	/// <summary>
-	/// Writes the graph and drops the static-event handlers of objects destroyed by earlier sessions (the game never
-	/// reloads its scene, so its components subscribe without unsubscribing).
-	/// </summary>
 	static string Fresh(string extra = "")
 	{
 		File.WriteAllText(graphFile, Graph.Replace("EXTRA", extra));
-		foreach (var field in typeof(PlayerData).Assembly.GetTypes().Where(type => !type.ContainsGenericParameters).SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
-		{
-			var handlers = field.FieldType.IsSubclassOf(typeof(Delegate)) ? field.GetValue(null) as Delegate : null;
-			if (handlers != null)
-			{
-				field.SetValue(null, handlers.GetInvocationList().Where(each => !(each.Target is UnityEngine.Object) || (UnityEngine.Object)each.Target != null)
-					.Aggregate((Delegate)null, Delegate.Combine));
-			}
-		}
 		return graphFile;
 	}
 
