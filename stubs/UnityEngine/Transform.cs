@@ -29,10 +29,8 @@ namespace UnityEngine
 		/// <summary>World scale, ignoring the skew that rotated parents would add.</summary>
 		public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 forward => rotation * Vector3.forward;
-		public Matrix4x4 localToWorldMatrix => parentT == null ? Matrix4x4.TRS(lp, lr, ls) : parentT.localToWorldMatrix * Matrix4x4.TRS(lp, lr, ls);
-		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
+		/// <summary>From the world pose, without skew (as lossyScale).</summary>
+		public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
