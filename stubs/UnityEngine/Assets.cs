@@ -22,14 +22,8 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		[SerializeField] Keyframe[] m_Keys;
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public Keyframe[] keys
-		{
-			get => (Keyframe[])m_Keys.Clone();
-			set { m_Keys = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
-		}
+		public AnimationCurve(params Keyframe[] keys) { m_Keys = (Keyframe[])keys.Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
 		public int length => m_Keys.Length;
-		public Keyframe this[int index] => m_Keys[index];
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			float t = timeEnd == timeStart ? 0 : (valueEnd - valueStart) / (timeEnd - timeStart);
@@ -55,7 +49,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { ARGB32 = 5 }
 
 	public class Texture : Object
 	{
@@ -67,9 +61,8 @@ namespace UnityEngine
 	public sealed class Texture2D : Texture
 	{
 		byte[] data;
-		public TextureFormat format { get; private set; }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
 		/// <summary>Keeps the image bytes; a PNG also sets width and height from its header.</summary>
 		public bool LoadImage(byte[] data)
 		{
@@ -123,17 +116,14 @@ namespace UnityEngine
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Rect textureRect => rect;
-		public Vector2 pivot { get; private set; }
 		Sprite() { }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
 	}
 
 	public sealed class AudioClip : Object
 	{
-		public float length { get; private set; }
 		AudioClip() { }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-			new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name };
 	}
 
 	/// <summary>Plays nothing: Play logs "[sound] &lt;clip name&gt;" unless muted and is playing until Stop; PlayClipAtPoint logs unless at volume 0.</summary>
@@ -141,7 +131,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop, mute;
-		public float volume = 1, pitch = 1;
+		public float volume = 1;
 		public bool isPlaying { get; private set; }
 		public void Play()
 		{
@@ -195,7 +185,6 @@ namespace UnityEngine
 				if (!ownMaterial) { var src = sharedMaterial; m_Material = new Material(src) { name = src.name + " (Instance)" }; ownMaterial = true; }
 				return m_Material;
 			}
-			set => sharedMaterial = value;
 		}
 	}
 
@@ -229,14 +218,12 @@ namespace UnityEngine
 		public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
 	}
 
-	/// <summary>No clips: keeps whether it plays and its time (Rewind sets it back to 0).</summary>
+	/// <summary>No clips: nothing plays.</summary>
 	public sealed class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public float time { get; private set; }
-		public bool Play() { isPlaying = true; return true; }
-		public void Stop() { isPlaying = false; }
-		public void Rewind() { time = 0; }
+		public bool Play() => true;
+		public void Stop() { }
+		public void Rewind() { }
 	}
 
 	public class Collider : Component { }
@@ -251,13 +238,13 @@ namespace UnityEngine
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum KeyCode { Escape = 27 }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-		Finnish, French, German, Greek, Hebrew, Hungarian = 18, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian,
+		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian,
 		Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish,
-		Thai, Turkish, Ukrainian, Vietnamese, Unknown = 42
+		Thai, Turkish, Ukrainian, Vietnamese
 	}
 }

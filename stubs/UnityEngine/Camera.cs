@@ -11,7 +11,7 @@ namespace UnityEngine
 		/// <summary>Half the visible height in world units.</summary>
 		public float orthographicSize { get; set; } = 5;
 		/// <summary>Viewport rectangle (normalized) on the screen.</summary>
-		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+		public Rect rect { get; } = new Rect(0, 0, 1, 1);
 		public int pixelWidth => (int)(Screen.width * rect.width);
 		public int pixelHeight => (int)(Screen.height * rect.height);
 		public float aspect => pixelHeight == 0 ? 1 : (float)pixelWidth / pixelHeight;

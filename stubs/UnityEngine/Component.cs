@@ -7,12 +7,10 @@ namespace UnityEngine
 		internal GameObject go;
 		public Transform transform => go?.transform;
 		public GameObject gameObject => go;
-		public string tag { get => go.tag; set => go.tag = value; }
 		/// <summary>Unity 4 shortcut for GetComponent&lt;Renderer&gt;().</summary>
 		public Renderer renderer => go.renderer;
 
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(System.Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);

@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		/// <summary>Screen.width/height (portrait by default).</summary>
 		public static int screenWidth = 640, screenHeight = 960;
-		/// <summary>Set by Application.Quit().</summary>
-		public static bool quitRequested;
 		/// <summary>What Application.internetReachability answers.</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		/// <summary>What Input.mousePosition answers (pixels, origin bottom-left).</summary>
@@ -80,7 +78,7 @@ namespace UnityEngine
 		/// <summary>OnGUI to active and enabled MonoBehaviours.</summary>
 		public static void OnGUI() => Broadcast("OnGUI", m => m.isActiveAndEnabled);
 
-		/// <summary>For tests: destroys every object at once and clears pending work, Time, Input, the quit flag and the
+		/// <summary>For tests: destroys every object at once and clears pending work, Time, Input and the
 		/// PlayerPrefs cache (re-read from playerPrefsPath on next use); reachability back to the local network.</summary>
 		public static void Reset()
 		{
@@ -88,7 +86,6 @@ namespace UnityEngine
 			Time.Reset();
 			keys.Clear();
 			mousePosition = Vector3.zero;
-			quitRequested = false;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			PlayerPrefs.Forget();
 		}

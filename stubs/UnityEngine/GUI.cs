@@ -40,9 +40,8 @@ namespace UnityEngine
 		}
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
 		{
-			if (!string.IsNullOrEmpty(text)) GUIHost.caption = text;
 			if (GUIHost.Input(out var typed)) value = typed == "1" || typed?.ToLowerInvariant() is "true" or "on" or "yes";
-			GUIHost.Put((value ? "[x]" : "[ ]") + (string.IsNullOrEmpty(text) ? "" : " " + text), null);
+			GUIHost.Put(value ? "[x]" : "[ ]", null);
 			return value;
 		}
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options)
@@ -50,7 +49,6 @@ namespace UnityEngine
 			texts ??= new string[0];
 			foreach (var choice in GUIHost.choices) {
 				int i = System.Array.IndexOf(texts, choice);
-				if (i < 0 && int.TryParse(choice, out var n) && n >= 0 && n < texts.Length) i = n;
 				if (i >= 0) { selected = i; GUIHost.choices.Remove(choice); break; }
 			}
 			GUIHost.Put("grid: " + string.Join(" ", texts.Select((t, i) => i == selected ? "*" + t + "*" : t)), null);
@@ -77,8 +75,7 @@ namespace UnityEngine
 		static List<string> lines;
 		static StringBuilder row;
 		static readonly Stack<bool> groups = new Stack<bool>();
-		static int inputIndex;
-		internal static string caption;
+		static string caption;
 
 		/// <summary>The next pass's Button(text) returns true (once). False when the last pass had no such button.</summary>
 		public static bool Click(string buttonText)
@@ -88,17 +85,16 @@ namespace UnityEngine
 		}
 		/// <summary>
 		/// The next pass's text field, text area or toggle named field returns text (a toggle: "true"/"on"/"1" or
-		/// not). A control is named by its caption (a toggle's own text, else the last label or button drawn
-		/// before it in the pass) or by its position among the pass's input controls ("0", "1", ...).
+		/// not). A control is named by its caption: the last label or button drawn before it in the pass.
 		/// </summary>
 		public static void Type(string field, string text) => typed[field] = text;
-		/// <summary>The next pass's selection grid that has this entry (its text, or its index) selects it.</summary>
+		/// <summary>The next pass's selection grid that has this entry selects it.</summary>
 		public static void Choose(string entry) => choices.Add(entry);
 
 		static void Open()
 		{
 			if (lines != null) return;
-			lines = new List<string>(); row = null; caption = null; inputIndex = 0;
+			lines = new List<string>(); row = null; caption = null;
 		}
 		internal static void Begin(bool horizontal)
 		{
@@ -126,9 +122,8 @@ namespace UnityEngine
 		internal static bool Input(out string text)
 		{
 			Open();
-			var index = (inputIndex++).ToString();
-			if (caption != null && typed.Remove(caption, out text)) return true;
-			return typed.Remove(index, out text);
+			text = null;
+			return caption != null && typed.Remove(caption, out text);
 		}
 	}
 }

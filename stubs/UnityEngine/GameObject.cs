@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeValue = true;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -93,7 +92,6 @@ namespace UnityEngine
 		}
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-		public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		/// <summary>This object and its descendants, depth first; inactive ones only with includeInactive.</summary>
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)

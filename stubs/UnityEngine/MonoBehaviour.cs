@@ -57,7 +57,6 @@ namespace UnityEngine
 			if (coroutines != null && routine != null)
 				foreach (var c in coroutines.ToArray()) if (c.routine == routine) c.Stop();
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
 		public void StopAllCoroutines()
 		{
 			if (coroutines != null) foreach (var c in coroutines.ToArray()) c.Stop();
@@ -92,7 +91,7 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 
-	/// <summary>Resumes the coroutine on the first frame at which scaled Time.time has advanced by seconds.</summary>
+	/// <summary>Resumes the coroutine on the first frame at which the scaled time has advanced by seconds.</summary>
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal readonly float seconds;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object (engine core): name and instance id, Unity's rule that a destroyed object == null,
+// Stand-in for UnityEngine.Object (engine core): name, Unity's rule that a destroyed object == null,
 // Destroy (end of frame) and DestroyImmediate, Instantiate (a deep copy with Unity's serialization rules) and
 // FindObject(s)OfType over the live objects of active GameObjects and the live ScriptableObjects.
 using System;
@@ -12,8 +12,6 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int lastId;
-		int id;
 		string objectName = "";
 		internal bool destroyed, destroyPending, dying;
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -24,11 +22,9 @@ namespace UnityEngine
 			get => this is Component c && c.go != null ? c.go.objectName : objectName;
 			set { if (this is Component c && c.go != null) c.go.objectName = value; else objectName = value; }
 		}
-		public int GetInstanceID() => id != 0 ? id : (id = ++lastId);
 		public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 
 		internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
-		public static implicit operator bool(Object o) => !IsNull(o);
 		public static bool operator ==(Object a, Object b) { bool x = IsNull(a), y = IsNull(b); return x || y ? x && y : ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
@@ -54,8 +50,6 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindAll(typeof(T)).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object => FindAll(typeof(T)).Cast<T>().ToArray();
-		public static Object FindObjectOfType(Type type) => FindAll(type).FirstOrDefault();
-		public static Object[] FindObjectsOfType(Type type) => FindAll(type).ToArray();
 
 		static IEnumerable<Object> FindAll(Type type)
 		{

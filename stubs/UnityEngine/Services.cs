@@ -7,11 +7,10 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	/// <summary>One line each on standard output (and EngineHost.LogWritten): errors prefixed "Error: ", warnings "Warning: ".</summary>
+	/// <summary>One line each on standard output (and EngineHost.LogWritten): errors prefixed "Error: ".</summary>
 	public static class Debug
 	{
 		public static void Log(object message) => EngineHost.Write(Text(message));
-		public static void LogWarning(object message) => EngineHost.Write("Warning: " + Text(message));
 		public static void LogError(object message) => EngineHost.Write("Error: " + Text(message));
 		/// <summary>One line (type, message, innermost frame); the full stack goes to standard error.</summary>
 		public static void LogException(Exception exception)
@@ -27,12 +26,8 @@ namespace UnityEngine
 	{
 		public static NetworkReachability internetReachability => EngineHost.internetReachability;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
-		/// <summary>Sets EngineHost.quitRequested and logs a line; the host decides when to stop.</summary>
-		public static void Quit()
-		{
-			EngineHost.quitRequested = true;
-			Debug.Log("Application.Quit");
-		}
+		/// <summary>Logs a line; the host decides when to stop.</summary>
+		public static void Quit() => Debug.Log("Application.Quit");
 	}
 
 	public static class Input
@@ -81,7 +76,6 @@ namespace UnityEngine
 		{
 			if ((S.ints.Remove(key) | S.strings.Remove(key)) && save) Save();
 		}
-		public static void DeleteAll() { store = new Store(); Save(); }
 		public static void Save()
 		{
 			var path = EngineHost.playerPrefsPath;
@@ -107,17 +101,13 @@ namespace UnityEngine
 		public static float value => (float)(rng.Next() / (double)(int.MaxValue - 1));
 	}
 
-	/// <summary>Advanced by EngineHost.Step: deltaTime = step × timeScale; time is scaled, unscaledTime and
-	/// realtimeSinceStartup are the sum of the steps (simulated, not the wall clock).</summary>
+	/// <summary>Advanced by EngineHost.Step: deltaTime = step × timeScale (simulated, not the wall clock).</summary>
 	public static class Time
 	{
-		internal static double now, unscaledNow;
+		internal static double now;
 		static float scale = 1;
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float time => (float)now;
-		public static float unscaledTime => (float)unscaledNow;
-		public static float realtimeSinceStartup => (float)unscaledNow;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
 
@@ -127,11 +117,10 @@ namespace UnityEngine
 			unscaledDeltaTime = step;
 			deltaTime = step * scale;
 			now += deltaTime;
-			unscaledNow += step;
 		}
 		internal static void Reset()
 		{
-			now = unscaledNow = 0;
+			now = 0;
 			deltaTime = unscaledDeltaTime = 0;
 			frameCount = 0;
 			scale = 1;
