@@ -10,10 +10,8 @@ public delegate void PropertyChangedEventHandler<T>(dfControl control, T value);
 public enum dfDragDropState { None, Dragging, Dropped, Denied, Cancelled }
 
 public class dfControlEventArgs {
-	public dfControl Source { get; internal set; }
-	public bool Used { get; private set; }
-	public void Use() { Used = true; }
-	internal void Reset() { Used = false; }
+	/// <summary>Events do not bubble here (see dfInputHost), so there is nothing to stop.</summary>
+	public void Use() { }
 }
 
 public class dfMouseEventArgs : dfControlEventArgs {
@@ -24,8 +22,6 @@ public class dfMouseEventArgs : dfControlEventArgs {
 public class dfDragEventArgs : dfControlEventArgs {
 	public object Data { get; set; }
 	public dfDragDropState State { get; set; }
-	public dfControl Target { get; internal set; }
-	public Vector2 Position { get; internal set; }
 }
 
 public class dfControl : MonoBehaviour {
@@ -88,8 +84,8 @@ public class dfControl : MonoBehaviour {
 			Raise("SizeChanged", SizeChanged, value);
 		}
 	}
-	public float Width { get { return size.x; } set { Size = new Vector2(value, size.y); } }
-	public float Height { get { return size.y; } set { Size = new Vector2(size.x, value); } }
+	public float Width { get { return size.x; } }
+	public float Height { get { return size.y; } }
 
 	/// <summary>Offset from the parent's top-left corner, y down.</summary>
 	public Vector3 RelativePosition {

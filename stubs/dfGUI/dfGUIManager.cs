@@ -47,18 +47,8 @@ public class dfFollowObject : MonoBehaviour {
 	}
 }
 
-/// <summary>Plays for duration seconds (at once when 0); IsPlaying tells whether it runs.</summary>
+/// <summary>Nothing is drawn, so playing shows nothing.</summary>
 public class dfTweenComponentBase : MonoBehaviour {
 	public float duration;
-	private float elapsed;
-	public bool IsPlaying { get; private set; }
-
-	public void Play() {
-		elapsed = 0f;
-		IsPlaying = duration > 0f;
-	}
-
-	void Update() {
-		if (IsPlaying && (elapsed += Time.deltaTime) >= duration) IsPlaying = false;
-	}
+	public void Play() { }
 }

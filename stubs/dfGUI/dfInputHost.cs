@@ -9,7 +9,7 @@ public static class dfInputHost {
 		if (!Accepts(control, "click")) return;
 		var at = Centre(control);
 		foreach (var name in new[] { "MouseDown", "MouseUp", "Click" })
-			control.RaiseMouse(name, new dfMouseEventArgs { Source = control, Position = at });
+			control.RaiseMouse(name, new dfMouseEventArgs { Position = at });
 	}
 
 	public static void Press(dfControl control, Vector2 screenPosition) { Mouse(control, "MouseDown", screenPosition); }
@@ -23,19 +23,14 @@ public static class dfInputHost {
 	/// </summary>
 	public static void DragDrop(dfControl source, dfControl target) {
 		if (!Accepts(source, "drag")) return;
-		var args = new dfDragEventArgs { Source = source, Target = target, State = dfDragDropState.None, Position = Centre(source) };
+		var args = new dfDragEventArgs();
 		source.Signal("OnDragStart", args);
 		if (args.State != dfDragDropState.Dragging) {
 			Debug.Log("dfGUI: '" + source.name + "' does not start a drag");
 			return;
 		}
-		if (Accepts(target, "drop")) {
-			args.Reset();
-			args.Position = Centre(target);
-			target.Signal("OnDragDrop", args);
-		}
+		if (Accepts(target, "drop")) target.Signal("OnDragDrop", args);
 		if (args.State == dfDragDropState.Dragging) args.State = dfDragDropState.Cancelled;
-		args.Reset();
 		source.Signal("OnDragEnd", args);
 	}
 
@@ -45,7 +40,7 @@ public static class dfInputHost {
 	}
 
 	private static void Mouse(dfControl control, string name, Vector2 at) {
-		if (Accepts(control, name)) control.RaiseMouse(name, new dfMouseEventArgs { Source = control, Position = at });
+		if (Accepts(control, name)) control.RaiseMouse(name, new dfMouseEventArgs { Position = at });
 	}
 
 	private static bool Accepts(dfControl control, string what) {
