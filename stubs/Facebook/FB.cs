@@ -72,12 +72,12 @@ public sealed class FB : ScriptableObject
 	}
 
 	/// <summary>Stores one request per recipient. With no recipients named, the SDK's friend selector is
-	/// answered with every friend (less excludeIds, at most maxRecipients).</summary>
+	/// answered with every friend.</summary>
 	public static void AppRequest(string message, string[] to, List<object> filters, string[] excludeIds, int? maxRecipients,
 		string data, string title, FacebookDelegate callback)
 	{
 		Deliver("AppRequest " + (to == null ? "(friend selector)" : string.Join(",", to)),
-			() => FacebookGraph.AppRequest(message, to, excludeIds, maxRecipients, data), callback);
+			() => FacebookGraph.AppRequest(message, to, data), callback);
 	}
 
 	// The request is served at once (so the log shows the order of calls); the answer arrives next frame.

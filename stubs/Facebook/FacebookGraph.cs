@@ -13,14 +13,14 @@
 //   "apprequests": [ { "id": "4001_100001", "from": "100002", "to": "100001", "message": "...", "data": "100002|LivesRequest" } ]
 // }
 // Objects, actions and requests are optional; the ids of objects/actions/requests may be left out.
-// Paths served (a leading '/' and "me" as the signed-in id are both accepted; "?a=b" is merged into the parameters):
-//   GET  <id>                   a node; "fields" picks fields ("friends{name,picture}" nests); users default to id,name
+// Paths served (a leading '/' and "me" as the signed-in id are both accepted):
+//   GET  <id>                   a node; "fields" picks fields ("friends{name,picture}" nests), else all of them
 //   POST <id>                   update an object with the "object" JSON;      DELETE <id>   an object, action or request
-//   GET  /?ids=a,b              { a: node, b: node } (with "fields")
-//   GET  <user>/friends | invitable_friends | apprequests | <ns:action>        { "data": [...] }
+//   GET  / with ids=a,b         { a: node, b: node } (with "fields")
+//   GET  <user>/friends | apprequests | <ns:action>                           { "data": [...] }
 //   GET  <user>/objects/<type>  the user's objects of that type;   POST me/objects/<type>  create from "object" JSON
 //   POST me/<ns:action>         an action; each parameter naming an object becomes { id, type, title } in its data
-//   POST /apprequests (id=<user>) or <user>/apprequests   an app request from me to that user
+//   POST /apprequests (id=<user>)   an app request from me to that user
 // Lists are newest first. Every reply is JSON text; failures raise GraphException (FB turns it into FBResult.Error).
 using System;
 using System.Collections.Generic;
@@ -95,21 +95,9 @@ internal static class FacebookGraph
 
 	internal static string Request(string query, HttpMethod method, Dictionary<string, string> formData)
 	{
-		var path = query ?? "";
-		var parameters = new Dictionary<string, string>();
-		var q = path.IndexOf('?');
-		if (q >= 0)
-		{
-			foreach (var pair in path.Substring(q + 1).Split('&').Where(p => p.Length > 0))
-			{
-				var eq = pair.IndexOf('=');
-				parameters[Uri.UnescapeDataString(eq < 0 ? pair : pair.Substring(0, eq))] = eq < 0 ? "" : Uri.UnescapeDataString(pair.Substring(eq + 1));
-			}
-			path = path.Substring(0, q);
-		}
-		if (formData != null) foreach (var pair in formData) parameters[pair.Key] = pair.Value;
+		var parameters = formData ?? new Dictionary<string, string>();
 		if (userId == null) throw new GraphException(2500, "An active access token must be used: not logged in");
-		var segments = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s == "me" ? userId : s).ToArray();
+		var segments = query.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s == "me" ? userId : s).ToArray();
 		parameters.TryGetValue("fields", out var fields);
 
 		if (segments.Length == 0 && method == HttpMethod.GET && parameters.TryGetValue("ids", out var ids))
@@ -125,23 +113,14 @@ internal static class FacebookGraph
 		{
 			var node = Get(segments[0]);
 			if (method == HttpMethod.GET) return Json.Serialize(Project(node, fields));
-			if (node.kind == "user") throw new GraphException(100, "Unsupported " + method + " request on user " + segments[0]);
-			if (node.owner != userId && !(node.kind == "apprequest" && Text(node.props["from"] as JsonDictionary, "id") == userId))
-				throw new GraphException(200, "Permission denied: " + segments[0] + " is not yours");
 			if (method == HttpMethod.DELETE) nodes.Remove(node);
-			else if (node.kind != "object") throw new GraphException(100, "Unsupported POST request on " + node.kind + " " + segments[0]);
 			else foreach (var pair in ObjectParam(parameters)) if (pair.Key != "id" && pair.Key != "type") node.props[pair.Key] = pair.Value;
 			return Json.Serialize(new JsonDictionary { { "success", true } });
 		}
 		if (segments.Length == 2 || segments.Length == 3 && segments[1] == "objects")
 		{
-			var user = Get(segments[0]);
-			if (user.kind != "user") throw new GraphException(100, "Unknown path components: " + path);
 			var edge = segments.Length == 3 ? "objects/" + segments[2] : segments[1];
-			if (method == HttpMethod.GET) return Json.Serialize(new JsonDictionary { { "data", Edge(user, edge, fields) } });
-			if (method == HttpMethod.POST && edge == "apprequests")
-				return SendRequest(userId, new[] { segments[0] }, Param(parameters, "message"), Param(parameters, "data"));
-			if (method == HttpMethod.POST && segments[0] != userId) throw new GraphException(200, "Permission denied: can only post for me");
+			if (method == HttpMethod.GET) return Json.Serialize(new JsonDictionary { { "data", Edge(Get(segments[0]), edge, fields) } });
 			if (method == HttpMethod.POST && segments.Length == 3)
 				return Json.Serialize(new JsonDictionary { { "id", CreateObject(userId, segments[2], ObjectParam(parameters)) } });
 			if (method == HttpMethod.POST && edge.Contains(":"))
@@ -150,11 +129,10 @@ internal static class FacebookGraph
 		throw new GraphException(2500, "Unknown path: " + method + " " + query);
 	}
 
-	internal static string AppRequest(string message, string[] to, string[] excludeIds, int? maxRecipients, string data)
+	internal static string AppRequest(string message, string[] to, string data)
 	{
 		if (userId == null) throw new GraphException(2500, "An active access token must be used: not logged in");
-		var recipients = to ?? FindUser(userId).friends.Where(f => excludeIds == null || !excludeIds.Contains(f))
-			.Take(maxRecipients ?? int.MaxValue).ToArray();
+		var recipients = to ?? FindUser(userId).friends.ToArray();
 		if (recipients.Length == 0) throw new GraphException(100, "No recipients for the app request");
 		return SendRequest(userId, recipients, message, data);
 	}
@@ -184,7 +162,7 @@ internal static class FacebookGraph
 		var data = new JsonDictionary();
 		foreach (var pair in parameters ?? new Dictionary<string, string>())
 		{
-			if (pair.Key == "no_feed_story" || pair.Key == "access_token") continue;
+			if (pair.Key == "no_feed_story") continue;
 			var target = nodes.FirstOrDefault(n => n.kind == "object" && (string)n.props["id"] == pair.Value);
 			data[pair.Key] = target == null ? pair.Value : new JsonDictionary {
 				{ "id", pair.Value }, { "type", target.props["type"] }, { "title", target.props.TryGetValue("title", out var t) ? t : null } };
@@ -213,23 +191,20 @@ internal static class FacebookGraph
 	}
 
 	/// <summary>The node's fields as the Graph answers them: the named ones (nested edges with their own
-	/// field lists), else all (users: id and name). The id always comes along.</summary>
+	/// field lists), else all. The id always comes along.</summary>
 	static JsonDictionary Project(Node node, string fields)
 	{
 		var reply = new JsonDictionary { { "id", node.props["id"] } };
 		var names = SplitFields(fields);
 		if (names.Count == 0)
-			names = (node.kind == "user" ? new[] { "name" } : node.props.Keys.ToArray()).Select(n => new KeyValuePair<string, string>(n, null)).ToList();
+			names = node.props.Keys.Select(n => new KeyValuePair<string, string>(n, null)).ToList();
 		foreach (var field in names)
 		{
 			if (node.kind == "user" && field.Key == "picture")
 				reply["picture"] = new JsonDictionary { { "data", new JsonDictionary { { "url", Text(node.props, "picture") } } } };
-			else if (node.kind == "user" && (field.Key == "friends" || field.Key == "invitable_friends" || field.Key == "apprequests" || field.Key.Contains(":")))
+			else if (node.kind == "user" && (field.Key == "friends" || field.Key == "invitable_friends" || field.Key.Contains(":")))
 				reply[field.Key] = new JsonDictionary { { "data", Edge(node, field.Key, field.Value) } };
-			else if (node.kind == "user" && field.Key == "installed")
-				reply["installed"] = !Equals(node.props.TryGetValue("installed", out var i) ? i : true, false);
 			else if (node.props.TryGetValue(field.Key, out var value)) reply[field.Key] = value;
-			else if (node.kind == "user" && field.Key == "first_name") reply[field.Key] = Text(node.props, "name")?.Split(' ')[0];
 			else throw new GraphException(100, "Tried accessing nonexisting field (" + field.Key + ") on node " + node.props["id"]);
 		}
 		return reply;
@@ -286,9 +261,7 @@ internal static class FacebookGraph
 
 	static string NewId()
 	{
-		string id;
-		do id = (++lastId).ToString(); while (nodes.Any(n => ((string)n.props["id"]).Split('_')[0] == id));
-		return id;
+		return (++lastId).ToString();
 	}
 
 	static string Text(JsonDictionary source, string key)
