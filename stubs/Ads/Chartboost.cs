@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace ChartboostSDK
 {
-	public enum CBImpressionError { Internal, InternetUnavailable, NoAdFound }
+	public enum CBImpressionError { InternetUnavailable, NoAdFound }
 
 	/// <summary>A named ad placement.</summary>
 	public class CBLocation

@@ -7,17 +7,7 @@ using UnityEngine;
 public interface IRevMobListener
 {
 	void SessionIsStarted();
-	void SessionNotStarted(string revMobAdType);
-	void AdDidReceive(string revMobAdType);
 	void AdDidFail(string revMobAdType);
-	void AdDisplayed(string revMobAdType);
-	void UserClickedInTheAd(string revMobAdType);
-	void UserClosedTheAd(string revMobAdType);
-	void InstallDidReceive(string message);
-	void InstallDidFail(string message);
-	void EulaIsShown();
-	void EulaAccepted();
-	void EulaRejected();
 }
 
 public abstract class RevMob

@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Failed, Finished }
 
 	public class ShowOptions
 	{
@@ -14,16 +14,12 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public enum DebugLevel { None = 0, Error = 1, Warning = 2, Info = 4, Debug = 8 }
+		public enum DebugLevel { None }
 		public static DebugLevel debugLevel { get; set; }
 		public static bool UnityDeveloperInternalTestMode { get; set; }
 		public static bool allowPrecache { get; set; }
-		public static bool isInitialized { get; private set; }
-		public static void Initialize(string appId, bool testMode)
-		{
-			isInitialized = true;
+		public static void Initialize(string appId, bool testMode) =>
 			UnityEngine.Debug.Log("[ads] Unity Ads initialized (" + appId + (testMode ? ", test mode" : "") + ")");
-		}
 		public static bool isReady(string zoneId = null) => false;
 		public static void Show(string zoneId = null, ShowOptions options = null)
 		{

@@ -45,7 +45,7 @@ namespace Facebook.MiniJSON
 			}
 		}
 
-		/// <summary>Writes strings, numbers, bool, null, IDictionary (keys as text) and IList/IEnumerable; anything else as its ToString() text.</summary>
+		/// <summary>Writes strings, int, long, double, bool, null, IDictionary (keys as text) and IEnumerable; anything else as its ToString() text.</summary>
 		public static string Serialize(object obj)
 		{
 			using (var stream = new MemoryStream())
@@ -63,13 +63,8 @@ namespace Facebook.MiniJSON
 				case null: writer.WriteNullValue(); break;
 				case string text: writer.WriteStringValue(text); break;
 				case bool flag: writer.WriteBooleanValue(flag); break;
-				case char character: writer.WriteStringValue(character.ToString()); break;
-				case float single when float.IsFinite(single): writer.WriteNumberValue(single); break;
-				case double number when double.IsFinite(number): writer.WriteNumberValue(number); break;
-				case decimal number: writer.WriteNumberValue(number); break;
-				case sbyte or byte or short or ushort or int or uint or long:
-					writer.WriteNumberValue(Convert.ToInt64(value)); break;
-				case ulong number: writer.WriteNumberValue(number); break;
+				case int or long: writer.WriteNumberValue(Convert.ToInt64(value)); break;
+				case double number: writer.WriteNumberValue(number); break;
 				case IDictionary dictionary:
 					writer.WriteStartObject();
 					foreach (DictionaryEntry entry in dictionary)

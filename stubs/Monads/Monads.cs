@@ -77,13 +77,5 @@ namespace System.Monads
 		public T2 Item2 { get; private set; }
 
 		public Tuple(T1 item1, T2 item2) { Item1 = item1; Item2 = item2; }
-
-		public override bool Equals(object obj)
-		{
-			var other = obj as Tuple<T1, T2>;
-			return other != null && EqualityComparer<T1>.Default.Equals(Item1, other.Item1) && EqualityComparer<T2>.Default.Equals(Item2, other.Item2);
-		}
-
-		public override int GetHashCode() { return HashCode.Combine(Item1, Item2); }
 	}
 }

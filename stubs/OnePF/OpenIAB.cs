@@ -39,7 +39,6 @@ namespace OnePF
 	public class Purchase
 	{
 		public string Sku { get; internal set; }
-		public string DeveloperPayload { get; internal set; }
 	}
 
 	public class Inventory
@@ -96,7 +95,7 @@ namespace OnePF
 		{
 			var paid = OpenIABHost.testPurchasesSucceed && !NoNetwork && OpenIABHost.catalog.Any(a => a.Sku == sku);
 			Debug.Log("[openiab] purchaseProduct " + sku + (paid ? " -> purchased (test)" : " -> failed: unpaid"));
-			if (paid) OpenIABEventManager.PurchaseSucceeded(new Purchase { Sku = sku, DeveloperPayload = developerPayload });
+			if (paid) OpenIABEventManager.PurchaseSucceeded(new Purchase { Sku = sku });
 			else OpenIABEventManager.PurchaseFailed(ResultError, "unpaid");
 		}
 
