@@ -172,11 +172,7 @@ namespace UnityEngine
 			get => new Bounds(transform.position + m_LocalBounds.center, m_LocalBounds.size);
 			set => m_LocalBounds = new Bounds(value.center - transform.position, value.size);
 		}
-		public Material sharedMaterial
-		{
-			get => m_Material ??= new Material(null) { name = "Default-Material" };
-			set { m_Material = value; ownMaterial = false; }
-		}
+		public Material sharedMaterial => m_Material ??= new Material(null) { name = "Default-Material" };
 		/// <summary>As Unity: the first read gives this renderer its own copy of the shared material.</summary>
 		public Material material
 		{
