@@ -10,11 +10,9 @@ namespace UnityEngine
 		internal const float near = 0.3f, far = 1000f;
 		/// <summary>Half the visible height in world units.</summary>
 		public float orthographicSize { get; set; } = 5;
-		/// <summary>Viewport rectangle (normalized) on the screen.</summary>
+		/// <summary>Viewport rectangle (normalized) on the screen: the whole screen.</summary>
 		public Rect rect { get; } = new Rect(0, 0, 1, 1);
-		public int pixelWidth => (int)(Screen.width * rect.width);
-		public int pixelHeight => (int)(Screen.height * rect.height);
-		public float aspect => pixelHeight == 0 ? 1 : (float)pixelWidth / pixelHeight;
+		internal float aspect => (float)Screen.width / Screen.height;
 
 		/// <summary>The first enabled camera of an active object tagged "MainCamera", else the first enabled one.</summary>
 		public static Camera main
@@ -48,12 +46,11 @@ namespace UnityEngine
 			return new Vector3((p.x - c.x) / (2 * h * aspect) + 0.5f, (p.y - c.y) / (2 * h) + 0.5f, p.z - c.z);
 		}
 		/// <summary>z of the result is the camera's z plus the given z.</summary>
-		public Vector3 ScreenToWorldPoint(Vector3 p) =>
-			ViewportToWorldPoint(new Vector3((p.x - rect.x * Screen.width) / pixelWidth, (p.y - rect.y * Screen.height) / pixelHeight, p.z));
+		public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			var v = WorldToViewportPoint(p);
-			return new Vector3(v.x * pixelWidth + rect.x * Screen.width, v.y * pixelHeight + rect.y * Screen.height, v.z);
+			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
 	}
 
