@@ -31,7 +31,6 @@ public class PlayerData : MonoBehaviour {
 		public int unlockedLevel = 1;
 		public int lastPlayedLevel = 1;
 		public List<string> helpers = new List<string>();
-		public int keys;
 		public bool fullVersion;
 
 		public static DataStorage Default {
@@ -182,21 +181,6 @@ public class PlayerData : MonoBehaviour {
 
 	public void AddHelpers(string[] userIds) {
 		data.helpers.AddRange(userIds.Except(data.helpers));
-		Changed();
-	}
-
-	public int GetKeys() {
-		return data.keys;
-	}
-
-	/// <summary>
-	/// A purchase raises KeyPurchased.
-	/// </summary>
-	public void AddKeys(int amount, bool isPurchase) {
-		data.keys += amount;
-		if (isPurchase && KeyPurchased != null) {
-			KeyPurchased(this);
-		}
 		Changed();
 	}
 
