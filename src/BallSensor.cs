@@ -9,13 +9,7 @@ public class BallSensor : MonoBehaviour {
 	public SimpleSphereCollider sphereCollider;
 
 	private void Update() {
-		var hit = sphereCollider.IntersectsMany(Level.current.collisionChannels.projectileListeners.Where(each => each != null))
-			.Select(each => each.userData as BallSequenceElement)
-			.Where(each => each != null && each.isOwned)
-			.ToList();
-		if (hit.Count > 0) {
-			GlobalEvents.OnSequenceElementsDestroyedByPowerup.Call(hit);
-			hit.ForEach(each => each.Destroy());
-		}
+		BallSequenceElement.DestroyByPowerup(sphereCollider.IntersectsMany(Level.current.collisionChannels.projectileListeners.Where(each => each != null))
+			.Select(each => each.userData as BallSequenceElement));
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -138,6 +139,16 @@ public class BallSequenceElement : AObject, ICollisionListener<BallSequenceEleme
 			GlobalEvents.OnSequenceElementDestroy.Call(this);
 		Unlink();
 		Destroy(gameObject);
+	}
+
+	/// <summary>
+	/// The owned ones go to OnSequenceElementsDestroyedByPowerup, then are destroyed.
+	/// </summary>
+	public static void DestroyByPowerup(IEnumerable<BallSequenceElement> elements) {
+		var hit = elements.Where(each => each != null && each.isOwned).ToList();
+		if (hit.Count > 0)
+			GlobalEvents.OnSequenceElementsDestroyedByPowerup.Call(hit);
+		hit.ForEach(each => each.Destroy());
 	}
 
 	/// <summary>

@@ -8,9 +8,7 @@ public class ExplosiveBall : Ball
 
 	protected override void OnChain()
 	{
-		var hit = ballSequence.GetElements().Where(each => each != this && Vector2.Distance(each.position, position) <= radius).ToList();
-		GlobalEvents.OnSequenceElementsDestroyedByPowerup.Call(hit);
-		hit.ForEach(each => each.Destroy());
+		DestroyByPowerup(ballSequence.GetElements().Where(each => each != this && Vector2.Distance(each.position, position) <= radius));
 		Destroy();
 	}
 }

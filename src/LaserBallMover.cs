@@ -22,15 +22,9 @@ public class LaserBallMover : MonoBehaviour, IBallMover {
 		if (ball == null)
 			return;
 		Vector3 end = origin + direction * 1000f;
-		var hit = Level.current.collisionChannels.projectileListeners
+		BallSequenceElement.DestroyByPowerup(Level.current.collisionChannels.projectileListeners
 			.Where(each => each != null && each.isActiveAndEnabled && each.Gap(origin, end) <= ball.beamWidth / 2)
-			.Select(each => each.userData as BallSequenceElement)
-			.Where(each => each != null && each.isOwned)
-			.ToList();
-		if (hit.Count > 0) {
-			GlobalEvents.OnSequenceElementsDestroyedByPowerup.Call(hit);
-			hit.ForEach(each => each.Destroy());
-		}
+			.Select(each => each.userData as BallSequenceElement));
 		if ((timer += Time.deltaTime) >= ball.beamDuration)
 			ball.Destroy();
 	}
