@@ -48,8 +48,7 @@ public abstract class Billing : MonoBehaviour {
 	/// The product of the purchase waiting for the store's answer, else null.
 	/// </summary>
 	protected string pendingProductId { get; private set; }
-	private Action<int> onPaid;
-	private Action<BillingErrorCode> onFailed;
+	private Action<BillingErrorCode?, int> onAnswer;
 
 	/// <summary>
 	/// The store's part: ask for the payment of productId, then call Finish with the answer.
@@ -64,16 +63,10 @@ public abstract class Billing : MonoBehaviour {
 		if (pendingProductId == null) {
 			return;
 		}
-		var paid = onPaid;
-		var failed = onFailed;
+		var answer = onAnswer;
 		pendingProductId = null;
-		onPaid = null;
-		onFailed = null;
-		if (errorCode == null) {
-			paid(credits);
-		} else {
-			failed(errorCode.Value);
-		}
+		onAnswer = null;
+		answer(errorCode, credits);
 	}
 
 	public static string ProductId(CoinPackSize coinPackSize) {
@@ -127,12 +120,15 @@ public abstract class Billing : MonoBehaviour {
 		// One purchase at a time: a new one cancels the one still waiting.
 		Finish(BillingErrorCode.TransactionCancelled, 0);
 		pendingProductId = productId;
-		onPaid = credits => {
+		onAnswer = (errorCode, credits) => {
+			if (errorCode != null) {
+				fail(errorCode.Value);
+				return;
+			}
 			this.Log(productId, "paid");
 			give(credits);
 			onSuccess();
 		};
-		onFailed = fail;
 		Pay(productId, consumable);
 	}
 }
