@@ -12,7 +12,7 @@ public static class MonoBehaviourExtensions {
 	/// One Debug.Log line: the object's name, then the messages separated by spaces.
 	/// </summary>
 	public static void Log(this MonoBehaviour self, params object[] messages) {
-		Debug.Log(self.name + ": " + string.Join(" ", (messages ?? new object[0]).Select(each => each == null ? "null" : each.ToString()).ToArray()));
+		Debug.Log(self.name + ": " + string.Join(" ", messages.Select(each => each == null ? "null" : each.ToString()).ToArray()));
 	}
 
 	public static void GetComponent<T>(this Component self, out T component) {
