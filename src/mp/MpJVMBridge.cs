@@ -46,57 +46,48 @@ namespace mp
 			}
 		}
 
-		private static T Utils<T>(string method, params object[] args)
+		private static T Call<T>(string className, string method, params object[] args)
 		{
-			using (var javaClass = new AndroidJavaClass(UtilsClass)) {
+			using (var javaClass = new AndroidJavaClass(className)) {
 				return javaClass.CallStatic<T>(method, args);
 			}
 		}
 
-		private static void Utils(string method, params object[] args)
+		private static void Call(string className, string method, params object[] args)
 		{
-			using (var javaClass = new AndroidJavaClass(UtilsClass)) {
+			using (var javaClass = new AndroidJavaClass(className)) {
 				javaClass.CallStatic(method, args);
-			}
-		}
-
-		private static T Plugin<T>(string method, params object[] args)
-		{
-			using (var javaClass = new AndroidJavaClass(PluginClass)) {
-				return javaClass.CallStatic<T>(method, args);
 			}
 		}
 
 		public override void EnablePaymentBroadcast(string permission)
 		{
-			using (var javaClass = new AndroidJavaClass(PluginClass)) {
-				javaClass.CallStatic("enablePaymentBroadcast", activity, permission);
-			}
+			Call(PluginClass, "enablePaymentBroadcast", activity, permission);
 		}
 
 		public override void SetLoggingEnabled(bool loggingEnabled)
 		{
-			Utils("setLoggingEnabled", loggingEnabled);
+			Call(UtilsClass, "setLoggingEnabled", loggingEnabled);
 		}
 
 		public override void FetchPaymentData(string serviceId, string inAppSecret)
 		{
-			Utils("fetchPaymentData", activity, serviceId, inAppSecret);
+			Call(UtilsClass, "fetchPaymentData", activity, serviceId, inAppSecret);
 		}
 
 		public override MessageStatus GetNonConsumablePaymentStatus(string serviceId, string appSecret, string productName)
 		{
-			return (MessageStatus)Utils<int>("getNonConsumablePaymentStatus", activity, serviceId, appSecret, productName);
+			return (MessageStatus)Call<int>(UtilsClass, "getNonConsumablePaymentStatus", activity, serviceId, appSecret, productName);
 		}
 
 		public override MessageStatus GetLocalNonConsumablePaymentStatus(string serviceId, string productName)
 		{
-			return (MessageStatus)Plugin<int>("getLocalNonConsumablePaymentStatus", activity, serviceId, productName);
+			return (MessageStatus)Call<int>(PluginClass, "getLocalNonConsumablePaymentStatus", activity, serviceId, productName);
 		}
 
 		public override void QueryPaymentResponse(long messageId, Action<PaymentResponse> callback)
 		{
-			using (var response = Utils<AndroidJavaObject>("getPaymentResponse", activity, messageId)) {
+			using (var response = Call<AndroidJavaObject>(UtilsClass, "getPaymentResponse", activity, messageId)) {
 				callback(ToResponse(response));
 			}
 		}
@@ -104,7 +95,7 @@ namespace mp
 		public override void QueryPurchaseHistory(string serviceId, string appSecret, Action<List<PaymentResponse>> callback)
 		{
 			var history = new List<PaymentResponse>();
-			using (var list = Utils<AndroidJavaObject>("getPurchaseHistory", activity, serviceId, appSecret)) {
+			using (var list = Call<AndroidJavaObject>(UtilsClass, "getPurchaseHistory", activity, serviceId, appSecret)) {
 				int count = list == null ? 0 : list.Call<int>("size");
 				for (int i = 0; i < count; i++) {
 					using (var each = list.Call<AndroidJavaObject>("get", i)) {
@@ -117,12 +108,12 @@ namespace mp
 
 		public override string[] GetFetchedPriceData(string serviceId, string appSecret)
 		{
-			return Utils<string[]>("getFetchedPriceData", activity, serviceId, appSecret) ?? new string[0];
+			return Call<string[]>(UtilsClass, "getFetchedPriceData", activity, serviceId, appSecret) ?? new string[0];
 		}
 
 		public override bool IsSupportedOperator(string serviceId, string appSecret)
 		{
-			return Utils<bool>("isSupportedOperator", activity, serviceId, appSecret);
+			return Call<bool>(UtilsClass, "isSupportedOperator", activity, serviceId, appSecret);
 		}
 
 		/// <summary>
@@ -151,7 +142,7 @@ namespace mp
 
 		public override long PullBroadcastMessageId()
 		{
-			return Plugin<long>("pullBroadcastMessageId");
+			return Call<long>(PluginClass, "pullBroadcastMessageId");
 		}
 
 		private static PaymentResponse ToResponse(AndroidJavaObject response)
