@@ -2,8 +2,8 @@ using System;
 
 /// <summary>
 /// A step of game logic: Activate starts it (OnStart), Complete finishes it (OnComplete, then the
-/// completion callback), Interrupt stops it early (OnInterrupt, no callback). Complete and
-/// Interrupt do nothing while the action is not active; Activate while active restarts it.
+/// completion callback; nothing while it is not active). Activate while active restarts it: the
+/// running one is interrupted first (OnInterrupt, no callback).
 /// </summary>
 public class GameAction : AObject {
 	Action onComplete;
@@ -11,18 +11,14 @@ public class GameAction : AObject {
 	public bool isActive { get; private set; }
 
 	public void Activate(Action onComplete = null) {
-		Interrupt();
+		if (isActive) {
+			isActive = false;
+			this.onComplete = null;
+			OnInterrupt();
+		}
 		this.onComplete = onComplete;
 		isActive = true;
 		OnStart();
-	}
-
-	public void Interrupt() {
-		if (!isActive)
-			return;
-		isActive = false;
-		onComplete = null;
-		OnInterrupt();
 	}
 
 	protected void Complete() {
