@@ -79,7 +79,7 @@ public partial class GameScene
 			each.spawnDependencyProvider = curveProvider;
 		});
 		Add<SpecialBallReadyListener>(gunProvider.gameObject, each => each.provider = gunProvider);
-		levelInfoManager = Add<LevelInfoManager>(manager, each => SetPrivate(each, "levels", levels));
+		Add<LevelInfoManager>(manager, each => SetPrivate(each, "levels", levels));
 		levelLoader = Add<LevelLoader>(manager, each =>
 		{
 			each.defaultBallSequenceProvider = curveProvider;

@@ -255,9 +255,4 @@ public partial class GameScene
 		PlayerData.DataStorageUpdated.Register(label, data => label.Text = text());
 		label.IsVisibleChanged += (control, visible) => label.Text = text();
 	}
-
-	static void NextFrame(Action action)
-	{
-		new PMonad().Add(new object[1]).Add(action).Execute();
-	}
 }

@@ -14,7 +14,6 @@ using UnityEngine;
 public partial class GameScene
 {
 	public GameObject prefabs;
-	public Camera camera;
 	public dfGUIManager gui;
 
 	// Set by GameScene.Shop.cs
@@ -28,7 +27,6 @@ public partial class GameScene
 
 	// Set by GameScene.Levels.cs
 	public List<LevelInfo> levels = new List<LevelInfo>();
-	public LevelInfoManager levelInfoManager;
 	public LevelLoader levelLoader;
 	public BoosterInfo boosterInfo;
 	public PowerupInfo powerupInfo;
@@ -50,11 +48,11 @@ public partial class GameScene
 	{
 		var scene = new GameScene();
 		scene.prefabs = scene.Object("Prefabs");
-		scene.camera = Add<Camera>(scene.Object("Main Camera"));
-		scene.camera.gameObject.tag = "MainCamera";
-		scene.camera.transform.position = new Vector3(0, 0, -10);
+		var camera = Add<Camera>(scene.Object("Main Camera"));
+		camera.gameObject.tag = "MainCamera";
+		camera.transform.position = new Vector3(0, 0, -10);
 		// The GUI camera maps GUI pixels (origin top-left, y down) onto world units for the UI root at the origin.
-		var guiCamera = Add<Camera>(scene.Object("GUI Camera"), camera => camera.orthographicSize = EngineHost.screenHeight / 2f);
+		var guiCamera = Add<Camera>(scene.Object("GUI Camera"), each => each.orthographicSize = EngineHost.screenHeight / 2f);
 		guiCamera.transform.position = new Vector3(EngineHost.screenWidth / 2f, -EngineHost.screenHeight / 2f, -10);
 		scene.gui = Add<dfGUIManager>(scene.Object("UI Root"), manager => manager.RenderCamera = guiCamera);
 		scene.BuildShop();
