@@ -241,14 +241,6 @@ public partial class GameScene
 		});
 	}
 
-	/// <summary>A button that closes the window on top (UIBackButton).</summary>
-	dfButton BackButton(dfControl parent, string name, string text = "Close")
-	{
-		var button = Button(parent, name, text);
-		Add<UIBackButton>(button.gameObject);
-		return button;
-	}
-
 	/// <summary>Keeps the label's text up to date with the player's data, as a dfPropertyBinding does.</summary>
 	static void Bind(dfLabel label, Func<string> text)
 	{

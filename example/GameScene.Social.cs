@@ -144,7 +144,7 @@ public partial class GameScene
 			each.winner = OvertakeEntity(panel, "Winner");
 			each.loser = OvertakeEntity(panel, "Loser");
 		});
-		Add<UIBackButton>(Button(panel, "OvertakeOkButton", "OK").gameObject);
+		BackButton(panel, "OvertakeOkButton", "OK");
 	}
 
 	UIOvertakeEntity OvertakeEntity(dfControl parent, string name)
@@ -196,7 +196,7 @@ public partial class GameScene
 			each.askButton = Button(panel, "AskLivesButton", "Ask for lives");
 			each.friendList = friendList;
 		});
-		Add<UIBackButton>(Button(panel, "AskLivesCloseButton", "Close").gameObject);
+		BackButton(panel, "AskLivesCloseButton");
 	}
 
 	partial void WireSocial()

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 
@@ -16,12 +17,7 @@ public partial class GameScene
 		var start = NewWindow("StartWindow", WindowType.Start);
 		// The map's window sits on the map object that MapScroll moves (with MapScroll and the queue launcher, whose
 		// hooks it calls); its control is the MapWindow panel.
-		var map = Add<DFWindow>(Object("MapView"), each =>
-		{
-			each.windowControl = Control<dfPanel>(null, "MapWindow", panel => panel.IsVisible = false);
-			each.windowType = WindowType.Map;
-		});
-		windows["MapWindow"] = map;
+		var map = NewWindow("MapWindow", WindowType.Map, false, Object("MapView"));
 		var game = NewWindow("GameWindow", WindowType.Game);
 		var levelWindow = BuildLevelWindow(game);
 		var multi = BuildMultiLevelWindow(levelWindow);
@@ -68,7 +64,7 @@ public partial class GameScene
 		var scrollPanel = Control<dfPanel>(panel, "MapScrollPanel", each => each.Size = screenSize);
 		var buttons = Control<dfPanel>(panel, "MapButtons");
 		var markers = Control<dfPanel>(panel, "MapMarkers");
-		Add<UIBackButton>(Button(panel, "MapBackButton", "Back").gameObject);
+		BackButton(panel, "MapBackButton", "Back");
 		var view = map.gameObject;
 		var points = Add<Map>(Object("Map", view.transform));
 		for (int i = 0; i < levels.Count; i++)
@@ -146,8 +142,8 @@ public partial class GameScene
 			levelName.Text = info.name;
 		});
 		// Labels as containers, so the screen shows which powerups lie where.
-		var shelf = Control<dfLabel>(panel, "PowerupShelf", each => each.Text = "Powerups");
-		var chosen = Control<dfLabel>(panel, "PowerupPanel", each => each.Text = "Chosen (drag here)");
+		var shelf = Label(panel, "PowerupShelf", "Powerups");
+		var chosen = Label(panel, "PowerupPanel", "Chosen (drag here)");
 		Add<UIDragSlot>(chosen.gameObject);
 		var slots = Add<UIPowerupSlots>(chosen.gameObject, each => each.powerupInfo = powerupInfo);
 		slots.slots = (powerupInfo != null ? powerupInfo.powerups : new PowerupInfo.PowerupEntry[0]).Select(entry =>
@@ -165,7 +161,7 @@ public partial class GameScene
 		// The game screen is up before the level loads, so a window shown as the game starts (the lose help) stays over it.
 		OnClick(play, game.Show);
 		OnClick(play, Add<UILoadLevel>(Object("LoadLevel", play.transform)).OnClick);
-		Add<UIBackButton>(Button(panel, "LevelCloseButton", "Close").gameObject);
+		BackButton(panel, "LevelCloseButton");
 		return window;
 	}
 
@@ -183,7 +179,7 @@ public partial class GameScene
 		});
 		var list = Control<dfScrollPanel>(panel, "PowerupList");
 		SetPrivate(Add<UIDescriptionListBuilder>(list.gameObject, each => each.descriptionItem = description), "powerupInfo", powerupInfo);
-		Add<UIBackButton>(Button(panel, "PowerupInfoBackButton", "Back").gameObject);
+		BackButton(panel, "PowerupInfoBackButton", "Back");
 		return window;
 	}
 
@@ -227,7 +223,7 @@ public partial class GameScene
 				}
 			}
 		});
-		Add<UIBackButton>(Button(panel, "MultiLevelBackButton", "Back").gameObject);
+		BackButton(panel, "MultiLevelBackButton", "Back");
 		return window;
 	}
 
@@ -238,7 +234,7 @@ public partial class GameScene
 	{
 		var window = NewWindow("GateWindow", WindowType.None, true);
 		Label(window.windowControl, "GateLabel", "Locked gate");
-		Add<UIBackButton>(Button(window.windowControl, "GateBackButton", "Back").gameObject);
+		BackButton(window.windowControl, "GateBackButton", "Back");
 		return window;
 	}
 
@@ -311,28 +307,25 @@ public partial class GameScene
 		Label(restart.windowControl, "RestartLabel", "The level starts again. Ready?");
 		Add<WindowEventRestartLevel>(restart.windowControl.gameObject, each => each.levelLoader = levelLoader);
 		Pauses(restart);
-		Add<UIBackButton>(Button(restart.windowControl, "ContinueButton", "Go").gameObject);
+		BackButton(restart.windowControl, "ContinueButton", "Go");
 
 		var pause = NewWindow("PauseWindow", WindowType.None, true);
 		Label(pause.windowControl, "PauseLabel", "Paused");
 		Pauses(pause);
-		Add<UIBackButton>(Button(pause.windowControl, "ResumeButton", "Resume").gameObject);
-		OnClick(Button(pause.windowControl, "RestartButton", "Restart"), () =>
+		BackButton(pause.windowControl, "ResumeButton", "Resume");
+		Action toRestart = () =>
 		{
 			WindowManager.Back();
 			restart.Show();
-		});
+		};
+		OnClick(Button(pause.windowControl, "RestartButton", "Restart"), toRestart);
 		ToMap(Button(pause.windowControl, "PauseMapButton", "Map"), map);
 		OnClick(Button(panel, "PauseButton", "Pause"), pause.Show);
 
 		var lose = NewWindow("LoseWindow", WindowType.Lose, true);
 		Label(lose.windowControl, "LoseLabel", "Level failed");
 		Add<UIShowOnGameOver>(lose.windowControl.gameObject, each => each.windowManager = WindowType.Lose);
-		OnClick(Button(lose.windowControl, "RetryButton", "Retry"), () =>
-		{
-			WindowManager.Back();
-			restart.Show();
-		});
+		OnClick(Button(lose.windowControl, "RetryButton", "Retry"), toRestart);
 		ToMap(Button(lose.windowControl, "LoseMapButton", "Map"), map);
 
 		var win = NewWindow("WinWindow", WindowType.None, true);
@@ -455,7 +448,7 @@ public partial class GameScene
 		Label(panel, "RecipeTutorialText", "Shoot the recipe's balls onto each plate, in order.");
 		Add<UIRecipeTutorial>(panel.gameObject);
 		Pauses(window);
-		Add<UIBackButton>(Button(panel, "RecipeTutorialOkButton", "OK").gameObject);
+		BackButton(panel, "RecipeTutorialOkButton", "OK");
 		return window;
 	}
 }

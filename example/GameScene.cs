@@ -138,13 +138,13 @@ public partial class GameScene
 	}
 
 	/// <summary>
-	/// A window: a hidden dfPanel under the UI root with a DFWindow on it. Only the Start window is built
-	/// visible, so it opens itself on the first frame.
+	/// A window: a hidden dfPanel under the UI root with a DFWindow on it (or on host). Only the Start window is
+	/// built visible, so it opens itself on the first frame.
 	/// </summary>
-	public DFWindow NewWindow(string name, WindowType type, bool popup = false)
+	public DFWindow NewWindow(string name, WindowType type, bool popup = false, GameObject host = null)
 	{
 		var panel = Control<dfPanel>(null, name, each => each.IsVisible = false);
-		var window = Add<DFWindow>(panel.gameObject, each =>
+		var window = Add<DFWindow>(host ?? panel.gameObject, each =>
 		{
 			each.windowControl = panel;
 			each.windowType = type;
@@ -152,6 +152,12 @@ public partial class GameScene
 		});
 		windows[name] = window;
 		return window;
+	}
+
+	/// <summary>A button that closes the window on top (UIBackButton).</summary>
+	public void BackButton(dfControl parent, string name, string text = "Close")
+	{
+		Add<UIBackButton>(Button(parent, name, text).gameObject);
 	}
 
 	/// <summary>A click on the control runs action, as a dfEventBinding in the scene does.</summary>
