@@ -15,7 +15,6 @@ public partial class GameScene
 	static readonly SpriteType[] BallColours = { SpriteType.Red, SpriteType.Green, SpriteType.Blue, SpriteType.Yellow, SpriteType.Purple, SpriteType.Orange };
 
 	DefaultStarsController starsController;
-	BoosterEffectController boosterEffectController;
 	Gun gunPrefab;
 	LevelGunAnchor gunAnchorPrefab;
 	GameObject holeView;
@@ -88,9 +87,13 @@ public partial class GameScene
 		Add<BallSequenceManager>(manager);
 		Add<InputAreaManager>(manager);
 		var scoreCounter = Add<ScoreCounter>(manager);
-		starsController = Add<DefaultStarsController>(manager, each => each.scoreCounter = scoreCounter);
+		starsController = Add<DefaultStarsController>(manager, each =>
+		{
+			each.scoreCounter = scoreCounter;
+			each.playerData = playerData;
+		});
 		Add<BallHintController>(manager);
-		boosterEffectController = Add<BoosterEffectController>(manager);
+		Add<BoosterEffectController>(manager, each => each.soundEffectsController = soundEffects);
 		Add<Skin>(manager, each =>
 		{
 			each.balls = skin.GetSprites().ToArray();
@@ -297,18 +300,6 @@ public partial class GameScene
 			new MultipleLevelInfo.LevelInfoEntry { levelInfo = level6a, amountRequired = 0 },
 			new MultipleLevelInfo.LevelInfoEntry { levelInfo = level6b, amountRequired = 3 }
 		}));
-	}
-
-	/// <summary>References into the other parts: the player's data, the game window's score bar, the sound effects.</summary>
-	partial void WireLevels()
-	{
-		starsController.playerData = playerData;
-		Window gameWindow;
-		if (windows.TryGetValue("GameWindow", out gameWindow))
-		{
-			starsController.scoreProgressBar = gameWindow.GetComponentInChildren<UIScoreProgressBar>(true);
-		}
-		boosterEffectController.soundEffectsController = roots.Select(each => each.GetComponentInChildren<SoundEffectsController>(true)).FirstOrDefault(each => each != null);
 	}
 
 	static Vector3 XY(float x, float y)

@@ -38,17 +38,7 @@ public partial class GameScene
 	{
 		boosterRecovery.boosterInfo = boosterInfo;
 		loseHelp.boosterInfo = boosterInfo;
-		Window window;
-		if (windows.TryGetValue("MapWindow", out window))
-		{
-			ShopBar(((DFWindow)window).windowControl);
-		}
-		// The start screen's full-version button opens the unlock window.
-		var startup = windows.Values.Select(each => each.GetComponentInChildren<UIStartupScreenController>(true)).FirstOrDefault(each => each != null);
-		if (startup != null && startup.fullVersionUnlockButton != null)
-		{
-			OnClick(startup.fullVersionUnlockButton, windows["FullVersionUnlockWindow"].Show);
-		}
+		ShopBar(((DFWindow)windows["MapWindow"]).windowControl);
 	}
 
 	/// <summary>

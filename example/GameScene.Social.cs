@@ -13,13 +13,11 @@ public partial class GameScene
 	public static string statisticsBackend = Environment.GetEnvironmentVariable("STATISTICS_BACKEND") ?? "Logging";
 
 	public SoundEffectsController soundEffects;
-	GameObject social;
-	StatisticsEventAggregator statisticsAggregator;
-	DFWindow conflictWindow, overtakeWindow, askLivesWindow;
+	DFWindow conflictWindow, overtakeWindow;
 
 	partial void BuildSocial()
 	{
-		social = Object("Social");
+		var social = Object("Social");
 		var requests = Add<FacebookAppRequestManager>(social, each =>
 		{
 			each.inviteString = "Come and play with me!";
@@ -31,7 +29,7 @@ public partial class GameScene
 		SetPrivate(network, "defaultUserData", new UserData { name = "Player", avatarTexture = new Texture2D(64, 64) });
 		socialNetwork = network;
 		Add<FacebookAppRequestListener>(social, each => each.appRequestManager = requests);
-		var storage = Add<FacebookDataStorage>(social);
+		var storage = Add<FacebookDataStorage>(social, each => each.localDataStorage = localDataStorage);
 		var tracker = Add<FacebookProgressTracker>(social, each => each.objectNamespaceName = "nomnom-test_");
 		Add<FacebookRemoteDataManager>(social, each =>
 		{
@@ -40,13 +38,24 @@ public partial class GameScene
 			each.enableSaveData = true;
 		});
 		// Wakes before the serialization listener: on login the remote progress is loaded before it is saved.
-		Add<RemoteDataStorage>(social, each => each.conflictScreen = BuildConflictWindow());
-		SetPrivate(Add<FacebookSerializationEventListener>(social), "dataStorage", storage);
+		Add<RemoteDataStorage>(social, each =>
+		{
+			each.conflictScreen = BuildConflictWindow();
+			each.playerData = playerData;
+			each.localDataStorage = localDataStorage;
+		});
+		var serialization = Add<FacebookSerializationEventListener>(social);
+		SetPrivate(serialization, "dataStorage", storage);
+		SetPrivate(serialization, "playerData", playerData);
 		Add<FacebookSystemEventListener>(social, each => each.friendData = friends);
-		Add<HelpRepliesListener>(social);
-		Add<LivesReplyListener>(social);
+		SetPrivate(Add<HelpRepliesListener>(social), "playerData", playerData);
+		Add<LivesReplyListener>(social, each => each.playerData = playerData);
 		BuildOvertakeWindow();
-		BuildAskLivesWindow();
+		var askLives = BuildAskLivesWindow();
+		// The lives window's ask-friends button asks friends for lives while logged in.
+		var ask = Button(((DFWindow)windows["LivesWindow"]).windowControl, "AskFriendsButton", "Ask friends");
+		Add<UIToggleStateOnLogin>(ask.gameObject, each => each.control = ask);
+		OnClick(ask, askLives.Show);
 
 		var statistics = Object("Statistics");
 		var backend = statistics.AddComponent(typeof(Statistics).Assembly.GetType(statisticsBackend + "Statistics") ?? typeof(LoggingStatistics));
@@ -54,7 +63,7 @@ public partial class GameScene
 		{
 			((GoogleStatistics)backend).googleAnalytics = Add<GoogleAnalyticsV3>(statistics);
 		}
-		statisticsAggregator = Add<StatisticsEventAggregator>(statistics);
+		Add<StatisticsEventAggregator>(statistics, each => each.playerData = playerData);
 		Add<CustomStarStatistics>(statistics);
 		Add<SessionTimeLogger>(statistics);
 
@@ -159,9 +168,9 @@ public partial class GameScene
 	}
 
 	/// <summary>The friends to ask for lives: a search box, select all, one entry a friend (a click selects it).</summary>
-	void BuildAskLivesWindow()
+	DFWindow BuildAskLivesWindow()
 	{
-		askLivesWindow = NewWindow("AskLivesWindow", WindowType.None, true);
+		var askLivesWindow = NewWindow("AskLivesWindow", WindowType.None, true);
 		var panel = askLivesWindow.windowControl;
 		Label(panel, "AskLivesLabel", "Ask your friends for lives");
 		var entryRoot = Add<dfButton>(Prefab("FriendEntry"), each => each.Size = new Vector2(400, 48));
@@ -197,21 +206,13 @@ public partial class GameScene
 			each.friendList = friendList;
 		});
 		BackButton(panel, "AskLivesCloseButton");
+		return askLivesWindow;
 	}
 
 	partial void WireSocial()
 	{
-		statisticsAggregator.playerData = playerData;
-		SetPrivate(social.GetComponent<FacebookSerializationEventListener>(), "playerData", playerData);
-		SetPrivate(social.GetComponent<HelpRepliesListener>(), "playerData", playerData);
-		social.GetComponent<LivesReplyListener>().playerData = playerData;
-		social.GetComponent<FacebookDataStorage>().localDataStorage = localDataStorage;
-		var remote = social.GetComponent<RemoteDataStorage>();
-		remote.playerData = playerData;
-		remote.localDataStorage = localDataStorage;
-
 		// The start and map screens: log in and out (enabled while logged in), sound on and off.
-		foreach (var name in new[] { "StartWindow", "MapWindow" }.Where(windows.ContainsKey))
+		foreach (var name in new[] { "StartWindow", "MapWindow" })
 		{
 			var panel = ((DFWindow)windows[name]).windowControl;
 			OnClick(Button(panel, "LoginButton", "Log in with Facebook"), socialNetwork.Login);
@@ -227,26 +228,6 @@ public partial class GameScene
 					sound.Text = on ? "Sound on" : "Sound off";
 				}
 			};
-		}
-
-		// The lives window's ask-friends button asks friends for lives while logged in.
-		Window lives;
-		if (windows.TryGetValue("LivesWindow", out lives))
-		{
-			var ask = Button(((DFWindow)lives).windowControl, "AskFriendsButton", "Ask friends");
-			Add<UIToggleStateOnLogin>(ask.gameObject, each => each.control = ask);
-			OnClick(ask, askLivesWindow.Show);
-		}
-
-		// The map's window queue shows the saved-game conflict first and the overtake last.
-		Window map;
-		var launcher = windows.TryGetValue("MapWindow", out map)
-			? map.GetComponent<UIMapWindowQueueLauncher>()
-			: null;
-		if (launcher != null && launcher.windowQueue != null)
-		{
-			launcher.windowQueue.windows = new Window[] { conflictWindow }.Concat(launcher.windowQueue.windows ?? new Window[0])
-				.Concat(new Window[] { overtakeWindow }).ToArray();
 		}
 	}
 }

@@ -47,6 +47,7 @@ public partial class GameScene
 		Label(panel, "TitleLabel", "Ball Chain");
 		OnClick(Button(panel, "PlayButton", "Play"), map.Show);
 		var fullVersion = Button(panel, "FullVersionButton", "Full version");
+		OnClick(fullVersion, windows["FullVersionUnlockWindow"].Show);
 		start.userData = Add<UIStartupScreenController>(panel.gameObject, each =>
 		{
 			each.playerData = playerData;
@@ -93,9 +94,8 @@ public partial class GameScene
 		builder.levelWindow = levelWindow;
 		builder.markersContainer = markers;
 		builder.markerPrefab = FriendMarkerPrefab();
-		// Windows that wait for the map (the saved-game conflict, the overtake screen) are those with a display condition.
-		var queue = Add<WindowConditionalQueue>(view, each =>
-			each.windows = windows.Values.Where(window => window.GetComponent<IWindowDisplayCondition>() != null).ToArray());
+		// The windows that wait for the map: the saved-game conflict first, the overtake last.
+		var queue = Add<WindowConditionalQueue>(view, each => each.windows = new Window[] { conflictWindow, overtakeWindow });
 		Add<UIMapWindowQueueLauncher>(view, each => each.windowQueue = queue);
 	}
 
@@ -258,10 +258,7 @@ public partial class GameScene
 			each.markers = Enumerable.Range(1, 3).Select(i => (dfControl)Control<dfSprite>(bar, "StarMarker" + i, marker => marker.Size = new Vector2(20, 20))).ToArray();
 		});
 		ModeSpecific(bar, true, false, false);
-		foreach (var each in roots.SelectMany(root => root.GetComponentsInChildren<DefaultStarsController>(true)).Where(each => each.scoreProgressBar == null))
-		{
-			each.scoreProgressBar = progress;
-		}
+		starsController.scoreProgressBar = progress;
 		var boosters = Control<dfPanel>(panel, "BoosterList");
 		var boosterList = Add<UIBoosterList>(boosters.gameObject, each =>
 		{

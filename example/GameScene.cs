@@ -8,8 +8,9 @@ using UnityEngine;
 /// Builds the game's scene in code, the way Unity would load it: the camera, the managers, the dfGUI
 /// windows with their controllers, the levels and their prefabs. Prefabs are kept under the inactive
 /// "Prefabs" object, so they never wake; Instantiate makes live copies of them. The parts live in the
-/// partial files beside this one. As when Unity loads a scene, every object is built first and
-/// woken (Awake, OnEnable) only at the end, root by root in the order they were made.
+/// partial files beside this one: each part's Build uses what the parts built before it made, its Wire
+/// what the later ones make. As when Unity loads a scene, every object is built first and woken
+/// (Awake, OnEnable) only at the end, root by root in the order they were made.
 /// </summary>
 public partial class GameScene
 {
@@ -42,7 +43,6 @@ public partial class GameScene
 	partial void BuildWindows();
 	partial void WireShop();
 	partial void WireSocial();
-	partial void WireLevels();
 
 	public static GameScene Build()
 	{
@@ -61,7 +61,6 @@ public partial class GameScene
 		scene.BuildWindows();
 		scene.WireShop();
 		scene.WireSocial();
-		scene.WireLevels();
 		foreach (var root in scene.roots.Where(each => each != scene.prefabs))
 		{
 			root.SetActive(true);
