@@ -101,14 +101,11 @@ public partial class GameScene
 		return Object(name, prefabs.transform);
 	}
 
-	public static T Asset<T>(string name, Action<T> setup = null) where T : ScriptableObject
+	public static T Asset<T>(string name, Action<T> setup) where T : ScriptableObject
 	{
 		var asset = ScriptableObject.CreateInstance<T>();
 		asset.name = name;
-		if (setup != null)
-		{
-			setup(asset);
-		}
+		setup(asset);
 		return asset;
 	}
 
@@ -119,16 +116,9 @@ public partial class GameScene
 		return Add(go, setup);
 	}
 
-	public dfButton Button(dfControl parent, string name, string text, Action<dfButton> setup = null)
+	public dfButton Button(dfControl parent, string name, string text)
 	{
-		return Control<dfButton>(parent, name, button =>
-		{
-			button.Text = text;
-			if (setup != null)
-			{
-				setup(button);
-			}
-		});
+		return Control<dfButton>(parent, name, button => button.Text = text);
 	}
 
 	public dfLabel Label(dfControl parent, string name, string text = "")
@@ -184,9 +174,9 @@ public partial class GameScene
 	}
 
 	/// <summary>Blank placeholder art.</summary>
-	public static Sprite BlankSprite(string name, int size = 64)
+	public static Sprite BlankSprite(string name)
 	{
-		var sprite = Sprite.Create(new Texture2D(size, size), new Rect(0, 0, size, size), new Vector2(0.5f, 0.5f));
+		var sprite = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
 		sprite.name = sprite.texture.name = name;
 		return sprite;
 	}
