@@ -24,10 +24,9 @@ public partial class GameScene
 			each.inviteTitle = "Invite friends";
 		});
 		var friends = Add<FacebookFriendData>(social);
-		var network = Add<FacebookSocialNetwork>(social, each => each.friendData = friends);
+		socialNetwork = Add<FacebookSocialNetwork>(social, each => each.friendData = friends);
 		// Unity keeps a serializable class field filled; the default user's avatar lets it be cached on logout.
-		SetPrivate(network, "defaultUserData", new UserData { name = "Player", avatarTexture = new Texture2D(64, 64) });
-		socialNetwork = network;
+		SetPrivate(socialNetwork, "defaultUserData", new UserData { name = "Player", avatarTexture = new Texture2D(64, 64) });
 		Add<FacebookAppRequestListener>(social, each => each.appRequestManager = requests);
 		var storage = Add<FacebookDataStorage>(social, each => each.localDataStorage = localDataStorage);
 		var tracker = Add<FacebookProgressTracker>(social, each => each.objectNamespaceName = "nomnom-test_");
