@@ -38,17 +38,7 @@ public partial class GameScene
 	{
 		boosterRecovery.boosterInfo = boosterInfo;
 		loseHelp.boosterInfo = boosterInfo;
-		Window window;
-		if (windows.TryGetValue("MapWindow", out window))
-		{
-			ShopBar(((DFWindow)window).windowControl);
-		}
-		// The start screen's full-version button opens the unlock window.
-		var startup = windows.Values.Select(each => each.GetComponentInChildren<UIStartupScreenController>(true)).FirstOrDefault(each => each != null);
-		if (startup != null && startup.fullVersionUnlockButton != null)
-		{
-			OnClick(startup.fullVersionUnlockButton, windows["FullVersionUnlockWindow"].Show);
-		}
+		ShopBar(((DFWindow)windows["MapWindow"]).windowControl);
 	}
 
 	/// <summary>
@@ -241,23 +231,10 @@ public partial class GameScene
 		});
 	}
 
-	/// <summary>A button that closes the window on top (UIBackButton).</summary>
-	dfButton BackButton(dfControl parent, string name, string text = "Close")
-	{
-		var button = Button(parent, name, text);
-		Add<UIBackButton>(button.gameObject);
-		return button;
-	}
-
 	/// <summary>Keeps the label's text up to date with the player's data, as a dfPropertyBinding does.</summary>
 	static void Bind(dfLabel label, Func<string> text)
 	{
 		PlayerData.DataStorageUpdated.Register(label, data => label.Text = text());
 		label.IsVisibleChanged += (control, visible) => label.Text = text();
-	}
-
-	static void NextFrame(Action action)
-	{
-		new PMonad().Add(new object[1]).Add(action).Execute();
 	}
 }

@@ -8,13 +8,13 @@ using UnityEngine;
 /// Builds the game's scene in code, the way Unity would load it: the camera, the managers, the dfGUI
 /// windows with their controllers, the levels and their prefabs. Prefabs are kept under the inactive
 /// "Prefabs" object, so they never wake; Instantiate makes live copies of them. The parts live in the
-/// partial files beside this one. As when Unity loads a scene, every object is built first and
-/// woken (Awake, OnEnable) only at the end, root by root in the order they were made.
+/// partial files beside this one: each part's Build uses what the parts built before it made, its Wire
+/// what the later ones make. As when Unity loads a scene, every object is built first and woken
+/// (Awake, OnEnable) only at the end, root by root in the order they were made.
 /// </summary>
 public partial class GameScene
 {
 	public GameObject prefabs;
-	public Camera camera;
 	public dfGUIManager gui;
 
 	// Set by GameScene.Shop.cs
@@ -28,7 +28,6 @@ public partial class GameScene
 
 	// Set by GameScene.Levels.cs
 	public List<LevelInfo> levels = new List<LevelInfo>();
-	public LevelInfoManager levelInfoManager;
 	public LevelLoader levelLoader;
 	public BoosterInfo boosterInfo;
 	public PowerupInfo powerupInfo;
@@ -44,17 +43,16 @@ public partial class GameScene
 	partial void BuildWindows();
 	partial void WireShop();
 	partial void WireSocial();
-	partial void WireLevels();
 
 	public static GameScene Build()
 	{
 		var scene = new GameScene();
 		scene.prefabs = scene.Object("Prefabs");
-		scene.camera = Add<Camera>(scene.Object("Main Camera"));
-		scene.camera.gameObject.tag = "MainCamera";
-		scene.camera.transform.position = new Vector3(0, 0, -10);
+		var camera = Add<Camera>(scene.Object("Main Camera"));
+		camera.gameObject.tag = "MainCamera";
+		camera.transform.position = new Vector3(0, 0, -10);
 		// The GUI camera maps GUI pixels (origin top-left, y down) onto world units for the UI root at the origin.
-		var guiCamera = Add<Camera>(scene.Object("GUI Camera"), camera => camera.orthographicSize = EngineHost.screenHeight / 2f);
+		var guiCamera = Add<Camera>(scene.Object("GUI Camera"), each => each.orthographicSize = EngineHost.screenHeight / 2f);
 		guiCamera.transform.position = new Vector3(EngineHost.screenWidth / 2f, -EngineHost.screenHeight / 2f, -10);
 		scene.gui = Add<dfGUIManager>(scene.Object("UI Root"), manager => manager.RenderCamera = guiCamera);
 		scene.BuildShop();
@@ -63,7 +61,6 @@ public partial class GameScene
 		scene.BuildWindows();
 		scene.WireShop();
 		scene.WireSocial();
-		scene.WireLevels();
 		foreach (var root in scene.roots.Where(each => each != scene.prefabs))
 		{
 			root.SetActive(true);
@@ -104,14 +101,11 @@ public partial class GameScene
 		return Object(name, prefabs.transform);
 	}
 
-	public static T Asset<T>(string name, Action<T> setup = null) where T : ScriptableObject
+	public static T Asset<T>(string name, Action<T> setup) where T : ScriptableObject
 	{
 		var asset = ScriptableObject.CreateInstance<T>();
 		asset.name = name;
-		if (setup != null)
-		{
-			setup(asset);
-		}
+		setup(asset);
 		return asset;
 	}
 
@@ -122,16 +116,9 @@ public partial class GameScene
 		return Add(go, setup);
 	}
 
-	public dfButton Button(dfControl parent, string name, string text, Action<dfButton> setup = null)
+	public dfButton Button(dfControl parent, string name, string text)
 	{
-		return Control<dfButton>(parent, name, button =>
-		{
-			button.Text = text;
-			if (setup != null)
-			{
-				setup(button);
-			}
-		});
+		return Control<dfButton>(parent, name, button => button.Text = text);
 	}
 
 	public dfLabel Label(dfControl parent, string name, string text = "")
@@ -140,13 +127,13 @@ public partial class GameScene
 	}
 
 	/// <summary>
-	/// A window: a hidden dfPanel under the UI root with a DFWindow on it. Only the Start window is built
-	/// visible, so it opens itself on the first frame.
+	/// A window: a hidden dfPanel under the UI root with a DFWindow on it (or on host). Only the Start window is
+	/// built visible, so it opens itself on the first frame.
 	/// </summary>
-	public DFWindow NewWindow(string name, WindowType type, bool popup = false)
+	public DFWindow NewWindow(string name, WindowType type, bool popup = false, GameObject host = null)
 	{
 		var panel = Control<dfPanel>(null, name, each => each.IsVisible = false);
-		var window = Add<DFWindow>(panel.gameObject, each =>
+		var window = Add<DFWindow>(host ?? panel.gameObject, each =>
 		{
 			each.windowControl = panel;
 			each.windowType = type;
@@ -154,6 +141,12 @@ public partial class GameScene
 		});
 		windows[name] = window;
 		return window;
+	}
+
+	/// <summary>A button that closes the window on top (UIBackButton).</summary>
+	public void BackButton(dfControl parent, string name, string text = "Close")
+	{
+		Add<UIBackButton>(Button(parent, name, text).gameObject);
 	}
 
 	/// <summary>A click on the control runs action, as a dfEventBinding in the scene does.</summary>
@@ -181,9 +174,9 @@ public partial class GameScene
 	}
 
 	/// <summary>Blank placeholder art.</summary>
-	public static Sprite BlankSprite(string name, int size = 64)
+	public static Sprite BlankSprite(string name)
 	{
-		var sprite = Sprite.Create(new Texture2D(size, size), new Rect(0, 0, size, size), new Vector2(0.5f, 0.5f));
+		var sprite = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
 		sprite.name = sprite.texture.name = name;
 		return sprite;
 	}
