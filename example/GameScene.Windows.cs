@@ -396,7 +396,7 @@ public partial class GameScene
 			each.countLabel = Label(count, "BoosterCount");
 			each.countControl = count;
 			each.addBoostIcon = Control<dfSprite>(button, "BoosterAdd");
-			each.highlightObject = Add<dfTweenComponentBase>(highlight.gameObject, tween => tween.duration = 1);
+			each.highlightObject = Add<dfTweenComponentBase>(highlight.gameObject);
 		});
 	}
 

@@ -49,6 +49,5 @@ public class dfFollowObject : MonoBehaviour {
 
 /// <summary>Nothing is drawn, so playing shows nothing.</summary>
 public class dfTweenComponentBase : MonoBehaviour {
-	public float duration;
 	public void Play() { }
 }
