@@ -68,9 +68,10 @@ public class GAPuzzleGameplayController : GameAction
             gunBallProvider.EnableNextBatch();
             curveBallProvider.EnableNextBatch();
             
-            // The win is called directly here, without the pre-won event or a delay.
+            // The win follows the pre-won event at once, without a delay.
             if (curveBallProvider.IsEmpty()) // puzzle win condition
             {
+                GlobalEvents.OnGamePreWon.Call();
                 GlobalEvents.OnGameWon.Call();
 				GlobalEvents.OnGameFinished.Call();
             }

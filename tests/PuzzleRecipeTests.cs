@@ -31,7 +31,7 @@ public class PuzzleRecipeTests : GameTest
 	}
 
 	[Fact]
-	public void PuzzleDealsBatchesShowsTheQueueAndWinsWithThreeStars()
+	public void PuzzleDealsBatchesShowsTheQueueAndWinsWithThreeStarsAndTheLifeBack()
 	{
 		StartLevel(3);
 		Run("wait 3.5");
@@ -47,6 +47,7 @@ public class PuzzleRecipeTests : GameTest
 		Shoot(181, 813, "3");
 		Assert.Contains("window WinWindow", Screen());
 		Assert.Equal(3, session.scene.playerData.GetLevelStars(3));
+		Assert.Equal(5, session.scene.playerData.GetLives());
 	}
 
 	[Theory]
