@@ -9,6 +9,7 @@ public class GARecipeGameplayController : GameAction
     int failCount;
     int completePlateCount;
     int plateCount;
+    bool gameFinished;
 
     void Awake()
     {
@@ -113,8 +114,7 @@ public class GARecipeGameplayController : GameAction
     {
         failCount ++;
 
-        // Win and Lose have no finished guard, so a later fail or another ending event can start a
-        // second result chain.
+        // Win and Lose share the gameFinished guard, so only the first ending counts.
         if (failCount >= levelInfo.plateLimit)
         {
             Lose();
@@ -123,6 +123,9 @@ public class GARecipeGameplayController : GameAction
 
     void Win()
     {
+        if (gameFinished) return;
+        gameFinished = true;
+
         GlobalEvents.OnGamePreWon.Call();
 
         new PMonad()
@@ -137,6 +140,9 @@ public class GARecipeGameplayController : GameAction
 
     void Lose()
     {
+        if (gameFinished) return;
+        gameFinished = true;
+
         GlobalEvents.OnGamePreLost.Call();
 
         new PMonad()

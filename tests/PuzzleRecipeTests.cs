@@ -127,7 +127,7 @@ public class PuzzleRecipeTests : GameTest
 	}
 
 	[Fact]
-	public void AnUnfilledPlateDestroyedIsAFail()
+	public void AnUnfilledPlateDestroyedIsAFailThatEndsTheLevelOnce()
 	{
 		((RecipeLevelInfo)session.scene.levels[3]).plateLimit = 1;
 		StartLevel(4);
@@ -136,5 +136,8 @@ public class PuzzleRecipeTests : GameTest
 		Shoot(58, 748, "2");
 		Assert.True(Logged("[sound] recipeFailed"));
 		Assert.Contains("window LoseWindow", Screen());
+		// The board drains short of the target: no second ending.
+		Run("wait 60");
+		Assert.Single(log, each => each.Contains("Statistics: Lose"));
 	}
 }
