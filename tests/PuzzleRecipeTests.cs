@@ -106,10 +106,10 @@ public class PuzzleRecipeTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(RecipeLevelInfo.FinishingCondition.LimitedPlates, 0, "Win")]  // spawning stops at the plate limit, the board empties, the target is met
-	[InlineData(RecipeLevelInfo.FinishingCondition.LimitedPlates, 1, "Lose")] // it empties short of the target
-	[InlineData(RecipeLevelInfo.FinishingCondition.LimitedFails, 0, "Lose")]  // an unfilled plate reaching the hole is a fail, one the limit
-	public void RecipeEndsByItsLimits(RecipeLevelInfo.FinishingCondition condition, int target, string result)
+	[InlineData(RecipeLevelInfo.FinishingCondition.LimitedPlates, 0, "Win", 1)]  // spawning stops at the plate limit, the board empties, the target (0 >= 0, one star) is met
+	[InlineData(RecipeLevelInfo.FinishingCondition.LimitedPlates, 1, "Lose", 0)] // it empties short of the target
+	[InlineData(RecipeLevelInfo.FinishingCondition.LimitedFails, 0, "Lose", 0)]  // an unfilled plate reaching the hole is a fail, one the limit
+	public void RecipeEndsByItsLimits(RecipeLevelInfo.FinishingCondition condition, int target, string result, int stars)
 	{
 		var level = (RecipeLevelInfo)session.scene.levels[3];
 		level.finishingCondition = condition;
@@ -124,6 +124,7 @@ public class PuzzleRecipeTests : GameTest
 			screen = Screen();
 		}
 		Assert.Contains("window " + result + "Window", screen);
+		Assert.Equal(stars, session.scene.playerData.GetLevelStars(4));
 	}
 
 	[Fact]
