@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 /// <summary>
-/// Collects reports in a dictionary keyed by event name.
+/// Collects reports in a dictionary keyed by event name; a later report of a key replaces the earlier one.
 /// </summary>
 public class TestStatistics : Statistics 
 {
@@ -9,29 +9,27 @@ public class TestStatistics : Statistics
 
 	public override void ReportBoosterEvent(BoosterType boosterType, BoosterEventType eventType, int levelIndex)
 	{
-		// Dictionary.Add throws on a duplicate key, so a second report of the same booster type,
-		// progress event or other key raises an exception.
-		reportLog.Add(boosterType.ToString(), eventType.ToString());
+		reportLog[boosterType.ToString()] = eventType.ToString();
 	}
 
 	public override void ReportInAppPurchaseEvent(InAppPurchaseEventType eventType, Billing.CoinPackSize? coinPackSize = null)
 	{
 		// A missing pack size is stored as an empty string.
-		reportLog.Add(eventType.ToString(), !coinPackSize.HasValue ? string.Empty : coinPackSize.ToString());
+		reportLog[eventType.ToString()] = !coinPackSize.HasValue ? string.Empty : coinPackSize.ToString();
 	}
 
 	public override void ReportPowerupEvent(PowerupInfo.PowerupType powerupType)
 	{
-		reportLog.Add(powerupType.ToString(), string.Empty);
+		reportLog[powerupType.ToString()] = string.Empty;
 	}
 
 	public override void ReportProgressEvent(ProgressEvent progressEvent, int levelIndex)
 	{
-		reportLog.Add(progressEvent.ToString(), levelIndex.ToString());
+		reportLog[progressEvent.ToString()] = levelIndex.ToString();
 	}
 
 	public override void ReportTechEvent(Statistics.TechEvent techEvent)
 	{
-		reportLog.Add(techEvent.ToString(), string.Empty);
+		reportLog[techEvent.ToString()] = string.Empty;
 	}
 }

@@ -67,6 +67,26 @@ public class StatisticsSoundTests : GameTest
 		}
 	}
 
+	[Fact]
+	public void TestBackendKeepsTheLatestReportOfAKey()
+	{
+		var backend = GameScene.statisticsBackend;
+		GameScene.statisticsBackend = "Test";
+		try
+		{
+			var game = Session.StartGame();
+			foreach (var each in new[] { "click PlayButton", "click Level1", "click StartLevelButton", "wait 3.5", "click TutorialOkButton", "wait 3.5", "click TutorialOkButton", "click BoosterFreeze", "wait 6", "click BoosterFreeze" })
+			{
+				game.Execute(each);
+			}
+			Assert.Equal(0, game.scene.playerData.GetBoosterCount(BoosterType.Freeze));
+		}
+		finally
+		{
+			GameScene.statisticsBackend = backend;
+		}
+	}
+
 	[Theory]
 	[InlineData(0, new string[0])]
 	[InlineData(5, new[] { "Statistics: 5" })]
