@@ -44,7 +44,8 @@ public static class WindowManager {
 		var above = index >= 0 ? stack.Skip(index + 1) : stack.Where(each => !window.isPopup && each.isPopup);
 		foreach (var each in above.Reverse().ToArray())
 			each.Hide();
-		if (index >= 0)
+		// Read again: a hidden window's callback may have closed this one.
+		if (stack.Contains(window))
 			return;
 		if (!window.isPopup)
 			foreach (var each in stack.Where(each => each.isShown).ToArray())

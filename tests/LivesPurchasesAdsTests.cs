@@ -93,6 +93,15 @@ public class LivesPurchasesAdsTests : GameTest
 	}
 
 	[Fact]
+	public void CoinsOpenedAgainOverItsPackPopupClosesBackToTheMap()
+	{
+		Run("click PlayButton", "click MoreCoinsButton", "click BuyCoinsButton", "click MoreCoinsButton", "wait 1", "click CoinsClose", "wait 1");
+		var screen = Screen();
+		Assert.DoesNotContain("window CoinsWindow", screen);
+		Assert.Contains("window MapWindow", screen);
+	}
+
+	[Fact]
 	public void APaidCoinPackGivesItsCoins()
 	{
 		Run("click PlayButton", "click MoreCoinsButton", "click BuyCoinsButton");
