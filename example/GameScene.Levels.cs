@@ -92,7 +92,6 @@ public partial class GameScene
 			each.scoreCounter = scoreCounter;
 			each.playerData = playerData;
 		});
-		Add<BallHintController>(manager);
 		Add<BoosterEffectController>(manager, each => each.soundEffectsController = soundEffects);
 		Add<Skin>(manager, each =>
 		{
@@ -422,6 +421,8 @@ public partial class GameScene
 		Add<LevelBackgroundLoader>(go, each => each.level = level);
 		var chain = Add<GameActionExecutionChain>(go, each => each.actions = new GameAction[] { Add<GASpawnFirstBatch>(go), Add<TMode>(go) });
 		Add<GAExecutionChainStarter>(go, each => SetPrivate(each, "executionChain", chain));
+		// The hints go with the level: a level left without finishing its game takes them along.
+		Add<BallHintController>(go);
 
 		var curveObject = Object("Curve", go.transform);
 		var curve = Add<ComplexNURBS>(curveObject, each => each.controlPoints = points);

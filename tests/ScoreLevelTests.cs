@@ -229,6 +229,14 @@ public class ScoreLevelTests : GameTest
 	}
 
 	[Fact]
+	public void LeavingThroughThePauseMapStopsTheHints()
+	{
+		StartLevel(1);
+		Run("click PauseButton", "click PauseMapButton", "wait 10");
+		Assert.False(Logged("NullReferenceException"));
+	}
+
+	[Fact]
 	public void ObstacleStopsShotsBumperBouncesThemCreatureBlocksTheGun()
 	{
 		session.scene.playerData.UnlockLevel(2);
