@@ -197,6 +197,7 @@ public class Gun : AObject
 		BallSequenceElement cachedNextInstance = nextInstance;
 		nextInstance = instance;
 		instance = cachedNextInstance;
+		GlobalEvents.OnGunBallChange.Call(instance);
 
 		if(animationMonad != null)
 			animationMonad.Stop();

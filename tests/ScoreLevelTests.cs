@@ -229,6 +229,27 @@ public class ScoreLevelTests : GameTest
 	}
 
 	[Fact]
+	public void AfterASwapTheHintShinesTheNewBallsColour()
+	{
+		StartLevel(1);
+		UnityEngine.Object.FindObjectOfType<BallHintController>().minimumChainLength = 1;
+		// Two shots off the screen, then a swap to the other colour.
+		Tap(620, 20);
+		Run("wait 0.5");
+		Tap(620, 20);
+		Run("wait 0.5");
+		Tap(GunX, 96);
+		Run("wait 0.2");
+		var gun = Gun(Screen());
+		Assert.NotEqual(gun[0], gun[1]);
+		for (int i = 0; i < 40 && !Screen().Contains("shining:"); i++)
+		{
+			Run("wait 0.25");
+		}
+		Assert.All(Regex.Match(Screen(), "shining: (.*)").Groups[1].Value.Trim().Split(", "), each => Assert.StartsWith(gun[0] + " ", each));
+	}
+
+	[Fact]
 	public void LeavingThroughThePauseMapStopsTheHints()
 	{
 		StartLevel(1);
