@@ -380,6 +380,8 @@ public partial class GameScene
 	{
 		return Asset<T>(name, each =>
 		{
+			// The asset's id in the project, fixed per asset.
+			each.guid = new Guid(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(name))).ToString("N");
 			each.levelPrefab = prefab;
 			each.curveInfo = curveInfo;
 			each.backgroundPrefab = background;
@@ -420,11 +422,13 @@ public partial class GameScene
 			each.gunPrefab = gunPrefab;
 		});
 		Add<LevelBackgroundLoader>(go, each => each.level = level);
+		Add<SetSpriteRenderBias>(go);
 		var chain = Add<GameActionExecutionChain>(go, each => each.actions = new GameAction[] { Add<GASpawnFirstBatch>(go), Add<TMode>(go) });
 		Add<GAExecutionChainStarter>(go, each => SetPrivate(each, "executionChain", chain));
 
 		var curveObject = Object("Curve", go.transform);
 		var curve = Add<ComplexNURBS>(curveObject, each => each.controlPoints = points);
+		Add<SplinePerformanceTest>(curveObject, each => each.curve = curve);
 		var fade = Add<AlphaModifyTrigger>(Object("Fade", curveObject.transform), each =>
 		{
 			each.curve = curve;

@@ -11,6 +11,8 @@ public partial class GameScene
 {
 	/// <summary>The statistics backend: "Logging" (default), "Google" or "Test" (env STATISTICS_BACKEND).</summary>
 	public static string statisticsBackend = Environment.GetEnvironmentVariable("STATISTICS_BACKEND") ?? "Logging";
+	/// <summary>Where the level results go (env STATISTICS_SERVER): a server on this machine.</summary>
+	public static string statisticsServer = Environment.GetEnvironmentVariable("STATISTICS_SERVER") ?? "http://127.0.0.1:8080";
 
 	public SoundEffectsController soundEffects;
 	DFWindow conflictWindow, overtakeWindow;
@@ -63,7 +65,7 @@ public partial class GameScene
 			((GoogleStatistics)backend).googleAnalytics = Add<GoogleAnalyticsV3>(statistics);
 		}
 		Add<StatisticsEventAggregator>(statistics, each => each.playerData = playerData);
-		Add<CustomStarStatistics>(statistics);
+		Add<CustomStarStatistics>(statistics, each => each.queryFormat = statisticsServer + "/cgi-bin/log.py?id={0}&json={1}");
 		Add<SessionTimeLogger>(statistics);
 
 		var sound = Object("Sound");

@@ -61,11 +61,34 @@ public partial class GameScene
 		scene.BuildWindows();
 		scene.WireShop();
 		scene.WireSocial();
+		scene.BuildTools();
 		foreach (var root in scene.roots.Where(each => each != scene.prefabs))
 		{
 			root.SetActive(true);
 		}
 		return scene;
+	}
+
+	/// <summary>
+	/// The editor tools on the objects they serve (the level prefabs hold theirs): the buttons' pressed colour on the
+	/// UI root, a particle effect (its render queue; the physics pieces it came with, to strip) and the map texture
+	/// to cut into tiles.
+	/// </summary>
+	void BuildTools()
+	{
+		Add<UISetButtonSettings>(gui.gameObject, each => each.pressedColor = new Color(0.8f, 0.8f, 0.8f));
+		var effect = Object("Effect");
+		Add<MaterialRenderQueueSetter>(effect, each =>
+		{
+			each.particleSystem = Add<ParticleSystem>(effect);
+			each.renderQueue = 3100;
+		});
+		Add<ParticleSystemRenderer>(effect);
+		var debris = Object("Debris", effect.transform);
+		Add<Collider>(debris);
+		Add<Rigidbody>(debris);
+		Add<RemoveChildCollidersAndRigidbodies>(effect);
+		Add<GenerateMapTextureTiles>(Object("MapTiles"), each => each.mapTexture = new Texture2D(64, 160) { name = "map" });
 	}
 
 	/// <summary>A new object under parent; without one, a root that wakes when the scene is built.</summary>

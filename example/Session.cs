@@ -2,6 +2,8 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -168,11 +170,72 @@ public class Session
 			case "online":
 				EngineHost.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 				break;
+			case "menu":
+				Menu(args);
+				break;
 			default:
 				output.WriteLine("? unknown command: " + command);
 				return;
 		}
 		Step();
+	}
+
+	/// <summary>
+	/// As the editor's context menu: runs the item (the words after the object's name) on each component of the
+	/// object named by the first words that has it, or on the level asset of that name; an active object first.
+	/// A parameter (a callback) gets one that does nothing.
+	/// </summary>
+	void Menu(string[] words)
+	{
+		for (int n = 1; n < words.Length; n++)
+		{
+			var name = string.Join(" ", words.Take(n));
+			var item = string.Join(" ", words.Skip(n));
+			var found = Resources.FindObjectsOfTypeAll<UnityEngine.Object>().Where(each => each.name == name && (each is GameObject || each is ScriptableObject))
+				.OrderBy(each => !(each is GameObject && ((GameObject)each).activeInHierarchy))
+				.Select(each => each is GameObject ? ((GameObject)each).GetComponents<Component>() : new UnityEngine.Object[] { each })
+				.Select(targets => targets.Select(target => new { target, method = ContextMenuMethod(target.GetType(), item) }).Where(each => each.method != null).ToList())
+				.FirstOrDefault(each => each.Count > 0);
+			if (found == null)
+			{
+				continue;
+			}
+			foreach (var each in found)
+			{
+				output.WriteLine("menu " + each.target.GetType().Name + ": " + item);
+				try
+				{
+					each.method.Invoke(each.target, each.method.GetParameters().Select(parameter => NoOp(parameter.ParameterType)).ToArray());
+				}
+				catch (TargetInvocationException e)
+				{
+					Debug.LogException(e.InnerException);
+				}
+			}
+			return;
+		}
+		throw new ArgumentException("no object with that context-menu item");
+	}
+
+	/// <summary>A callback of that delegate type that does nothing.</summary>
+	static object NoOp(Type type)
+	{
+		var arguments = type.GetMethod("Invoke").GetParameters().Select(each => Expression.Parameter(each.ParameterType));
+		return Expression.Lambda(type, Expression.Empty(), arguments).Compile();
+	}
+
+	static MethodInfo ContextMenuMethod(Type type, string item)
+	{
+		for (; type != null; type = type.BaseType)
+		{
+			var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+				.FirstOrDefault(each => each.GetCustomAttributes<ContextMenu>().Any(attribute => attribute.menuItem == item));
+			if (method != null)
+			{
+				return method;
+			}
+		}
+		return null;
 	}
 
 	static float Number(string text)

@@ -1,11 +1,13 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using Facebook.MiniJSON;
 using Random = System.Random;
 using UnityEngine;
 
 /// <summary>
-/// Records the level's guid, start time and index when a level loads; the game result handlers do
-/// nothing.
+/// Records the level's guid, start time and index when a level loads and keeps the reported score;
+/// a won or lost level sends its result as JSON through queryFormat.
 /// </summary>
 public class CustomStarStatistics : MonoBehaviour 
 {
@@ -16,6 +18,7 @@ public class CustomStarStatistics : MonoBehaviour
 	private string levelInstanceId;
 	private DateTime startTime;
 	private int levelIndex;
+	private int score;
 
 	private void Awake() 
 	{
@@ -53,10 +56,29 @@ public class CustomStarStatistics : MonoBehaviour
 
 	private void OnGameLost() 
 	{
+		StartCoroutine(SendResult(false));
 	}
 
 	private void OnScoreReport(int score) 
 	{
+		this.score = score;
+	}
+
+	/// <summary>
+	/// The score is reported on the same won event, maybe after this handler: the result is sent
+	/// on the next frame.
+	/// </summary>
+	private IEnumerator SendResult(bool won) 
+	{
+		yield return null;
+		var result = Json.Serialize(new Dictionary<string, object> {
+			{ "version", version },
+			{ "level", levelIndex },
+			{ "score", score },
+			{ "time", (int)(DateTime.Now - startTime).TotalSeconds },
+			{ "won", won }
+		});
+		StartCoroutine(StartQuery(levelInstanceId, WWW.EscapeURL(result)));
 	}
 	
 	private IEnumerator StartQuery(string id, string query) 
@@ -76,14 +98,14 @@ public class CustomStarStatistics : MonoBehaviour
 
 	private void OnGameWon() 
 	{
+		StartCoroutine(SendResult(true));
 	}
 	
 	private void LevelWasLoaded(LevelInfo levelInfo) 
 	{
 		startTime = DateTime.Now;
 		levelInstanceId = levelInfo.guid;
-		// The level index and start time are stored here but not read by any of the handlers
-		// shown.
+		score = 0;
 		levelIndex = LevelInfoManager.instance.GetLevelIndex(levelInfo);
 	}
 }

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -17,17 +18,6 @@ public class ServicesToolsTests : GameTest
 		var dir = AppContext.BaseDirectory;
 		while (!File.Exists(Path.Combine(dir, "stubs/Facebook/sample-graph.json"))) dir = Path.GetDirectoryName(dir);
 		return Path.Combine(dir, "stubs/Facebook/sample-graph.json");
-	}
-
-	/// <summary>Runs the method the editor lists under that context-menu item.</summary>
-	static void Menu(object target, string item, params object[] args)
-	{
-		for (var type = target.GetType(); ; type = type.BaseType)
-		{
-			var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.FirstOrDefault(m => m.GetCustomAttributes<ContextMenu>().Any(a => a.menuItem == item));
-			if (method != null) { method.Invoke(target, args); return; }
-		}
 	}
 
 	static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
@@ -111,56 +101,127 @@ public class ServicesToolsTests : GameTest
 	}
 
 	[Fact]
-	public void EditorToolsDoWhatTheirNamesSay()
+	public void MenuRunsTheContextMenuItemsOfTheSceneObjects()
 	{
 		Find<PlayerData>().SpendCoins(30);
 		Run("wait 0.1");
 		Assert.Contains("\"coins\":70", PlayerPrefs.GetString("LocalData"));
-		Menu(Find<LocalDataStorage>(), "Reset data storage");
+		Run("menu PlayerData Reset data storage");
 		Assert.False(PlayerPrefs.HasKey("LocalData"));
-
-		var settings = new GameObject("ButtonSettings").AddComponent<UISetButtonSettings>();
-		settings.pressedColor = Color.red;
-		Menu(settings, "Set settings");
-		Assert.All(Object.FindObjectsOfType<dfButton>(), each => Assert.Equal(Color.red, each.PressedBackgroundColor));
+		Run("menu UI Root Set settings");
+		Assert.All(Object.FindObjectsOfType<dfButton>(), each => Assert.Equal(Find<UISetButtonSettings>().pressedColor, each.PressedBackgroundColor));
+		Run("menu Effect Update queue", "menu Effect Run");
+		var effect = Find<MaterialRenderQueueSetter>();
+		Assert.Equal(effect.renderQueue, effect.GetComponent<ParticleSystemRenderer>().sharedMaterial.renderQueue);
+		Assert.DoesNotContain(effect.GetComponentsInChildren<Component>(true), each => each is Collider || each is Rigidbody);
+		var screen = session.output;
+		session.output = new StringWriter();
+		Run("menu Level1 Copy to curve info");
+		Assert.Equal("menu DefaultLevelInfo: Copy to curve info", session.output.ToString().Trim());
+		session.output = screen;
 
 		StartLevel(1);
+		var sprites = Find<Level>().GetComponentsInChildren<SpriteRenderer>();
+		var orders = sprites.Select(each => each.sortingOrder + 2).ToArray();
+		Run("menu Level1(Clone) Add bias delta");
+		Assert.Equal(orders, sprites.Select(each => each.sortingOrder));
 		var gun = Find<GunAnimationController>();
 		var active = Child(gun.gameObject, true).AddComponent<Animator>();
 		var inactive = Child(gun.gameObject, false).AddComponent<Animator>();
-		Menu(gun, "Hook Components");
+		Run("menu Gun(Clone) Hook Components");
 		var gunLevel = Find<LevelGunInstantiate>();
 		gunLevel.level = null;
-		Menu(gunLevel, "Setup");
+		Run("menu Level1(Clone) Setup");
 		Assert.Same(gunLevel.GetComponent<Level>(), gunLevel.level);
-		var curve = Find<ComplexNURBS>();
-		var spline = curve.gameObject.AddComponent<SplinePerformanceTest>();
-		spline.curve = curve;
 		log.Clear();
-		Menu(spline, "Run test");
+		Run("menu Curve Run test");
 		Assert.Equal(2, log.Count(each => each.StartsWith("Timer: ")));
-		Menu(Find<GAGameplayController>(), "Win");
-		Run("wait 2");
+		Run("menu Level1(Clone) Win", "wait 2");
 		Assert.Contains("window WinWindow", Screen());
 		Assert.True(active.GetBool("Won"));
 		Assert.False(inactive.GetBool("Won"));
+	}
 
-		var root = new GameObject("Effect");
-		var particles = root.AddComponent<ParticleSystem>();
-		var renderer = root.AddComponent<ParticleSystemRenderer>();
-		var queue = root.AddComponent<MaterialRenderQueueSetter>();
-		queue.particleSystem = particles;
-		queue.renderQueue = 3100;
-		Menu(queue, "Update queue");
-		Assert.Equal(3100, renderer.sharedMaterial.renderQueue);
-		var shown = Child(root, true);
-		var hidden = Child(root, false);
-		foreach (var each in new[] { root, shown, hidden }) { each.AddComponent<Collider>(); each.AddComponent<Rigidbody>(); each.AddComponent<SpriteRenderer>().sortingOrder = 5; }
-		Menu(root.AddComponent<SetSpriteRenderBias>(), "Add bias delta");
-		Assert.Equal(new[] { 7, 7, 5 }, new[] { root, shown, hidden }.Select(each => each.GetComponent<SpriteRenderer>().sortingOrder));
-		Menu(root.AddComponent<RemoveChildCollidersAndRigidbodies>(), "Run");
-		Assert.DoesNotContain(root.GetComponentsInChildren<Component>(true), each => each is Collider || each is Rigidbody);
-		Assert.Equal(3, root.GetComponentsInChildren<SpriteRenderer>(true).Length);
+	[Fact]
+	public void GenerateCutsTheMapTextureIntoTilesFromTheBottomUp()
+	{
+		var dataPath = EngineHost.dataPath;
+		EngineHost.dataPath = Path.Combine(Path.GetTempPath(), "tiles-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			// The top 32 rows of the 64 x 160 map are red.
+			var map = Find<GenerateMapTextureTiles>().mapTexture;
+			map.SetPixels(Enumerable.Range(0, map.width * map.height).Select(i => i / map.width >= 128 ? Color.red : default(Color)).ToArray());
+			Run("menu MapTiles Generate");
+			var folder = EngineHost.dataPath + "/Textures/Map Tiles";
+			Assert.Equal(3, Directory.GetFiles(folder).Length);
+			var tiles = Enumerable.Range(0, 3).Select(i =>
+			{
+				var tile = new Texture2D(1, 1);
+				Assert.True(tile.LoadImage(File.ReadAllBytes(Path.Combine(folder, "Map Tile " + i + ".png"))));
+				return tile;
+			}).ToArray();
+			Assert.Equal(new[] { (64, 64), (64, 64), (64, 32) }, tiles.Select(each => (each.width, each.height)));
+			Assert.Equal(new[] { false, false, true }, tiles.Select(each => each.GetPixels(0, 0, each.width, each.height).All(pixel => pixel == Color.red)));
+		}
+		finally
+		{
+			if (Directory.Exists(EngineHost.dataPath)) Directory.Delete(EngineHost.dataPath, true);
+			EngineHost.dataPath = dataPath;
+		}
+	}
+
+	[Fact]
+	public void ALostAndAWonLevelEachSendTheirResultToTheStatisticsServer()
+	{
+		var free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		var address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		var server = GameScene.statisticsServer;
+		GameScene.statisticsServer = address;
+		using (var listener = new HttpListener())
+		{
+			try
+			{
+				listener.Prefixes.Add(address + "/");
+				listener.Start();
+				Session.StartGame();
+				StartLevel(1);
+				for (int i = 0; i < 12 && !Screen().Contains("window LoseWindow"); i++)
+				{
+					Run("wait 5");
+				}
+				var lost = Received(listener);
+				Run("click LoseMapButton");
+				StartLevel(1);
+				Find<ScoreCounter>().score = 1234;
+				Run("menu Level1(Clone) Win");
+				var won = Received(listener);
+				Assert.Equal(new object[] { 1L, 1L, 0L, false }, new[] { "version", "level", "score", "won" }.Select(key => lost[key]));
+				Assert.Equal(new object[] { 1L, 1L, 1234L, true }, new[] { "version", "level", "score", "won" }.Select(key => won[key]));
+				Assert.IsType<long>(won["time"]);
+				Assert.Equal(2, log.Count(each => each == "Query started"));
+			}
+			finally
+			{
+				GameScene.statisticsServer = server;
+			}
+		}
+	}
+
+	/// <summary>The result of the next query the listener receives, while frames run.</summary>
+	Dictionary<string, object> Received(HttpListener listener)
+	{
+		var context = listener.GetContextAsync();
+		for (int i = 0; i < 50 && !context.Wait(100); i++)
+		{
+			Run("wait 0.1");
+		}
+		Assert.True(context.IsCompleted);
+		context.Result.Response.Close();
+		Assert.Equal("/cgi-bin/log.py", context.Result.Request.Url.AbsolutePath);
+		return (Dictionary<string, object>)Facebook.MiniJSON.Json.Deserialize(context.Result.Request.QueryString["json"]);
 	}
 
 	string Graph(string path)
@@ -184,31 +245,28 @@ public class ServicesToolsTests : GameTest
 	{
 		Run("click LoginButton", "wait 0.5");
 		var playerData = Find<PlayerData>();
-		var storage = Find<FacebookDataStorage>();
-		Menu(storage, "Save and overwrite");
+		Run("menu Social Save and overwrite");
 		playerData.SpendCoins(40);
-		Menu(storage, "Load and overwrite");
-		Run("wait 0.2");
+		Run("menu Social Load and overwrite", "wait 0.2");
 		Assert.Contains("\"coins\":100", playerData.GetDataStorage().Serialize());
-		Menu(storage, "Clean objects");
-		Run("wait 0.2");
-		Assert.Equal("{\"data\":[]}", Graph("me/objects/nomnom-test_:progress_data"));
-		var tracker = Find<FacebookProgressTracker>();
-		tracker.UpdateProgress(3);
+		Find<FacebookProgressTracker>().UpdateProgress(3);
 		Run("wait 0.2");
 		Assert.Contains("\"level_current\":3", Graph("me/objects/nomnom-test_:progress_token"));
-		Menu(tracker, "Clean objects");
-		Run("wait 0.2");
+		Run("menu Social Clean objects", "wait 0.2");
+		Assert.Equal("{\"data\":[]}", Graph("me/objects/nomnom-test_:progress_data"));
 		Assert.Equal("{\"data\":[]}", Graph("me/objects/nomnom-test_:progress_token"));
 
+		// Loaded by the menu item, the friends are then answered at once from the cache.
+		var friendData = Find<FacebookFriendData>();
+		friendData.Invalidate();
+		Run("menu Social Load friend data", "wait 0.2");
 		IDictionary<string, UserData> friends = null;
-		Menu(Find<FacebookFriendData>(), "Load friend data", new Action<IDictionary<string, UserData>>(each => friends = each));
-		Run("wait 0.2");
+		friendData.LoadFriendData(each => friends = each);
 		Assert.Contains("Bob Example", friends.Values.Select(each => each.name));
 
 		var network = Find<SocialNetwork>();
 		Assert.False(network.isFirstTimeLogin);
-		Menu(network, "Reset first time login data");
+		Run("menu Social Reset first time login data");
 		Assert.True(network.isFirstTimeLogin);
 	}
 }

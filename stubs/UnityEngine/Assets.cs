@@ -1,11 +1,10 @@
-// Stand-in for UnityEngine (assets and plain components): AnimationCurve/Keyframe, Texture/Texture2D (blank
-// placeholders that keep their bytes), Sprite, AudioClip/AudioSource (playing logs "[sound] <clip>"), Renderer,
+// Stand-in for UnityEngine (assets and plain components): AnimationCurve/Keyframe, Texture/Texture2D (pixels,
+// PNG through BigGustave), Sprite, AudioClip/AudioSource (playing logs "[sound] <clip>"), Renderer,
 // SpriteRenderer, ParticleSystemRenderer, Material, ParticleSystem, Animator, Animation, Collider, Rigidbody,
 // Gizmos (draws nothing) and the enums the game reads (TextureFormat, KeyCode, NetworkReachability, SystemLanguage).
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
+using BigGustave;
 
 namespace UnityEngine
 {
@@ -57,58 +56,48 @@ namespace UnityEngine
 		public int height { get; protected set; }
 	}
 
-	/// <summary>No pixels: keeps the bytes it was loaded with and hands them back from EncodeToPNG.</summary>
+	/// <summary>Keeps its pixels, rows from the bottom up as in Unity (a new texture is transparent); PNG is read and
+	/// written by BigGustave.</summary>
 	public sealed class Texture2D : Texture
 	{
-		byte[] data;
+		Color[] pixels;
+		Color[] Pixels => pixels ??= new Color[width * height];
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
-		/// <summary>Keeps the image bytes; a PNG also sets width and height from its header.</summary>
+		/// <summary>Takes the size and pixels of a PNG; false (the texture unchanged) for anything else.</summary>
 		public bool LoadImage(byte[] data)
 		{
-			if (data == null || data.Length == 0) return false;
-			this.data = (byte[])data.Clone();
-			if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G') {
-				width = BigEndian(data, 16); height = BigEndian(data, 20);
-			}
+			Png png;
+			try { png = Png.Open(data); } catch (Exception) { return false; }
+			width = png.Width; height = png.Height; pixels = null;
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++) {
+					var p = png.GetPixel(x, height - 1 - y);
+					Pixels[y * width + x] = new Color(p.R / 255f, p.G / 255f, p.B / 255f, p.A / 255f);
+				}
 			return true;
 		}
-		/// <summary>The loaded bytes, or a fully transparent PNG of this size.</summary>
-		public byte[] EncodeToPNG() => data != null ? (byte[])data.Clone() : BlankPng(Math.Max(1, width), Math.Max(1, height));
-		static int BigEndian(byte[] b, int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
-
-		static byte[] BlankPng(int w, int h)
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
-			var png = new MemoryStream();
-			png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
-			var ihdr = new byte[13];
-			Put(ihdr, 0, w); Put(ihdr, 4, h);
-			ihdr[8] = 8; ihdr[9] = 6; // 8 bits a channel, RGBA
-			Chunk(png, "IHDR", ihdr);
-			var z = new MemoryStream();
-			using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) {
-				var row = new byte[1 + w * 4]; // filter type 0, then transparent black pixels
-				for (int y = 0; y < h; y++) zs.Write(row);
-			}
-			Chunk(png, "IDAT", z.ToArray());
-			Chunk(png, "IEND", new byte[0]);
-			return png.ToArray();
+			var block = new Color[blockWidth * blockHeight];
+			for (int row = 0; row < blockHeight; row++) Array.Copy(Pixels, (y + row) * width + x, block, row * blockWidth, blockWidth);
+			return block;
 		}
-		static void Put(byte[] b, int i, int v) { b[i] = (byte)(v >> 24); b[i + 1] = (byte)(v >> 16); b[i + 2] = (byte)(v >> 8); b[i + 3] = (byte)v; }
-		static void Chunk(Stream s, string type, byte[] body)
+		public void SetPixels(Color[] colors) => Array.Copy(colors, Pixels, Pixels.Length);
+		/// <summary>Nothing to upload: the pixels are already what GetPixels and EncodeToPNG read.</summary>
+		public void Apply() { }
+		/// <summary>The pixels as a PNG with alpha (a texture without size gives one transparent pixel).</summary>
+		public byte[] EncodeToPNG()
 		{
-			var c = new byte[4 + body.Length + 4];
-			for (int i = 0; i < 4; i++) c[i] = (byte)type[i];
-			body.CopyTo(c, 4);
-			uint crc = 0xFFFFFFFF;
-			for (int i = 0; i < 4 + body.Length; i++) {
-				crc ^= c[i];
-				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-			}
-			var len = new byte[4];
-			Put(len, 0, body.Length); Put(c, 4 + body.Length, (int)~crc);
-			s.Write(len); s.Write(c);
+			var png = PngBuilder.Create(Math.Max(1, width), Math.Max(1, height), true);
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++) {
+					var c = Pixels[y * width + x];
+					png.SetPixel(new Pixel(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a), false), x, height - 1 - y);
+				}
+			return png.Save(new PngBuilder.SaveOptions { AttemptCompression = true });
 		}
+		static byte Byte(float v) => (byte)Math.Round(Math.Clamp(v, 0, 1) * 255);
 	}
 
 	public sealed class Sprite : Object

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -21,6 +22,8 @@ namespace UnityEngine
 		/// <summary>The PlayerPrefs file (JSON), read on first use, written on each change; null keeps them in memory.
 		/// Default from env PLAYERPREFS_FILE.</summary>
 		public static string playerPrefsPath { get => prefsPath; set { prefsPath = value; PlayerPrefs.Forget(); } }
+		/// <summary>Application.dataPath: env DATA_PATH, else the folder Assets in the working folder.</summary>
+		public static string dataPath = Environment.GetEnvironmentVariable("DATA_PATH") ?? Path.GetFullPath("Assets");
 		/// <summary>Seeds UnityEngine.Random (default: env RANDOM_SEED, else the clock).</summary>
 		public static void SetRandomSeed(int seed) => Random.rng = new System.Random(seed);
 		/// <summary>Every Debug line, as written to standard output.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Object (engine core): name, Unity's rule that a destroyed object == null,
 // Destroy (end of frame) and DestroyImmediate, Instantiate (a deep copy with Unity's serialization rules) and
-// FindObject(s)OfType over the live objects of active GameObjects and the live ScriptableObjects.
+// FindObject(s)OfType over the live objects of active GameObjects and the live ScriptableObjects;
+// Resources.FindObjectsOfTypeAll over those of inactive GameObjects too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -51,11 +52,11 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object => (T)FindAll(typeof(T)).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object => FindAll(typeof(T)).Cast<T>().ToArray();
 
-		static IEnumerable<Object> FindAll(Type type)
+		internal static IEnumerable<Object> FindAll(Type type, bool inactive = false)
 		{
 			foreach (var g in GameObject.all.ToArray())
 			{
-				if (g.destroyed || !g.activeInHierarchy) continue;
+				if (g.destroyed || !inactive && !g.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(g)) yield return g;
 				foreach (var c in g.components.ToArray()) if (type.IsInstanceOfType(c)) yield return c;
 			}
@@ -151,5 +152,11 @@ namespace UnityEngine
 			CopyFields(v, c, t, map, depth);
 			return c;
 		}
+	}
+
+	public static class Resources
+	{
+		/// <summary>Every live object of that type, in active or inactive GameObjects, and the live ScriptableObjects.</summary>
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindAll(typeof(T), true).Cast<T>().ToArray();
 	}
 }

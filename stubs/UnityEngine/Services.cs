@@ -26,6 +26,7 @@ namespace UnityEngine
 	{
 		public static NetworkReachability internetReachability => EngineHost.internetReachability;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
+		public static string dataPath => EngineHost.dataPath;
 		/// <summary>Logs a line; the host decides when to stop.</summary>
 		public static void Quit() => Debug.Log("Application.Quit");
 	}

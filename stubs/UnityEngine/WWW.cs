@@ -36,6 +36,9 @@ namespace UnityEngine
 			});
 		}
 
+		/// <summary>The text with every character that is not URL-safe percent-escaped (UTF-8).</summary>
+		public static string EscapeURL(string s) => Uri.EscapeDataString(s);
+
 		public string url { get; }
 		public bool isDone => done;
 		public bool keepWaiting => !done;
