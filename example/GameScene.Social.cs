@@ -153,6 +153,7 @@ public partial class GameScene
 			each.loser = OvertakeEntity(panel, "Loser");
 		});
 		BackButton(panel, "OvertakeOkButton", "OK");
+		playerData.GetComponent<LevelUnlockController>().overtakeScreen = (UIOvertakeScreen)overtakeWindow.userData;
 	}
 
 	UIOvertakeEntity OvertakeEntity(dfControl parent, string name)

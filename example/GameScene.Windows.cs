@@ -183,46 +183,19 @@ public partial class GameScene
 		return window;
 	}
 
-	/// <summary>
-	/// A multi-level group: one button a variant (at most three), open once the player's stars reach its amount;
-	/// choosing one prepares it and shows the level window.
-	/// </summary>
+	/// <summary>A multi-level group: the player's stars, the variants with the stars each needs, and the play button.</summary>
 	DFWindow BuildMultiLevelWindow(Window levelWindow)
 	{
 		var window = NewWindow("MultiLevelWindow", WindowType.None, true);
 		var panel = window.windowControl;
-		var stars = Label(panel, "MultiLevelStars");
-		var choices = Enumerable.Range(1, 3).Select(i => Button(panel, "Variant" + i, "")).ToArray();
-		MultipleLevelInfo group = null;
-		for (int i = 0; i < choices.Length; i++)
+		var controller = Add<UIMultipleLevelWindow>(panel.gameObject, each =>
 		{
-			int index = i;
-			OnClick(choices[i], () =>
-			{
-				GlobalEvents.OnPrepareLevel.Call(group.entries[index].levelInfo);
-				levelWindow.Show();
-			});
-		}
-		GlobalEvents.OnPrepareLevel.Register(window, info =>
-		{
-			if (!(info is MultipleLevelInfo))
-			{
-				return;
-			}
-			group = (MultipleLevelInfo)info;
-			int earned = Enumerable.Range(1, LevelInfoManager.instance.GetLevelCount()).Sum(level => playerData.GetLevelStars(level));
-			stars.Text = "Stars: " + earned;
-			for (int i = 0; i < choices.Length; i++)
-			{
-				var entry = i < group.entries.Length ? group.entries[i] : null;
-				choices[i].IsVisible = entry != null;
-				if (entry != null)
-				{
-					choices[i].Text = entry.levelInfo.name + " (" + entry.amountRequired + " stars)";
-					choices[i].IsEnabled = earned >= entry.amountRequired;
-				}
-			}
+			each.playerData = playerData;
+			each.starsLabel = Label(panel, "MultiLevelStars");
+			each.entriesLabel = Label(panel, "MultiLevelEntries");
+			each.levelWindow = levelWindow;
 		});
+		OnClick(Button(panel, "MultiLevelPlayButton", "Play"), controller.Play);
 		BackButton(panel, "MultiLevelBackButton", "Back");
 		return window;
 	}
@@ -244,7 +217,6 @@ public partial class GameScene
 		var panel = game.windowControl;
 		Add<UISendClickEvent>(Control<dfPanel>(panel, "GameInput", each => each.Size = screenSize).gameObject);
 		var score = Label(panel, "ScoreLabel", "0");
-		GlobalEvents.OnGameRestart.Register(game, () => score.Text = "0");
 		var level = Label(panel, "LevelLabel");
 		var bar = Control<dfPanel>(panel, "ScoreBar");
 		var fill = Control<dfSprite>(bar, "ScoreFill", each =>
@@ -329,8 +301,6 @@ public partial class GameScene
 		var winPanel = win.windowControl;
 		Label(winPanel, "WinLabel", "Level complete!");
 		var stars = Enumerable.Range(1, 3).Select(i => Label(winPanel, "WinStar" + i, "*")).ToArray();
-		var winScore = Label(winPanel, "WinScoreLabel");
-		var reward = Label(winPanel, "WinRewardLabel");
 		Add<WinScreenEventListener>(winPanel.gameObject, each =>
 		{
 			each.playerData = playerData;
@@ -338,25 +308,16 @@ public partial class GameScene
 			each.starTwo = stars[1];
 			each.starThree = stars[2];
 		});
-		GlobalEvents.OnScoreReport.Register(win, value => winScore.Text = "Score " + value);
-		// Nothing in the game shows the Win window: the scene did, a frame after the win (the score and reward are
-		// reported by then).
-		GlobalEvents.OnGameWon.Register(win, () => new PMonad().Add(new object[1]).Add(() =>
+		Add<UIShowOnGameWon>(winPanel.gameObject, each =>
 		{
-			reward.Text = "+" + LevelUnlockController.lastReward + " coins";
-			win.Show();
-		}).Execute());
-		OnClick(Button(winPanel, "WinNextButton", "Next"), () =>
-		{
-			var next = LevelInfoManager.instance.GetNextLevelInfo(LevelLoader.currentLevelInfo);
-			GlobalEvents.OnRequestLevelUnload.Call();
-			map.Show();
-			if (next != null)
-			{
-				GlobalEvents.OnPrepareLevel.Call(next);
-				levelWindow.Show();
-			}
+			each.window = win;
+			each.scoreLabel = Label(winPanel, "WinScoreLabel");
+			each.rewardLabel = Label(winPanel, "WinRewardLabel");
 		});
+		var next = Button(winPanel, "WinNextButton", "Next");
+		ToMap(next, map);
+		OnClick(next, levelLoader.PrepareNextLevel);
+		OnClick(next, levelWindow.Show);
 		ToMap(Button(winPanel, "WinMapButton", "Map"), map);
 	}
 

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Monads;
 using UnityEngine;
 
 public class LevelUnlockController : MonoBehaviour {
@@ -7,6 +9,10 @@ public class LevelUnlockController : MonoBehaviour {
 	public static int lastReward;
 
 	public PlayerData playerData;
+	/// <summary>
+	/// Set up on the first win of a level that a friend is on, so the map's window queue shows it.
+	/// </summary>
+	public UIOvertakeScreen overtakeScreen;
 
 	void Awake() {
 		GlobalEvents.OnScoreReport.Register(this, OnScoreReported);
@@ -31,6 +37,12 @@ public class LevelUnlockController : MonoBehaviour {
 		// Indices are 1-based, so this unlocks the level right after this one.
 		playerData.UnlockLevel(levelIndex+1);
 		SocialNetwork.current.UpdateLevelProgress(levelIndex+1);
+		if (!playerData.IsLevelCompleted(levelIndex))
+			SocialNetwork.current.GetFriendsData(friends => friends.Values.FirstOrDefault(each => each.currentLevel == levelIndex).Do(friend => {
+				var player = SocialNetwork.current.GetLocalUser();
+				player.currentLevel = levelIndex+1;
+				overtakeScreen.Setup(player, friend);
+			}));
 		playerData.SetLevelScore(levelIndex, score);
 	}
 }

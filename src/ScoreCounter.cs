@@ -29,6 +29,7 @@ public class ScoreCounter : MonoBehaviour
         // reconnectionCount is left alone here; it resets on the next chain event instead.
         multiplier = -1;
         score = 0;
+        NotifyScoreChanged();
     }
 
     void Awake()

@@ -1,3 +1,5 @@
+using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -55,11 +57,11 @@ public class MapWindowTests : GameTest
 		Assert.Equal(-2.5f, MapY(), 3);
 	}
 
-	/// <summary>Level 5 is a locked gate, level 6 a group whose second variant needs 3 stars.</summary>
+	/// <summary>Level 5 is a locked gate, level 6 a group whose second variant needs 3 stars: Play takes the one the stars reach.</summary>
 	[Theory]
-	[InlineData(0, "Variant1", "Level6a")]
-	[InlineData(3, "Variant2", "Level6b")]
-	public void GateAndGroupSwitchesLeadToTheChosenLevel(int stars, string variant, string level)
+	[InlineData(0, "Level6a")]
+	[InlineData(3, "Level6b")]
+	public void GateAndGroupSwitchesLeadToTheLevelTheStarsReach(int stars, string level)
 	{
 		session.scene.playerData.UnlockLevel(6);
 		session.scene.playerData.SetLevelStars(2, stars);
@@ -69,9 +71,9 @@ public class MapWindowTests : GameTest
 		Assert.DoesNotContain("window LevelWindow", screen);
 		Run("click GateBackButton", "click Level6");
 		screen = Screen();
-		Assert.Contains("window MultiLevelWindow", screen);
-		Assert.Equal(stars < 3, screen.Contains("button Variant2 \"Level6b (3 stars)\" (disabled)"));
-		Run("click " + variant);
+		Assert.Contains("label MultiLevelStars: \"Stars: " + stars + "\"", screen);
+		Assert.Contains("label MultiLevelEntries: \"Level6a (0 stars), Level6b (3 stars)\"", screen);
+		Run("click MultiLevelPlayButton");
 		Assert.Contains("label LevelName: \"" + level + "\"", Screen());
 		Run("click StartLevelButton");
 		Assert.Contains("label LevelLabel: \"Level 6\"", Screen());
@@ -79,6 +81,26 @@ public class MapWindowTests : GameTest
 		Assert.Same(LevelLoader.currentLevelInfo, Level.current.levelInfo);
 	}
 
+	/// <summary>A won level opens the Win window with its stars and reward; Next opens the next level's window.</summary>
+	[Fact]
+	public void WinWindowShowsStarsAndRewardAndNextOpensTheNextLevel()
+	{
+		StartLevel(1);
+		Object.FindObjectOfType<ScoreCounter>().score = 6500;
+		// The level controller's "Win" context-menu entry.
+		typeof(GAGameplayController).GetMethod("Win", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Object.FindObjectOfType<GAGameplayController>(), null);
+		Run("wait 2");
+		var screen = Screen();
+		Assert.Contains("window WinWindow", screen);
+		Assert.Equal(2, Regex.Matches(screen, "label WinStar\\d").Count);
+		Assert.Contains("label WinRewardLabel: \"+50 coins\"", screen);
+		Run("click WinNextButton");
+		screen = Screen();
+		Assert.Contains("label LevelTitle: \"Level 2\"", screen);
+		Assert.DoesNotContain("window GameWindow", screen);
+	}
+
+	/// <summary>Restarting shows score 0 again (ScoreCounter reports the reset).</summary>
 	[Fact]
 	public void WindowsShowGoBackPauseAndRestart()
 	{

@@ -195,13 +195,13 @@ public class ScoreLevelTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(1, 2)]
-	[InlineData(2, 1)]
-	public void NextBallPreviewShowsPerLevel(int variant, int gunBalls)
+	[InlineData(0, 2)]
+	[InlineData(3, 1)]
+	public void NextBallPreviewShowsPerLevel(int stars, int gunBalls)
 	{
 		session.scene.playerData.UnlockLevel(6);
-		session.scene.playerData.SetLevelStars(1, 3);
-		Run("click PlayButton", "click Level6", "click Variant" + variant, "click StartLevelButton", "wait 4");
+		session.scene.playerData.SetLevelStars(1, stars);
+		Run("click PlayButton", "click Level6", "click MultiLevelPlayButton", "click StartLevelButton", "wait 4");
 		Assert.Equal(gunBalls, Gun(Screen()).Length);
 	}
 

@@ -169,16 +169,17 @@ public class SocialProgressTests : GameTest
 	}
 
 	[Fact]
-	public void TheOvertakeScreenShowsOnceOnTheMapAfterSetup()
+	public void FirstWinOfAFriendsLevelShowsTheOvertakeScreenOnceOnTheMap()
 	{
-		// Nothing in the game sets it up: a direct call.
-		var avatar = new Texture2D(1, 1);
-		Find<UIOvertakeScreen>().Setup(new UserData { name = "Ann", currentLevel = 4, avatarTexture = avatar },
-			new UserData { name = "Ben", currentLevel = 3, avatarTexture = avatar });
-		Run("click PlayButton", "wait 0.5");
+		File.WriteAllText(graphFile, Graph.Replace("EXTRA", "").Replace("\"level_current\": 3", "\"level_current\": 1"));
+		Run("click LoginButton", "wait 0.5");
+		WinLevelOne();
+		Run("click WinMapButton", "wait 0.5");
 		var screen = Screen();
 		Assert.Contains("label WinnerName: \"Ann\"", screen);
-		Assert.Contains("label LoserLevel: \"Level 3\"", screen);
+		Assert.Contains("label WinnerLevel: \"Level 2\"", screen);
+		Assert.Contains("label LoserName: \"Ben\"", screen);
+		Assert.Contains("label LoserLevel: \"Level 1\"", screen);
 		Run("click OvertakeOkButton", "click MapBackButton", "click PlayButton", "wait 0.5");
 		Assert.DoesNotContain("OvertakeWindow", Screen());
 	}
