@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -88,8 +87,7 @@ public class MapWindowTests : GameTest
 		StartLevel(1);
 		Object.FindObjectOfType<ScoreCounter>().score = 6500;
 		// The level controller's "Win" context-menu entry.
-		typeof(GAGameplayController).GetMethod("Win", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Object.FindObjectOfType<GAGameplayController>(), null);
-		Run("wait 2");
+		Run("menu Level1(Clone) Win", "wait 2");
 		var screen = Screen();
 		Assert.Contains("window WinWindow", screen);
 		Assert.Equal(2, Regex.Matches(screen, "label WinStar\\d").Count);
