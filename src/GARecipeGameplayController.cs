@@ -133,7 +133,10 @@ public class GARecipeGameplayController : GameAction
             .Add(() =>
             {
                 // The complete plates against the star thresholds, >= as in OnAllSequencesEmpty.
-                int stars = (completePlateCount >= levelInfo.oneStar ? 1 : 0) + (completePlateCount >= levelInfo.twoStars ? 1 : 0) + (completePlateCount >= levelInfo.threeStars ? 1 : 0);
+                int stars = 0;
+                stars += completePlateCount >= levelInfo.oneStar ? 1 : 0;
+                stars += completePlateCount >= levelInfo.twoStars ? 1 : 0;
+                stars += completePlateCount >= levelInfo.threeStars ? 1 : 0;
                 FindObjectOfType<PlayerData>().SetLevelStars(LevelInfoManager.instance.GetLevelIndex(levelInfo), stars);
                 GlobalEvents.OnStarsReport.Call(stars);
                 GlobalEvents.OnGameWon.Call();
