@@ -20,6 +20,12 @@ public class FacebookAppRequestListener : MonoBehaviour
         SocialNetwork.LoggedOut += OnLoggedOut;
     }
 
+    void OnDestroy()
+    {
+        RemoteDataStorage.Ready -= RemoteDataStorageOnReady;
+        SocialNetwork.LoggedOut -= OnLoggedOut;
+    }
+
     private void OnLoggedOut()
     {
         // Logging out before RemoteDataStorage is ready (e.g. the conflict screen still waits) finds no polling yet.
@@ -60,6 +66,7 @@ public class FacebookAppRequestListener : MonoBehaviour
         if (!string.IsNullOrEmpty(result.Error))
         {
             Log(result.Error);
+            isFree = true;
             return;
         }
         
@@ -106,10 +113,11 @@ public class FacebookAppRequestListener : MonoBehaviour
         {
             SocialNetwork.current.GetFriendsData(friendDatas =>
             {
-                (from friendData in friendDatas
-                    where friendData.Key != null
-                    where helpRequestedIds.Contains(friendData.Key)
-                    select friendData.Value).Zip(requestTypes).ToDictionary(a => a.Item1, a => a.Item2).Do(appRequestManager.NotifyHelpRequested);
+                // Each request is paired with its own sender; a friend who sent several keeps the first one listed.
+                (from request in helpRequestedIds.Zip(requestTypes)
+                    where request.Item1 != null
+                    where friendDatas.ContainsKey(request.Item1)
+                    group request.Item2 by friendDatas[request.Item1]).ToDictionary(a => a.Key, a => a.First()).Do(appRequestManager.NotifyHelpRequested);
             });            
         }
             

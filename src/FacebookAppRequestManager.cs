@@ -10,7 +10,6 @@ public class FacebookAppRequestManager : MonoBehaviour
     public const string helpReplyMessage = "help-reply";
 
     public string appId = "YOUR_FACEBOOK_APP_ID";
-    public string appSecret = "YOUR_FACEBOOK_APP_SECRET";
 
     static FacebookAppRequestManager self;
 
@@ -29,12 +28,12 @@ public class FacebookAppRequestManager : MonoBehaviour
     {
         FB.AppRequest(
             self.inviteString,
-            null,
+            userIds.ToArray(),
             null,
             null,
             null,
             FB.UserId + "|" + requestType,
-            self.inviteString,
+            self.inviteTitle,
             OnInviteSend
         );
     }
@@ -83,8 +82,7 @@ public class FacebookAppRequestManager : MonoBehaviour
             {"id", userId},
             {"data", FB.UserId + "|" + AppRequestType.HelpReply},
             {"message", "Here's help!"},
-            {"title", "Decided to help you!"},
-            {"access_token", self.appId + "|" + self.appSecret} 
+            {"title", "Decided to help you!"}
         };
 
         FB.API("/apprequests", Facebook.HttpMethod.POST, OnItemSend, custDict);
@@ -124,8 +122,7 @@ public class FacebookAppRequestManager : MonoBehaviour
             {"id", userId},
             {"data", FB.UserId + "|" + AppRequestType.LivesReply},
             {"message", "Here's help!"},
-            {"title", "Decided to help you!"},
-            {"access_token", self.appId + "|" + self.appSecret} 
+            {"title", "Decided to help you!"}
         };
 
         FB.API("/apprequests", Facebook.HttpMethod.POST, OnItemSend, custDict);

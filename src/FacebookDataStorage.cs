@@ -36,6 +36,11 @@ public class FacebookDataStorage : MonoBehaviour
         SocialNetwork.LoggedOut += Reset;
     }
 
+    void OnDestroy()
+    {
+        SocialNetwork.LoggedOut -= Reset;
+    }
+
     void Reset()
     {
         objectId = null;
@@ -50,7 +55,7 @@ public class FacebookDataStorage : MonoBehaviour
         };
 
         // With no cached id, the lookup runs first and a new object is created only if the lookup
-        // finds none.
+        // finds none (or fails).
         if (objectId.IsNullOrEmpty())
         {
             LoadObjectId(() => {
@@ -106,7 +111,7 @@ public class FacebookDataStorage : MonoBehaviour
         }
 
         FB.API("/" + objectId, HttpMethod.GET, fbResult => {
-            // On a request error OnLoad is never called, so callers get no answer at all.
+            // On a request error the caller gets null, as for no remote data.
             if (fbResult.Error.IsNullOrEmpty())
             {
                 var data = Json.Deserialize(fbResult.Text).OfType<Dictionary<string, object>>().With("data").OfType<Dictionary<string, object>>();
@@ -117,12 +122,16 @@ public class FacebookDataStorage : MonoBehaviour
 
                 OnLoad(dataStorage);
             }
+            else
+            {
+                OnLoad(null);
+            }
         }, null);
     }
 
     /// <summary>
-    /// Sets objectId to the first object's id, or null if the player has none; OnLoad runs only on
-    /// success.
+    /// Sets objectId to the first object's id, or null if the player has none; on a request error
+    /// it stays null and OnLoad still runs.
     /// </summary>
     void LoadObjectId(Action OnLoad)
     {
@@ -136,6 +145,7 @@ public class FacebookDataStorage : MonoBehaviour
             else
             {
                 Debug.LogError(fbResult.Error);
+                OnLoad();
             }
         });
     }

@@ -25,6 +25,11 @@ public class FacebookFriendData : MonoBehaviour
         SocialNetwork.LoggedOut += Invalidate;
     }
 
+    void OnDestroy()
+    {
+        SocialNetwork.LoggedOut -= Invalidate;
+    }
+
     public void Invalidate()
     {
         isInvalidated = true;
@@ -63,7 +68,21 @@ public class FacebookFriendData : MonoBehaviour
     #region Parser
     private void OnFriendsLoad(FBResult result)
     {
-        // A failed request yields null here, which each Recover below turns into an empty list.
+        // A failed request answers the waiting callers with no friends and caches nothing, so the
+        // next call asks again.
+        if (!result.Error.IsNullOrEmpty())
+        {
+            Debug.LogError(result.Error);
+            isLoading = false;
+            var callbacks = finishCallback;
+            finishCallback = null;
+            if (callbacks != null)
+                callbacks(new Dictionary<string, UserData>());
+            return;
+        }
+
+        // Text that is not a JSON object yields null here, which each Recover below turns into an
+        // empty list.
         var dic = result.If(a => a.Error.IsNullOrEmpty())
             .With(a => a.Text)
             .With(Json.Deserialize)

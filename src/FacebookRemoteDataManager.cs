@@ -150,8 +150,10 @@ public class FacebookRemoteDataManager : RemoteDataManager
 
 	void ParseLevelIndices(FBResult result, Dictionary<string, string> objectToUserMap, Action<IDictionary<string, int>> callback)
 	{
-		// Result.Error is not checked here, so a failed request gives whatever Text holds.
-		var a = Json.Deserialize(result.Text).OfType<Dictionary<string, object>>();
+		// A failed request or text that is not a JSON object gives no levels.
+		var a = result.If(fbResult => fbResult.Error.IsNullOrEmpty())
+					  .With(fbResult => Json.Deserialize(fbResult.Text))
+					  .OfType<Dictionary<string, object>>() ?? new Dictionary<string, object>();
 
 		var friendToLevelMap = new Dictionary<string, int>();
 

@@ -14,6 +14,11 @@ public class FacebookSerializationEventListener : MonoBehaviour
 		SocialNetwork.LoggedIn += Save;
 	}
 
+	private void OnDestroy()
+	{
+		SocialNetwork.LoggedIn -= Save;
+	}
+
 	private void OnEnable()
 	{
 		FacebookAppRequestManager.AppRequestReceive += AppRequestReceive;

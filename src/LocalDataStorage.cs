@@ -21,6 +21,7 @@ public class LocalDataStorage : MonoBehaviour
     void OnDestroy()
     {
         PlayerData.DataStorageUpdated.Unregister(OnDataStorageUpdated);
+        SocialNetwork.LoggedOut -= SocialNetworkOnLoggedOut;
     }
 
     void LateUpdate()

@@ -70,7 +70,7 @@ public class UserData
 	{
 		// Fields are joined with '|', so a name or URL containing '|' moves the later fields when
 		// read back. The avatar texture must already be loaded.
-		return string.Format("{0}|{1}|{2}|{3}", name, avatarUrl, Convert.ToBase64String(avatarTexture.EncodeToPNG()), currentLevel.HasValue ? currentLevel.Value : 0);
+		return string.Format("{0}|{1}|{2}|{3}", name, avatarUrl, Convert.ToBase64String(avatarTexture.EncodeToPNG()), currentLevel);
 	}
 
 	public void Deserialize(string source)
@@ -85,7 +85,7 @@ public class UserData
 			texture.LoadImage(Convert.FromBase64String(components[2]));
 			avatarTexture = texture;
 		}
-		currentLevel = Convert.ToInt32(components[3]);
+		currentLevel = components[3].IsNullOrEmpty() ? (int?)null : Convert.ToInt32(components[3]);
 	}
 
 	public UserData()

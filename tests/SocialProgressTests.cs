@@ -168,6 +168,88 @@ public class SocialProgressTests : GameTest
 		Assert.True(Logged("[facebook] POST /me/nomnom-test_:report"));
 	}
 
+	/// <summary>A query the network fails (here: its session is gone) is answered, and a later one asks again.</summary>
+	[Fact]
+	public void RequestPollingGoesOnAfterAFailedQuery()
+	{
+		Run("click PlayButton", "click LoginButton", "wait 0.5");
+		FB.Logout();
+		Run("wait 10.5");
+		Assert.True(Logged("[facebook] GET /me/apprequests -> error"));
+		FB.Login("", null);
+		log.Clear();
+		Run("wait 10.5");
+		Assert.True(Logged("[facebook] GET /me/apprequests"));
+	}
+
+	[Theory]
+	[InlineData(true)]  // the friends query fails: nothing is cached, the next call loads them
+	[InlineData(false)] // the levels query fails (Ben's progress object is gone): the friends come without levels
+	public void FriendDataAnswersWhenAQueryFails(bool friendsQuery)
+	{
+		Run("click PlayButton", "click LoginButton", "wait 0.5");
+		Find<FacebookFriendData>().Invalidate();
+		if (friendsQuery)
+		{
+			FB.Logout();
+		}
+		else
+		{
+			FB.API("/21", Facebook.HttpMethod.DELETE, null);
+		}
+		IDictionary<string, UserData> friends = null;
+		SocialNetwork.current.GetFriendsData(each => friends = each);
+		Run("wait 0.2");
+		Assert.Equal(friendsQuery ? 0 : 2, friends.Count);
+		Assert.All(friends.Values, each => Assert.Null(each.currentLevel));
+		FB.Login("", null);
+		Run("wait 0.1");
+		SocialNetwork.current.GetFriendsData(each => friends = each);
+		Run("wait 0.2");
+		Assert.Equal(new[] { "Ben", "Cid" }, friends.Values.Select(each => each.name).OrderBy(each => each));
+	}
+
+	/// <summary>Loading the remote progress answers (with no progress) when its queries fail: the lookup, or the object itself.</summary>
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void RemoteLoadAnswersWhenItsQueryFails(bool lookup)
+	{
+		Fresh(OnlineSave);
+		Run("click LoginButton", "wait 0.2");
+		if (lookup)
+		{
+			Run("click LogoutButton");
+		}
+		else
+		{
+			FB.Logout();
+		}
+		var answered = false;
+		RemoteDataManager.instance.Load(each => answered = each == null);
+		Run("wait 0.2");
+		Assert.True(answered);
+	}
+
+	[Fact]
+	public void EachHelpRequestComesWithItsOwnSender()
+	{
+		File.WriteAllText(graphFile, Graph.Replace("EXTRA", "").Replace("\"2|LivesRequest\" }", "\"2|LivesRequest\" }, { \"from\": \"3\", \"to\": \"1\", \"data\": \"3|HelpRequest\" }"));
+		IDictionary<UserData, AppRequestType> received = null;
+		Action<IDictionary<UserData, AppRequestType>> receive = each => received = each;
+		FacebookAppRequestManager.AppRequestReceive += receive;
+		try
+		{
+			Run("click PlayButton", "click LoginButton", "wait 0.5");
+		}
+		finally
+		{
+			FacebookAppRequestManager.AppRequestReceive -= receive;
+		}
+		Assert.Equal(new Dictionary<string, AppRequestType> { { "Ben", AppRequestType.LivesRequest }, { "Cid", AppRequestType.HelpRequest } },
+			received.ToDictionary(each => each.Key.name, each => each.Value));
+	}
+
 	[Fact]
 	public void FirstWinOfAFriendsLevelShowsTheOvertakeScreenOnceOnTheMap()
 	{
