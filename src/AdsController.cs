@@ -33,6 +33,11 @@ public class AdsController : MonoBehaviour
         Billing.AdsDisablePurchased += BillingOnAdsDisablePurchased;
     }
 
+    private void OnDestroy()
+    {
+        Billing.AdsDisablePurchased -= BillingOnAdsDisablePurchased;
+    }
+
     private void BillingOnAdsDisablePurchased(Billing billing)
     {
         // Persists the ad-disable purchase as 1 under adsKey.

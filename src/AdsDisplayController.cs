@@ -15,6 +15,12 @@ public class AdsDisplayController : MonoBehaviour
         Window.WillDisappear    += OnWindowWillDisappear;
     }
 
+    private void OnDestroy()
+    {
+        Window.DidAppear        -= OnWindowWillAppear;
+        Window.WillDisappear    -= OnWindowWillDisappear;
+    }
+
     private void OnWindowWillAppear(Window window)
     {
         if (window.windowType == WindowType.Lose || window.windowType == WindowType.RestartConfirm)

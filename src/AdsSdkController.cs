@@ -31,10 +31,12 @@ public class AdsSdkController : MonoBehaviour
 
     public void Awake()
     {
-        // A duplicate controller returns early and stays a normal scene object; the first one
-        // remains instance.
+        // A duplicate controller is destroyed with its object; the first one remains instance.
         if (instance != null)
+        {
+            Destroy(gameObject);
             return;
+        }
 
         DontDestroyOnLoad(gameObject);
         instance = this;

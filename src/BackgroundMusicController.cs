@@ -36,6 +36,11 @@ public class BackgroundMusicController : MonoBehaviour
 		SoundEffectsController.PlaySoundsChanged += PlaySoundsChanged;
 	}
 
+	private void OnDestroy()
+	{
+		SoundEffectsController.PlaySoundsChanged -= PlaySoundsChanged;
+	}
+
 	private void OnEnable()
 	{
 		Window.DidAppear += WindowDidAppear;

@@ -21,6 +21,11 @@ public class CurveSoundEffectsController : MonoBehaviour
 		SoundEffectsController.PlaySoundsChanged += PlaySoundsChanged;
 	}
 
+	private void OnDestroy()
+	{
+		SoundEffectsController.PlaySoundsChanged -= PlaySoundsChanged;
+	}
+
 	private void OnEnable()
 	{
 		BallSequence.SlowedDown += OnBallSequenceSlowDown;

@@ -248,10 +248,11 @@ public class Gun : AObject
 			instance.transform.position = Vector3.Slerp(nextBallPreviewAnchor.position,
 														currentBallAnchor.position,
 														timer/0.1f);
-			// nextInstance must be non-null here, since only instance is checked.
-			nextInstance.transform.position = Vector3.Slerp(currentBallAnchor.position,
-															nextBallPreviewAnchor.position,
-															timer/0.1f);
+			// A swap without a current ball leaves no next one to move.
+			if(nextInstance != null)
+				nextInstance.transform.position = Vector3.Slerp(currentBallAnchor.position,
+																nextBallPreviewAnchor.position,
+																timer/0.1f);
 			yield return null;
 		}
 

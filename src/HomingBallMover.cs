@@ -16,9 +16,9 @@ public class HomingBallMover: AObject, IBallMover
     ownerElement = newOwner;
 
     var targetElements = FindObjectsOfType<BallSequenceElement>();
-    // Prefer an owned element of the same type; otherwise fall back to any element, which may be
-    // null when none exist.
-    targetElement = targetElements.FirstOrDefault(each => each.isOwned && each.HasSameType(newOwner)) ?? targetElements.FirstOrDefault();
+    // Prefer an owned element of the same type; otherwise fall back to any owned element, which may
+    // be null when none exist.
+    targetElement = targetElements.FirstOrDefault(each => each.isOwned && each.HasSameType(newOwner)) ?? targetElements.FirstOrDefault(each => each.isOwned);
     moveDirection = newMoveDirection;
     moveSpeed = newMoveSpeed;
   }
@@ -34,8 +34,10 @@ public class HomingBallMover: AObject, IBallMover
 
     var dt = Time.deltaTime;
     // Steering turns the direction toward the target by at most angularLerpSpeed units per second,
-    // so the ball curves gradually instead of snapping onto the target.
-    moveDirection = Vector3.MoveTowards(moveDirection, (targetElement.position - position).normalized, angularLerpSpeed * dt);
+    // so the ball curves gradually instead of snapping onto the target. Without a target (none, or
+    // destroyed since) the ball flies straight on.
+    if (targetElement != null)
+      moveDirection = Vector3.MoveTowards(moveDirection, (targetElement.position - position).normalized, angularLerpSpeed * dt);
     transform.position += moveDirection * moveSpeed * dt;
   }
 }

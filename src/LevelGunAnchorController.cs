@@ -49,7 +49,8 @@ public class LevelGunAnchorController : MonoBehaviour
       .MapImmediate( InputAreaManager.instance.UnregisterArea );
     
 	  instances
-	    .MapImmediate( Destroy );
+	    .Where( a => a != null )
+	    .MapImmediate( a => Destroy( a.gameObject ) );
 	}
 
   void OnBoundsClick ( Bounds bounds )

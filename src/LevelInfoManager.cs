@@ -54,9 +54,9 @@ public class LevelInfoManager : MonoBehaviour {
 
 
 	public LevelInfo GetNextLevelInfo(LevelInfo levelInfo) {
-		// Skip(i-1).Skip(1) skips i entries of the full list. For an index of 3, this returns
-		// levels[3], the fourth entry. It is null once past the end.
-		return levels.Skip(GetLevelIndex(levelInfo)-1).Skip(1).FirstOrDefault();
+		// Skip(i-1).Skip(1) skips i entries of the enabled levels, which GetLevelIndex counts. For an
+		// index of 3, this returns the fourth enabled level. It is null once past the end.
+		return GetLevelInfos().Skip(GetLevelIndex(levelInfo)-1).Skip(1).FirstOrDefault();
 	}
 
 	/// <summary>

@@ -14,8 +14,14 @@ public class PowerupActivator : MonoBehaviour, ICollisionListener<BallSequenceEl
 
     void OnEnable()
     {
-        // Registers with the current level on every enable, so Level.current must already exist.
+        // Registers with the current level on every enable (and leaves it on disable), so
+        // Level.current must already exist.
         Level.current.collisionChannels.projectileListeners.AddLast(sphereCollider);
+    }
+
+    void OnDisable()
+    {
+        Level.current.collisionChannels.projectileListeners.Remove(sphereCollider);
     }
 
     public void SetListener(Action OnComplete)

@@ -7,13 +7,13 @@ public class ScreenBoundsDrawer : MonoBehaviour
     public Vector2 offset = new Vector2(0.1f, 0.1f);
 
     /// <summary>
-    /// Draws a viewport rectangle starting at x = 0.5 * screenRate. With the defaults the corners
-    /// span x 0.33125 to 0.79375 and y 0.05 to 0.95. Half of each offset insets each edge.
+    /// Draws a viewport rectangle screenRate wide, centred. With the defaults the corners span
+    /// x 0.26875 to 0.73125 and y 0.05 to 0.95. Half of each offset insets each edge.
     /// </summary>
     void OnDrawGizmos()
     {
         var cam = Camera.main;
-        var topCorner = new Vector2(0.5f * screenRate, 0);
+        var topCorner = new Vector2(0.5f - 0.5f * screenRate, 0);
         var vp = new[]
         {
             cam.ViewportToWorldPoint(topCorner + new Vector2(offset.x * 0.5f, offset.y * 0.5f)),

@@ -8,9 +8,11 @@ public class SessionTimeLogger : MonoBehaviour
 {
 	public static event Action<int> SessionFinished;
 	private DateTime loggingTimeStart;
+	private bool hasFocus;
 
 	private void OnApplicationFocus(bool isFocused)
 	{
+		hasFocus = isFocused;
 		if (isFocused)
 		{
 			loggingTimeStart = System.DateTime.Now;
@@ -18,8 +20,7 @@ public class SessionTimeLogger : MonoBehaviour
 		else
 		{
 			var sessionTime = (int)(System.DateTime.Now - loggingTimeStart).TotalSeconds;
-			// Resetting the start time keeps a later quit without a new focus event from counting
-			// the same time twice.
+			// Resetting the start time keeps the same time from being counted twice.
 			this.loggingTimeStart = System.DateTime.Now;
 
 			// Spans under one second are dropped.
@@ -32,7 +33,9 @@ public class SessionTimeLogger : MonoBehaviour
 
 	private void OnApplicationQuit()
 	{
-		// Quitting is treated as losing focus, so the last span is reported.
-		OnApplicationFocus(false);
+		// Quitting with the focus is treated as losing it, so the last span is reported; the time
+		// since the focus was lost is not a session.
+		if (hasFocus)
+			OnApplicationFocus(false);
 	}
 }

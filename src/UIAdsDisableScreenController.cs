@@ -23,10 +23,11 @@ public class UIAdsDisableScreenController : WindowEventListener {
 	}
 
 	/// <summary>
-	/// This screen closes itself as soon as it is about to appear.
+	/// Unless shouldShow is set, this screen closes itself as soon as it is about to appear.
 	/// </summary>
 	public override void OnWillAppear() {
-		WindowManager.Back();
+		if (!shouldShow)
+			WindowManager.Back();
 	}
 
 	private void PurchaseButtonOnClick(dfControl control, dfMouseEventArgs mouseEvent) {

@@ -9,9 +9,16 @@ public class UIGameScreenController : WindowEventListener {
 	public UIBoosterList boosterList;
 
 	private void Start() {
-		// The lambda is never unsubscribed from this static event.
-		ScoreCounter.ScoreChanged += score => scoreLabel.Text = score.ToString();
+		ScoreCounter.ScoreChanged += OnScoreChanged;
 		GlobalEvents.OnLevelWasLoaded.Register(this, LeveWasLoader);
+	}
+
+	private void OnDestroy() {
+		ScoreCounter.ScoreChanged -= OnScoreChanged;
+	}
+
+	private void OnScoreChanged(int score) {
+		scoreLabel.Text = score.ToString();
 	}
 
 	public override void OnWillAppear() {

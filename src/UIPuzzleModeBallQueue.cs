@@ -14,7 +14,7 @@ public class UIPuzzleModeBallQueue : MonoBehaviour {
 	private BallBatchProvider ballProvider;
 
 	private void OnDisable() {
-		GlobalEvents.OnSequenceElementDestroy.Unregister(OnUnownedSequenceElementDestroy);
+		GlobalEvents.OnUnownedSequenceElementDestroy.Unregister(OnUnownedSequenceElementDestroy);
 		GlobalEvents.OnBallInsert.Unregister(OnSequenceElementInsert);
 		if (ballProvider != null) {
 			ballProvider.BatchChanged -= OnRemainingBallsChange;

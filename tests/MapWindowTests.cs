@@ -98,6 +98,17 @@ public class MapWindowTests : GameTest
 		Assert.DoesNotContain("window GameWindow", screen);
 	}
 
+	/// <summary>With the first level left out, Next after Level2 opens Level3.</summary>
+	[Fact]
+	public void NextPassesOverALevelLeftOut()
+	{
+		session.scene.playerData.UnlockLevel(2);
+		StartLevel(2);
+		LevelInfoManager.instance.SetLevelEnabled(session.scene.levels[0], false);
+		Run("menu Level2(Clone) Win", "wait 2", "click WinNextButton");
+		Assert.Contains("label LevelName: \"Level3\"", Screen());
+	}
+
 	/// <summary>Restarting shows score 0 again (ScoreCounter reports the reset).</summary>
 	[Fact]
 	public void WindowsShowGoBackPauseAndRestart()

@@ -88,12 +88,18 @@ public class StatisticsSoundTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(0, new string[0])]
-	[InlineData(5, new[] { "Statistics: 5" })]
-	public void SessionTimeIsReportedOnceInWholeSecondsFromOne(int seconds, string[] reports)
+	[InlineData(0, false, new string[0])]
+	[InlineData(5, false, new[] { "Statistics: 5" })]
+	[InlineData(5, true, new[] { "Statistics: 5" })] // 5 s more in the background before quitting are no session
+	public void SessionTimeIsReportedOnceInWholeSecondsFromOne(int seconds, bool background, string[] reports)
 	{
 		GameScene.SetPrivate(Find<SessionTimeLogger>(), "loggingTimeStart", DateTime.Now.AddSeconds(-seconds - 0.5));
-		Run("focus off", "quit");
+		Run("focus off");
+		if (background)
+		{
+			GameScene.SetPrivate(Find<SessionTimeLogger>(), "loggingTimeStart", DateTime.Now.AddSeconds(-seconds - 0.5));
+		}
+		Run("quit");
 		Assert.Equal(reports, log.Where(each => Regex.IsMatch(each, @"^Statistics: \d+$")));
 	}
 
