@@ -83,7 +83,7 @@ public class FacebookFriendData : MonoBehaviour
 
         // Text that is not a JSON object yields null here, which each Recover below turns into an
         // empty list.
-        var dic = result
+        var dic = result.If(a => a.Error.IsNullOrEmpty())
             .With(a => a.Text)
             .With(Json.Deserialize)
             .OfType<Dictionary<string, object>>();
