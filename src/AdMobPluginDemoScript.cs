@@ -43,8 +43,7 @@ public class AdMobPluginDemoScript : MonoBehaviour
 		{
 			return string.Empty;
 		}
-		OnePF.JSON jSON = new OnePF.JSON(data.Trim());
-		return jSON.ToString("countryCode");
+		return new OnePF.JSON(data.Trim()).ToString("countryCode");
 	}
 
 	/// <summary>

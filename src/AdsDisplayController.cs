@@ -11,17 +11,17 @@ public class AdsDisplayController : MonoBehaviour
     {
         // The appear handler is bound to DidAppear, so it runs after a Lose or RestartConfirm
         // window has been shown.
-        Window.DidAppear        += OnWindowWillAppear;
+        Window.DidAppear        += OnWindowDidAppear;
         Window.WillDisappear    += OnWindowWillDisappear;
     }
 
     private void OnDestroy()
     {
-        Window.DidAppear        -= OnWindowWillAppear;
+        Window.DidAppear        -= OnWindowDidAppear;
         Window.WillDisappear    -= OnWindowWillDisappear;
     }
 
-    private void OnWindowWillAppear(Window window)
+    private void OnWindowDidAppear(Window window)
     {
         if (window.windowType == WindowType.Lose || window.windowType == WindowType.RestartConfirm)
         {

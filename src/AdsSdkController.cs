@@ -60,7 +60,7 @@ public class AdsSdkController : MonoBehaviour
 
         if (sdk != null)
         {
-            // These handlers are added on each enable and never removed in the code shown.
+            // These handlers are added on each enable and never removed.
             sdk.sdk.Fullscreen_OnBannerLoaded += OnBannerLoaded;
             sdk.sdk.Fullscreen_OnBannerClose += OnBannerClosed;
             sdk.sdk.Fullscreen_OnBannerClick += OnBannerClosed;
@@ -201,8 +201,8 @@ public class AdsSdkController : MonoBehaviour
         var valMT = UnityEngine.Random.Range(0, 100);
         // Threshold for the MoneyTapp roll: 100 when isMT is set or RevMob has no ad, otherwise
         // 50, giving about a half split with RevMob.
-        int a = isMT ? 100 : (RevMobSdk.CanShow() == true ? 50 : 100);
-        if (valMT <= a && instance.bannerReady)
+        int mtThreshold = isMT ? 100 : (RevMobSdk.CanShow() == true ? 50 : 100);
+        if (valMT <= mtThreshold && instance.bannerReady)
         {
             instance.sdk.sdk.ShowFullscreen();
             return;
@@ -234,9 +234,8 @@ public class AdsSdkController : MonoBehaviour
         instance.onFailed = onFailed;
         instance.onSuccess = onSuccess;
 
-        var v_adc = instance.aval;
         // Unity Ads is used only when aval is false.
-        if (Advertisement.isReady(Constants.MoneyTapp.UnityAdsZoneId) && !v_adc)
+        if (Advertisement.isReady(Constants.MoneyTapp.UnityAdsZoneId) && !instance.aval)
         {
             ShowOptions o = new ShowOptions();
             o.pause = false;
