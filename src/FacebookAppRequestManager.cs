@@ -17,7 +17,7 @@ public class FacebookAppRequestManager : MonoBehaviour
     public string inviteTitle = string.Empty;
     
     public static event Action<string, AppRequestType> AppRequestReply = (userId, requestType) => {  };
-    public static event Action<IDictionary<UserData, AppRequestType>> AppRequestReceive = userId => {  };
+    public static event Action<IDictionary<UserData, AppRequestType>> AppRequestReceive = userRequests => {  };
 
     void Awake()
     {

@@ -90,10 +90,9 @@ public class FacebookDataStorage : MonoBehaviour
         });
         // The graph API takes the object as one JSON string under the "object" parameter, with the
         // progress itself nested as a serialized string under data.
-        var param = new Dictionary<string, string>() {
+        return new Dictionary<string, string>() {
             { "object", innerJson }
         };
-        return param;
     }
 
     string GetIdFromData(string data)

@@ -152,8 +152,7 @@ public class FacebookProgressTracker : MonoBehaviour
 	public IEnumerable<Tuple<string, int>> GetFriendsProgress()
 	{
 		// Returns one fixed entry at level 1 with an empty name, not real friend data.
-		var friendsProgress = new[] { new Tuple<string, int>(string.Empty, 1) };
-		return friendsProgress;
+		return new[] { new Tuple<string, int>(string.Empty, 1) };
 	}
 
 	[ContextMenu("Clean objects")]

@@ -151,13 +151,13 @@ public class FacebookRemoteDataManager : RemoteDataManager
 	void ParseLevelIndices(FBResult result, Dictionary<string, string> objectToUserMap, Action<IDictionary<string, int>> callback)
 	{
 		// A failed request or text that is not a JSON object gives no levels.
-		var a = result.If(fbResult => fbResult.Error.IsNullOrEmpty())
+		var objectsById = result.If(fbResult => fbResult.Error.IsNullOrEmpty())
 					  .With(fbResult => Json.Deserialize(fbResult.Text))
 					  .OfType<Dictionary<string, object>>() ?? new Dictionary<string, object>();
 
 		var friendToLevelMap = new Dictionary<string, int>();
 
-		foreach(var kvp in a)
+		foreach(var kvp in objectsById)
 		{
 			// Every returned key must be one of the requested object ids, or the map lookup
 			// throws. A missing level property counts as 0.

@@ -7,10 +7,10 @@ public class LivesReplyListener : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		FacebookAppRequestManager.AppRequestReply += AppRequestAppRequestReply;
+		FacebookAppRequestManager.AppRequestReply += AppRequestReply;
 	}
 
-	private void AppRequestAppRequestReply(string s, AppRequestType appRequestType)
+	private void AppRequestReply(string userId, AppRequestType appRequestType)
 	{
 		if (appRequestType == AppRequestType.LivesReply)
 		{

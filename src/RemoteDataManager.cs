@@ -24,5 +24,5 @@ public abstract class RemoteDataManager : MonoBehaviour
 
 	public abstract void SetLevelProgress(int level);
 
-	public abstract void GetLevelProgresses(IEnumerable<string> list, Action<IDictionary<string, int>> action);
+	public abstract void GetLevelProgresses(IEnumerable<string> userIds, Action<IDictionary<string, int>> callback);
 }

@@ -39,9 +39,9 @@ public class UIAskLivesScreenController : WindowEventListener {
 		// With no network, shows the transaction-failed window with the NoWifi code and sends
 		// nothing.
 		if (Application.internetReachability == NetworkReachability.NotReachable) {
-			var failedController = WindowManager.GetWindow(WindowType.TransactionFailed);
-			failedController.userData.OfType<UITransactionFailedController>().Setup(BillingErrorCode.NoWifi);
-			failedController.Show();
+			var failedWindow = WindowManager.GetWindow(WindowType.TransactionFailed);
+			failedWindow.userData.OfType<UITransactionFailedController>().Setup(BillingErrorCode.NoWifi);
+			failedWindow.Show();
 			return;
 		} // end if
 

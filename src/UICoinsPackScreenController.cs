@@ -13,9 +13,9 @@ public class UICoinsPackScreenController : WindowEventListener {
 		// remains on screen.
 		if (Application.internetReachability == NetworkReachability.NotReachable) {
 			WindowManager.Back();
-			var failedController = WindowManager.GetWindow(WindowType.TransactionFailed);
-			failedController.userData.OfType<UITransactionFailedController>().Setup(BillingErrorCode.NoWifi);
-			failedController.Show();
+			var failedWindow = WindowManager.GetWindow(WindowType.TransactionFailed);
+			failedWindow.userData.OfType<UITransactionFailedController>().Setup(BillingErrorCode.NoWifi);
+			failedWindow.Show();
 			return;
 		}
 

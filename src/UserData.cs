@@ -18,7 +18,7 @@ public class UserData
 
 	public void Clear()
 	{
-		Window.Destroy(avatarTexture);
+		UnityEngine.Object.Destroy(avatarTexture);
 	}
 
 	public void GetAvatarTexture(Action<Texture2D> callback)
