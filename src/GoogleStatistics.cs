@@ -107,12 +107,12 @@ public class GoogleStatistics : Statistics
 		}
 		else if (eventType == BoosterEventType.Purchase)
 		{
-			var inAppHitBuilder = new EventHitBuilder()
+			var purchaseHitBuilder = new EventHitBuilder()
 				.SetCustomDimension(levelDimensionIndex, levelIndex.ToString())
 				.SetCustomMetric(levelDimensionIndex, levelIndex.ToString())
 				.SetEventCategory(inGameCurrencyPurchaseEventId)
 				.SetEventAction(boosterTypeId);
-			googleAnalytics.LogEvent(inAppHitBuilder);
+			googleAnalytics.LogEvent(purchaseHitBuilder);
 		}
 	}
 
@@ -269,12 +269,12 @@ public class GoogleStatistics : Statistics
 	/// </summary>
 	public override void ReportSocialNetworkFirstTimeLogin(int levelIndex)
 	{
-		var progressEventHitBuilder = new EventHitBuilder()
+		var loginHitBuilder = new EventHitBuilder()
 			.SetCustomDimension(levelDimensionIndex, levelIndex.ToString())
 			.SetCustomMetric(levelDimensionIndex, levelIndex.ToString())
 			.SetEventCategory("Event")
 			.SetEventAction(fbFirstTimeLoginId);
-		googleAnalytics.LogEvent(progressEventHitBuilder);
+		googleAnalytics.LogEvent(loginHitBuilder);
 	}
 
 
