@@ -70,20 +70,20 @@ public class TypeSwitchingBall : Ball {
 /// </summary>
 public class UniversalBall : Ball {
     public override void OnInsert () {
-        int countA = 0;
+        int previousCount = 0;
         MaybeObjects.Do(previous, _ => {
             // Each side counts its run of balls matching the immediate neighbour; a missing
             // neighbour leaves its count at zero.
-            MapPreviousWhile(each => countA++, previous.HasSameType, false, true);
+            MapPreviousWhile(each => previousCount++, previous.HasSameType, false, true);
         });
 
-        int countB = 0;
+        int nextCount = 0;
         MaybeObjects.Do(next, _ => {
-            MapNextWhile(each => countB++, next.HasSameType, false, true);
+            MapNextWhile(each => nextCount++, next.HasSameType, false, true);
         });
 
         // Ties, including both counts zero, go to the next side's type.
-        if (countA > countB) {
+        if (previousCount > nextCount) {
             MaybeObjects.Do(previous, SetType);
         } else {
             MaybeObjects.Do(next, SetType);

@@ -55,10 +55,10 @@ public class BallHintController : MonoBehaviour
     {
         // The chain is searched in one randomly chosen sequence, not across all sequences.
         BallSequence ballSequence = BallSequenceManager.GetBallSequences().RandomElement();
-        var barriers = from a in ballSequence.GetElements() where a.skinnableSprite.spriteType == activeSpriteType select a;
+        var activeTypeElements = from a in ballSequence.GetElements() where a.skinnableSprite.spriteType == activeSpriteType select a;
         // A chain starts at a ball of the active type whose previous element is either not
         // connected or of a different type.
-        var chainStarters = from a in barriers where !a.connectedToPrevious || !a.HasSameType(a.previous) select a;
+        var chainStarters = from a in activeTypeElements where !a.connectedToPrevious || !a.HasSameType(a.previous) select a;
         var suitableChains = from a in chainStarters where GetChainLength(a) >= minimumChainLength select a;
         // The strict < keeps the first of equally long chains. Chain lengths are recounted on
         // every comparison.
