@@ -38,6 +38,6 @@ public class DFWindowAnimation : AObject, IEnumerable
     /// </summary>
     public IEnumerator GetEnumerator()
     {
-        return (GetAnimation() as IEnumerable).GetEnumerator();
+        return GetAnimation().GetEnumerator();
     }
 }

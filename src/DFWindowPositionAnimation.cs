@@ -41,11 +41,11 @@ public class DFWindowPositionAnimation : DFWindowAnimation
         Vector2 screenBounds = targetControl.GetManager().GetScreenSize();
         // Subtracting half the size puts the control's center, not its corner, at the target
         // fraction.
-        Vector2 sizePadding = targetControl.Size * 0.5f;
+        Vector2 halfSize = targetControl.Size * 0.5f;
 
         // Screen 1280x720, from (0.5, 0.5) and size 200x100 give (540, 310).
-        Vector2 fromPos = Vector2.Scale(screenBounds, from) - sizePadding;
-        Vector2 toPos = Vector2.Scale(screenBounds, to) - sizePadding;
+        Vector2 fromPos = Vector2.Scale(screenBounds, from) - halfSize;
+        Vector2 toPos = Vector2.Scale(screenBounds, to) - halfSize;
 
         // invert swaps the endpoints, so one component can play the slide in or out.
         return LerpValue(value => targetControl.RelativePosition = value, (invert ? toPos : fromPos), (invert ? fromPos : toPos), duration);

@@ -41,15 +41,15 @@ public class UIBoosterList : MonoBehaviour {
 		List<BoosterInfo.BoosterEntry> list = boosterInfo.boosters.ToList();
 		// Entries are ordered by index before being assigned to the buttons in order.
 		list.Sort((a, b) => a.index.CompareTo(b.index));
-		var entryIterator = instances.GetEnumerator();
+		var buttonIterator = instances.GetEnumerator();
 		foreach (var boosterEntry in list) {
-			if (!entryIterator.MoveNext()) {
+			if (!buttonIterator.MoveNext()) {
 				break;
 			}
-			var entry = entryIterator.Current;
+			var button = buttonIterator.Current;
 			// Boosters not allowed by the level are shown as locked.
-			bool unlock = levelInfo.allowedBoosterTypes.Contains(boosterEntry.booster.boosterType);
-			entry.Setup(boosterEntry, playerData, unlock);
+			bool isUnlocked = levelInfo.allowedBoosterTypes.Contains(boosterEntry.booster.boosterType);
+			button.Setup(boosterEntry, playerData, isUnlocked);
 		}
 	}
 }

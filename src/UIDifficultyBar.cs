@@ -20,16 +20,16 @@ public class UIDifficultyBar : MonoBehaviour {
 	/// 10 gives x 115. A negative index lights nothing and leaves the arrow unmoved.
 	/// </summary>
 	public void SetDifficulty(int index) {
-		for (int y = 0; y < this.difficultyElements.Length; y++) {
-			UIDifficultyElement element = this.difficultyElements[y];
+		for (int i = 0; i < this.difficultyElements.Length; i++) {
+			UIDifficultyElement element = this.difficultyElements[i];
 			// Indexes past the end light every element and leave the arrow on the last one.
-			if (y <= index) {
+			if (i <= index) {
                 this.arrow.Position = new Vector2(
                     element.root.Position.x + element.root.Size.x * 0.5f - this.arrow.Size.x * 0.5f,
                     this.arrow.Position.y
                 );
 			}
-            element.SetActive(y <= index);
+            element.SetActive(i <= index);
 		}
 	}
 }

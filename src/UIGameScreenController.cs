@@ -10,7 +10,7 @@ public class UIGameScreenController : WindowEventListener {
 
 	private void Start() {
 		ScoreCounter.ScoreChanged += OnScoreChanged;
-		GlobalEvents.OnLevelWasLoaded.Register(this, LeveWasLoader);
+		GlobalEvents.OnLevelWasLoaded.Register(this, LevelWasLoaded);
 	}
 
 	private void OnDestroy() {
@@ -25,7 +25,7 @@ public class UIGameScreenController : WindowEventListener {
 		scoreLabel.Text = "0";
 	}
 
-	private void LeveWasLoader(LevelInfo levelInfo) {
+	private void LevelWasLoaded(LevelInfo levelInfo) {
 		// Uses the loader's current index, not a value taken from levelInfo.
 		levelLabel.Text = dfLanguageManager.instance.GetValue(levelLabelTitle) + " " + levelLoader.currentLevelIndex;
 

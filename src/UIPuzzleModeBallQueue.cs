@@ -63,37 +63,37 @@ public class UIPuzzleModeBallQueue : MonoBehaviour {
 
 		// False only for the first ball; it goes to the head root and later balls go to the queue
 		// root.
-		var worker = false;
+		var isHeadPlaced = false;
 
 		foreach (var ballSequenceElement in balls.Skip(0)) {
 
 			#region instantiate ball presentation view.
 
-			var parent = worker ? queueRoot : queueHeadRoot;
+			var parent = isHeadPlaced ? queueRoot : queueHeadRoot;
 
 			//spawn ball presentation 
 			var atlasSprite = levelInfo.ballSkinInfo.GetSprite(ballSequenceElement.skinnableSprite.spriteType);
 			
-            var ballViewView = parent.AddPrefabUnsafe(ballToken).GetComponentsInChildren<dfTextureSprite>(true).FirstOrDefault();
+            var ballView = parent.AddPrefabUnsafe(ballToken).GetComponentsInChildren<dfTextureSprite>(true).FirstOrDefault();
 
 			var h = parent.Height;
 			// Scales the sprite to the parent height with its aspect kept, e.g. a 64x32 rect in a
 			// 48-high parent gives a size of 96x48.
 			var scale = parent.Height / (atlasSprite.textureRect.height);
 			// Only the head ball is reset to the origin.
-			if (!worker) {
-				ballViewView.Parent.transform.localPosition = Vector3.zero;
-				ballViewView.transform.localPosition = Vector3.zero;
+			if (!isHeadPlaced) {
+				ballView.Parent.transform.localPosition = Vector3.zero;
+				ballView.transform.localPosition = Vector3.zero;
 			}
-			ballViewView.Texture = atlasSprite.texture;
-			ballViewView.CropRect = atlasSprite.textureRect;
-			ballViewView.CropTexture = true;
-			ballViewView.Size = new Vector2(atlasSprite.textureRect.width * scale, h);
+			ballView.Texture = atlasSprite.texture;
+			ballView.CropRect = atlasSprite.textureRect;
+			ballView.CropTexture = true;
+			ballView.Size = new Vector2(atlasSprite.textureRect.width * scale, h);
 
             // A splitter follows each ball, including the head ball.
             queueRoot.AddPrefabUnsafe(splitToken);
 
-            worker = true;
+            isHeadPlaced = true;
 
 			#endregion instantiate
 		} // end of unlocked elements spawn
