@@ -1,5 +1,5 @@
 /// <summary>
-/// Advertising ids. Empty here: the ad SDKs are stand-ins that never show an ad.
+/// Advertising ids.
 /// </summary>
 public static class Constants {
 	public static class MoneyTapp {

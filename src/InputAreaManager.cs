@@ -35,8 +35,7 @@ public class InputAreaManager : MonoBehaviour
   /// </summary>
   void OnPress ( Vector2 screenPosition )
 	{
-		var camera = Camera.main;
-		var inputPosition = camera.ScreenToWorldPoint(screenPosition);
+		var inputPosition = Camera.main.ScreenToWorldPoint(screenPosition);
 		
 		foreach ( var each in inputAreas )
 		{

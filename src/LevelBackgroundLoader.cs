@@ -13,9 +13,8 @@ public class LevelBackgroundLoader : MonoBehaviour
 
   void Start ()
   {
-    var levelInfo = level.levelInfo;
 		// Needs level.levelInfo and its backgroundPrefab to be set by Start.
-		backgroundInstance = Instantiate( levelInfo.backgroundPrefab ) as GameObject;
+		backgroundInstance = Instantiate( level.levelInfo.backgroundPrefab ) as GameObject;
     // Pushed ten units along +Z so it sits behind the play area.
     backgroundInstance.transform.position = Vector3.forward * 10;
 	}

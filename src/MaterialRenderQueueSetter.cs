@@ -16,8 +16,7 @@ public class MaterialRenderQueueSetter : MonoBehaviour
     [ContextMenu("Update queue")]
     public void UpdateQueue()
     {
-        var rend = particleSystem.renderer as ParticleSystemRenderer;
         // The shared material changes for every renderer using it.
-        rend.sharedMaterial.renderQueue = renderQueue;
+        particleSystem.renderer.sharedMaterial.renderQueue = renderQueue;
     }
 }

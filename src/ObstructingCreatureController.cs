@@ -45,7 +45,7 @@ public class ObstructingCreatureController : MonoBehaviour {
 
 			level.gun.SetActive(true);
 			inputAreaManager.UnregisterArea(creatureInstance.renderer.bounds);
-			Destroy(creatureInstance.gameObject);
+			Destroy(creatureInstance);
 		}
 	}
 
@@ -55,7 +55,7 @@ public class ObstructingCreatureController : MonoBehaviour {
 	void OnDestroy() {
 		if(creatureInstance != null) {
 			inputAreaManager.UnregisterArea(creatureInstance.renderer.bounds);
-			Destroy(creatureInstance.gameObject);
+			Destroy(creatureInstance);
 		}
 	}
 

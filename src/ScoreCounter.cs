@@ -84,10 +84,9 @@ public class ScoreCounter : MonoBehaviour
         else
         {
             reconnectionCount++;
-            var ballScore = CalculateScore(balls.Length);
             // Each reconnection in a row scales the chain score: the second one pays twice
             // CalculateScore.
-            score += ballScore * reconnectionCount;
+            score += CalculateScore(balls.Length) * reconnectionCount;
             if (ReconnectionCountChanged != null)
             {
                 ReconnectionCountChanged(reconnectionCount);

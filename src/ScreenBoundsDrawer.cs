@@ -13,17 +13,17 @@ public class ScreenBoundsDrawer : MonoBehaviour
     void OnDrawGizmos()
     {
         var cam = Camera.main;
-        var topCorner = new Vector2(0.5f - 0.5f * screenRate, 0);
-        var vp = new[]
+        var bottomLeft = new Vector2(0.5f - 0.5f * screenRate, 0);
+        var corners = new[]
         {
-            cam.ViewportToWorldPoint(topCorner + new Vector2(offset.x * 0.5f, offset.y * 0.5f)),
-            cam.ViewportToWorldPoint(topCorner + new Vector2(screenRate - offset.x * 0.5f, offset.y * 0.5f)),
-            cam.ViewportToWorldPoint(topCorner + new Vector2(screenRate - offset.x * 0.5f, 1f - offset.y * 0.5f)),
-            cam.ViewportToWorldPoint(topCorner + new Vector2(offset.x * 0.5f, 1f - offset.y * 0.5f))
+            cam.ViewportToWorldPoint(bottomLeft + new Vector2(offset.x * 0.5f, offset.y * 0.5f)),
+            cam.ViewportToWorldPoint(bottomLeft + new Vector2(screenRate - offset.x * 0.5f, offset.y * 0.5f)),
+            cam.ViewportToWorldPoint(bottomLeft + new Vector2(screenRate - offset.x * 0.5f, 1f - offset.y * 0.5f)),
+            cam.ViewportToWorldPoint(bottomLeft + new Vector2(offset.x * 0.5f, 1f - offset.y * 0.5f))
         };
-        Gizmos.DrawLine(vp[0], vp[1]);
-        Gizmos.DrawLine(vp[1], vp[2]);
-        Gizmos.DrawLine(vp[2], vp[3]);
-        Gizmos.DrawLine(vp[0], vp[3]);
+        Gizmos.DrawLine(corners[0], corners[1]);
+        Gizmos.DrawLine(corners[1], corners[2]);
+        Gizmos.DrawLine(corners[2], corners[3]);
+        Gizmos.DrawLine(corners[0], corners[3]);
     }
 }

@@ -177,7 +177,7 @@ public class SoundEffectsController : MonoBehaviour
 		Play (clip);
 	}
 
-	void OnBallInsert (BallSequenceElement balls)
+	void OnBallInsert (BallSequenceElement ball)
 	{
 		Play (ballInsert);
 	}

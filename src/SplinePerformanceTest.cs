@@ -25,7 +25,7 @@ public class SplinePerformanceTest : MonoBehaviour
 		}
 		timer.Stop();
 		// Average stopwatch ticks per call, over 1000 random parameters in the range 0 to 1.
-		Debug.Log("Timer: "+((float)timer.ElapsedTicks / (float)count));
+		Debug.Log("Timer: "+((float)timer.ElapsedTicks / count));
 
 		timer.Reset();
 		timer.Start();
@@ -34,6 +34,6 @@ public class SplinePerformanceTest : MonoBehaviour
 			this.curve.curve.Evaluate(1.0f.Random(), out position, out direction);
 		}
 		timer.Stop();
-		Debug.Log("Timer: "+((float)timer.ElapsedTicks / (float)count));
+		Debug.Log("Timer: "+((float)timer.ElapsedTicks / count));
 	}
 }
